@@ -11,7 +11,6 @@ using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using UnityEngine.Networking;
 using System.Security.Cryptography.X509Certificates;
-using Stores;
 
 public partial class MenuSceneScript : MonoBehaviour
 {
@@ -598,7 +597,7 @@ public partial class MenuSceneScript : MonoBehaviour
 
         if (PlayerData.IsConnectedToTCP)
         {
-            CommunicationScript.instance.SendMessage(NetworkCommand.SetAvailableToChallenge);
+            CommunicationScript.instance.SendMessage(NetworkCommand.SetAvailableToChallenge, null);
         }
 
         if (PlayerData.TutorialState >= 4)
@@ -704,7 +703,7 @@ public partial class MenuSceneScript : MonoBehaviour
         }
         if (PlayerData.IsConnectedToTCP)
         {
-            CommunicationScript.instance.SendMessage(NetworkCommand.SetLookingForOpponent);
+            CommunicationScript.instance.SendMessage(NetworkCommand.SetLookingForOpponent, null);
             StartLookingForOpponent();
         }
         else

@@ -3,7 +3,6 @@ using System.IO;
 using System.Linq;
 using System.Collections;
 using System.Collections.Generic;
-using Stores;
 using EnhancedUI.EnhancedScroller;
 
 using UnityEngine;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using QuickType;
 using System.Security.Cryptography;
 using UnityEngine.Advertisements;
 using System;

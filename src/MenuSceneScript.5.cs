@@ -320,7 +320,7 @@ public partial class MenuSceneScript : MonoBehaviour
 		else
 		{
 			droneGarageScrollerSnap.SetScreen(boughtDronesIndexes.IndexOf(PlayerData.SelectedDroneIndex) + 1);
-			btnDroneGarageStatsTab.OnClickDown();
+			btnDroneGarageStatsTab.OnClickDown.Invoke();
 		}
 	}
 
@@ -591,7 +591,7 @@ public partial class MenuSceneScript : MonoBehaviour
 		droneGarageScrollerSnap.maxPosition = droneGarageScrollerSnap.ScreenWidth * (boughtDronesIndexes.Count) - droneGarageScrollerSnap.ScreenWidth / 2f;
 		droneGarageScrollerSnap.Screens = boughtDronesIndexes.Count;
 		droneGarageScrollerSnap.SetScreen(boughtDronesIndexes.IndexOf(PlayerData.SelectedDroneIndex) + 1);
-		btnDroneGarageStatsTab.OnClickDown();
+		btnDroneGarageStatsTab.OnClickDown.Invoke();
 		int count3 = smallBodiesScrollerSnap.MainScrollRect.transform.childCount;
 		// Small picker child i shows part i + 15; child 0 is the default part slot, whose sprite
 		// is set for each drone.

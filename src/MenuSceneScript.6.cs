@@ -4,9 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.Advertisements;
 using System;
-using Security;
 using UnityEngine.Events;
-using Stores;
 
 public partial class MenuSceneScript : MonoBehaviour
 {

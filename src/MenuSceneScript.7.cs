@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using System;
 using UnityEngine.Advertisements;
-using Stores;
 
 //This class contains menu scene
 public partial class MenuSceneScript : MonoBehaviour {
