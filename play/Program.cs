@@ -29,6 +29,7 @@ public static class Program
             double now = clock.Elapsed.TotalSeconds;
             Engine.Step((float)(now - last));
             last = now;
+            if (Engine.QuitRequested) break;
             Thread.Sleep(15);
             if (now < waitUntil) continue;
             string line;

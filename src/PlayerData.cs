@@ -544,10 +544,9 @@ public static class PlayerData
     public static void DecrementBatteryChargeOnBattle()
     {
         CheckRefreshBatteryStatus();
-        int cells = ChargedCells;
-        if (cells >= MaxChargedCells)
+        ChargedCells = Math.Max(0, ChargedCells - SelectedDrone.batteryChargePerBattle);
+        if (ChargedCells < MaxChargedCells && NextCellRechargeTime <= 0)
             NextCellRechargeTime = ToUnixTime(DateTime.Now) + CellRechargeSeconds;
-        ChargedCells = Math.Max(0, cells - SelectedDrone.batteryChargePerBattle);
     }
 
     /// <summary>Gives back one cell per recharge time passed since NextCellRechargeTime, up to MaxChargedCells.</summary>

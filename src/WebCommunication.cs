@@ -42,6 +42,7 @@ public class WebCommunication : MonoBehaviour
     public string serverHostsURL = baseURL + "server_hosts.php";
     public string countryURL = baseURL + "country.php";
     public string videoAdsWeightsURL = baseURL + "video_ads_weights.php";
+    public string facebookFriendsURL = baseURL + "facebook_friends.php";
 
     // TCP game server host, from GetServerHosts
     public string ServerHost;

@@ -41,6 +41,7 @@ public sealed class PlayerRecord
     /// <summary>Delivery details sent for a special weekly prize.</summary>
     public string PrizeAddress { get; set; } = "";
     public long RegisteredAt { get; set; }
+    public string FacebookId { get; set; }
 }
 
 public sealed class PlayerTable

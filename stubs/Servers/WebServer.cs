@@ -39,7 +39,7 @@ public sealed class WebServer
     {
         Port = port;
         table = new PlayerTable(Env("GAME_SERVER_DATA", "server-data/players.json"));
-        version = Env("GAME_VERSION", PlayerDataVersion.ToString(CultureInfo.InvariantCulture));
+        version = Env("GAME_VERSION", PlayerData.version.ToString(CultureInfo.InvariantCulture));
         translationsDir = Environment.GetEnvironmentVariable("GAME_TRANSLATIONS_DIR");
         imagesDir = Environment.GetEnvironmentVariable("GAME_WEEKLY_IMAGES_DIR");
         serverHosts = Env("GAME_SERVER_HOST", "127.0.0.1");
@@ -47,12 +47,9 @@ public sealed class WebServer
         adsWeights = Env("GAME_VIDEO_ADS_WEIGHTS", "1_1");
         dailyPrizes = Env("GAME_DAILY_PRIZES", "2500_1500_1000").Split('_').Select(int.Parse).ToArray();
         weeklyPrizes = Env("GAME_WEEKLY_PRIZES", "10000_5000_2500").Split('_');
-        startCells = int.Parse(Env("GAME_START_CELLS", "10"), CultureInfo.InvariantCulture); // PlayerData.MaxChargedCells
+        startCells = int.Parse(Env("GAME_START_CELLS", PlayerData.MaxChargedCells.ToString(CultureInfo.InvariantCulture)), CultureInfo.InvariantCulture);
         listener.Prefixes.Add($"http://127.0.0.1:{port}/");
     }
-
-    /// <summary>The client's PlayerData.version (src/PlayerData.cs), answered by version.php unless GAME_VERSION says otherwise.</summary>
-    public const byte PlayerDataVersion = 1;
 
     public void Start()
     {
@@ -295,6 +292,16 @@ public sealed class WebServer
                     p.PrizeAddress = $"place {a["place"]}: {a["name"]}, {a["address"]}, {a["email"]}, {a["phone"]}";
                     table.Save();
                     return p.Id.ToString(CultureInfo.InvariantCulture);
+                }
+
+            case "facebook_friends.php":
+                {
+                    // Keeps the player's Facebook id; answers the friends who have an account.
+                    if (me == null) return "2";
+                    if (!string.IsNullOrEmpty(a["fb_id"])) { me.FacebookId = a["fb_id"]; table.Save(); }
+                    var friends = new HashSet<string>((a["friends"] ?? "").Split(',', StringSplitOptions.RemoveEmptyEntries));
+                    return string.Join("\n", table.Players.Where(p => p.FacebookId != null && friends.Contains(p.FacebookId))
+                        .Select(p => $"{p.FacebookId}\t{p.Name}\t{p.Rank}\t{p.Id}"));
                 }
         }
         return null;

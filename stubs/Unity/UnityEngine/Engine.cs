@@ -107,6 +107,7 @@ namespace UnityEngine
             Input.Reset();
             SceneManager.ClearHandlers();
             Resources.Clear();
+            Physics2D.ResetState();
             reported.Clear();
             ExceptionCount = 0;
             QuitRequested = false;
@@ -308,23 +309,26 @@ namespace UnityEngine
 
         // ---- messages ----
 
-        static readonly Dictionary<(Type, string, bool), MethodInfo> methods = new Dictionary<(Type, string, bool), MethodInfo>();
+        static readonly Dictionary<(Type, string, bool), (MethodInfo method, bool takesArg)> methods =
+            new Dictionary<(Type, string, bool), (MethodInfo, bool)>();
 
-        static MethodInfo Method(Type type, string name, bool hasArg)
+        // The most derived method of that name (private ones too) taking no argument, or one when the message has one.
+        static (MethodInfo method, bool takesArg) Method(Type type, string name, bool hasArg)
         {
             var key = (type, name, hasArg);
             if (methods.TryGetValue(key, out var found)) return found;
-            for (var t = type; found == null && !Object.IsEngineBase(t); t = t.BaseType)
-                found = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                    .FirstOrDefault(m => m.Name == name && !m.IsGenericMethodDefinition && m.GetParameters().Length <= (hasArg ? 1 : 0));
-            return methods[key] = found;
+            MethodInfo m = null;
+            for (var t = type; m == null && !Object.IsEngineBase(t); t = t.BaseType)
+                m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+                    .FirstOrDefault(x => x.Name == name && !x.IsGenericMethodDefinition && x.GetParameters().Length <= (hasArg ? 1 : 0));
+            return methods[key] = (m, m != null && m.GetParameters().Length == 1);
         }
 
         internal static object Call(MonoBehaviour mb, string message, object arg = null, bool hasArg = false)
         {
-            var m = Method(mb.GetType(), message, hasArg);
+            var (m, takesArg) = Method(mb.GetType(), message, hasArg);
             if (m == null) return null;
-            try { return m.Invoke(mb, m.GetParameters().Length == 0 ? null : new[] { arg }); }
+            try { return m.Invoke(mb, takesArg ? new[] { arg } : null); }
             catch (TargetInvocationException e) { Report(e.InnerException ?? e, mb.GetType().Name + "." + message); }
             catch (Exception e) { Report(e, mb.GetType().Name + "." + message); }
             return null;

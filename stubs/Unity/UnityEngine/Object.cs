@@ -61,19 +61,14 @@ namespace UnityEngine
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object =>
             (T)Clone(original, parent, true, position, rotation);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, parent, false, default, default);
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
-        {
-            T copy = (T)Clone(original, null, false, default, default);
-            GameObject go = copy as GameObject ?? (copy as Component)?.go;
-            go?.tr.SetParent(parent, worldPositionStays);
-            return copy;
-        }
+        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object =>
+            (T)Clone(original, parent, false, default, default, worldPositionStays);
         public static Object Instantiate(Object original) => Clone(original, null, false, default, default);
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Clone(original, null, true, position, rotation);
 
         static readonly MethodInfo memberwiseClone = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
 
-        static Object Clone(Object original, Transform parent, bool place, Vector3 position, Quaternion rotation)
+        static Object Clone(Object original, Transform parent, bool place, Vector3 position, Quaternion rotation, bool worldStays = false)
         {
             if (IsDead(original)) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject source = original as GameObject ?? (original as Component)?.go;
@@ -88,13 +83,13 @@ namespace UnityEngine
             GameObject copy = CopyHierarchy(source, null, map);
             copy.name = source.name + "(Clone)";
             copy.tr.CopyLocal(source.tr);
-            if (parent == null)
+            if (parent == null || worldStays)
             {
                 copy.tr.localRotation = source.tr.rotation;
                 copy.tr.localScale = source.tr.lossyScale;
                 copy.tr.localPosition = source.tr.position;
             }
-            else copy.tr.SetParent(parent, false);
+            if (parent != null) copy.tr.SetParent(parent, worldStays);
             foreach (var pair in map)
                 if (pair.Key is Component c && !(c is Transform)) CopyFields(c, (Component)pair.Value, map);
             foreach (var pair in map)
