@@ -1,27 +1,82 @@
 using System;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Runtime.CompilerServices;
+using System.Threading;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 // Every test starts from an empty engine and a new player, with its saved data in a folder of its own run.
-public abstract class GameTest
+public abstract class GameTest : IDisposable
 {
+    protected static readonly string DataDir = Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId);
+    Servers.WebServer web;
+
     [ModuleInitializer]
     internal static void UseTemporaryDataFolder()
     {
-        string dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId);
-        Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir);
+        Environment.SetEnvironmentVariable("GAME_DATA_DIR", DataDir);
+        // No web service unless a test starts one: a closed port on this machine.
+        Environment.SetEnvironmentVariable("GAME_WEB_URL", "http://127.0.0.1:" + FreePort() + "/");
     }
 
     protected GameTest()
     {
         Engine.Reset();
+        BuildList.Register();
         PlayerPrefs.DeleteAll();
         PlayerData.CheckPlayerPrefs();
     }
 
+    public virtual void Dispose()
+    {
+        Engine.Reset();
+        if (web != null) web.Stop();
+    }
+
+    static int FreePort()
+    {
+        var l = new TcpListener(IPAddress.Loopback, 0);
+        l.Start();
+        int port = ((IPEndPoint)l.LocalEndpoint).Port;
+        l.Stop();
+        return port;
+    }
+
+    /// <summary>Starts the web service stand-in on a free loopback port with an empty player table, and points the game at it.</summary>
+    protected void StartWebService()
+    {
+        int port = FreePort();
+        Environment.SetEnvironmentVariable("GAME_SERVER_DATA", Path.Combine(DataDir, "web-" + port, "players.json"));
+        web = new Servers.WebServer(port);
+        web.Start();
+        Environment.SetEnvironmentVariable("GAME_WEB_URL", "http://127.0.0.1:" + port + "/");
+    }
+
+    /// <summary>Loads a scene of the start's build list and runs its first frame.</summary>
+    protected static void Load(string scene)
+    {
+        SceneManager.LoadScene(scene);
+        Engine.Step(0.02f);
+    }
+
+    /// <summary>Runs frames of game time.</summary>
     protected static void Run(float seconds, float frame = 0.02f)
     {
         for (float t = 0; t < seconds; t += frame) Engine.Step(frame);
+    }
+
+    /// <summary>Runs frames until the condition holds (web replies arrive in real time), at most 10 s of real time.</summary>
+    protected static bool RunUntil(Func<bool> condition, float frame = 0.02f)
+    {
+        var until = DateTime.UtcNow.AddSeconds(10);
+        while (!condition())
+        {
+            if (DateTime.UtcNow > until) return false;
+            Engine.Step(frame);
+            Thread.Sleep(2);
+        }
+        return true;
     }
 }
