@@ -9,19 +9,23 @@ using Object = UnityEngine.Object;
 // and the texts a screen shows. Every other serialized field the code only uses gets a placeholder from the engine.
 public static class BuildList
 {
+    // The project's layers beside the engine's named ones: the AI's border sensors, and the crates' hook ring and
+    // bottom. The sensors do not see ropes or the crates' rings (the project's collision matrix).
+    const int SensorLayer = 10, CratePartsLayer = 9;
+
     public static void Register()
     {
+        Physics2D.IgnoreLayerCollision(SensorLayer, CratePartsLayer);
+        Physics2D.IgnoreLayerCollision(SensorLayer, LayerMask.NameToLayer("Rope"));
         Engine.RegisterScene("Splash", 0, Splash);
         Engine.RegisterScene("Tutorial_0", 1, () => Tutorial(0));
         Engine.RegisterScene("Tutorial_1", 2, () => Tutorial(1));
         Engine.RegisterScene("Tutorial_2", 3, () => Tutorial(2));
         Engine.RegisterScene("MenuScene", 4, MenuScene);
-        // No code names build index 5.
+        // No code names build index 5. The four arenas share one plain layout (the level takes its arena from the
+        // scene's name).
         for (int map = 0; map < 4; map++)
-        {
-            int mapId = map;
-            Engine.RegisterScene("PlayScene_" + mapId, 6 + mapId, () => PlayScene(mapId));
-        }
+            Engine.RegisterScene("PlayScene_" + map, 6 + map, PlayScene);
     }
 
     // ---------------------------------------------------------------- Splash
@@ -140,18 +144,18 @@ public static class BuildList
         m.btnOverallLeaderboard.onClick.AddPersistentListener(m.ShowLeaderBoard);
         m.btnShowWeeklyRules = Add<Button>("btnShowWeeklyRules", Obj("weeklyRules", boards));
         m.overallLeaderBoardParent = Obj("overallLeaderBoard", boards);
-        m.leaderBoardController = Add<LeaderBoardScrollerController>("leaderBoardScrollview", m.overallLeaderBoardParent);
+        m.leaderBoardController = Board("leaderBoardScrollview", m.overallLeaderBoardParent);
         m.leaderBoardScrollview = m.leaderBoardController.gameObject;
         m.leaderBoardScrollview.AddComponent<ScrollRect>();
         m.dailyLeaderBoardParent = Obj("dailyLeaderBoard", boards, false);
         Parts(m, m.dailyLeaderBoardParent, "txtDailyRemainingTime", "txtMyDailyRank");
         m.dailyRanklistPrizes = Labels(m.dailyLeaderBoardParent, "dailyPrize", 3);
-        m.dailyLeaderBoardController = Add<LeaderBoardScrollerController>("dailyLeaderBoardScrollview", m.dailyLeaderBoardParent);
+        m.dailyLeaderBoardController = Board("dailyLeaderBoardScrollview", m.dailyLeaderBoardParent);
         m.dailyLeaderBoardScrollview = m.dailyLeaderBoardController.gameObject;
         m.dailyLeaderBoardScrollview.AddComponent<ScrollRect>();
         m.weeklyLeaderBoardParent = Obj("weeklyLeaderBoard", boards, false);
         Parts(m, m.weeklyLeaderBoardParent, "txtWeeklyRemainingTime", "txtMyWeeklyRank");
-        m.weeklyLeaderBoardController = Add<LeaderBoardScrollerController>("weeklyLeaderBoardScrollview", m.weeklyLeaderBoardParent);
+        m.weeklyLeaderBoardController = Board("weeklyLeaderBoardScrollview", m.weeklyLeaderBoardParent);
         m.weeklyLeaderBoardScrollview = m.weeklyLeaderBoardController.gameObject;
         m.weeklyLeaderBoardScrollview.AddComponent<ScrollRect>();
         m.weeklyRewardNormalParent = Obj("weeklyRewardNormal", m.weeklyLeaderBoardParent);
@@ -281,6 +285,7 @@ public static class BuildList
         m.mapsWindowLoadingText = Label(maps, "txtMapsLoading", "").gameObject;
         Parts(m, maps, "txtMapsPowerUpsMapsPreview", "txtMapsPowerUpsRespawnMapsPreview", "txtMapsCratesMapsPreview",
               "txtMapsCratesRespawnMapsPreview", "mapPreviewImage");
+        m.mapPreviewImage.gameObject.AddComponent<BetweenScale>(); // the preview grows when a map is tapped
         m.allMapsProgressImages = new Image[4];
         m.txtsMapsThresholds = new Text[4];
         m.txtsMapsUnlockBonuses = new Text[4];
@@ -311,6 +316,8 @@ public static class BuildList
         Parts(m, friends, "btnFBConnect", "txtFacebookLoading", "barFacebookLoading", "btnFriendsWindowRefresh",
               "btnFriendsWindowInvite", "noFriendsText", "txtFriendsAutoRefresh");
         m.btnFBConnect.AddComponent<Button>();
+        Label(m.btnFBConnect, "txtFBConnect", "Connect").gameObject.AddComponent<UI_Translator>().key = "key_facebook_connect";
+        Label(m.noFriendsText, "txtNoFriends", "None of your friends plays yet: invite them!");
         m.btnFriendsWindowRefresh.AddComponent<Button>();
         m.friendsScroller = Obj("friendsScroller", friends);
         m.facebookItems = new UIFacebookFriendItem[10];
@@ -386,18 +393,533 @@ public static class BuildList
                                         "tutorialPowerUpHandOne", "tutorialPowerUpHandTwo", "tutorialPowerUpHandThree",
                                         "powerUpTutorialHintOne", "powerUpTutorialHintTwo" })
             typeof(MenuSceneScript).GetField(hint).SetValue(m, Obj(hint, canvas, false));
+        // The chest hand: the hand and (child 1) the "tap" hint that hides once the chest is tapped.
+        Obj("hand", m.unlockedChestHand);
+        Obj("tapHint", m.unlockedChestHand);
     }
 
     // ---------------------------------------------------------------- Tutorials and duels
 
+    // The arena: my drone starts on the left (side 0) over its zone, the opponent on the right over its own; the
+    // crates wait between them, the batteries and power-up pickups above.
+    static readonly Vector2 leftStart = new Vector2(0f, 10f), rightStart = new Vector2(16f, 10f);
+    static readonly Vector2 leftZone = new Vector2(-4f, 6f), rightZone = new Vector2(20f, 6f);
+    static readonly Vector2[] crateSpawns = { new Vector2(4f, 6f), new Vector2(8f, 6f), new Vector2(12f, 6f) };
+    static readonly Vector2[] powerUpSpawns = { new Vector2(8f, 15f), new Vector2(8f, 10f) };
+
+    /// <summary>Tutorial_0: the player's drone alone (hover, steer, hook and deliver a crate). Tutorial_1 and _2: a
+    /// duel against Trainer Carl / Trainer Joe with the tutorial's hints.</summary>
     static void Tutorial(int stage)
     {
-        MainCamera(6f);
+        var canvas = Canvas();
+        if (stage > 0)
+        {
+            var duel = Battle(canvas);
+            var hints = Add<TutorialScript>("TutorialScript");
+            hints.tutorialStage = stage;
+            hints.playerScript = duel.myDrone;
+            hints.hookScript = duel.myDrone.hookScript;
+            duel.myDrone.isUsingFlyingPoints = true;
+            TutorialScreens(hints, canvas);
+            if (stage == 1)
+            {
+                // Trainer Carl: the arrows to the crate, then to the zone.
+                hints.carlTutorialArrow_one = Obj("carlTutorialArrow_one", canvas);
+                Label(hints.carlTutorialArrow_one, "txtHint", "Hook a crate");
+                hints.carlTutorialArrow_two = Obj("carlTutorialArrow_two", canvas, false);
+                Label(hints.carlTutorialArrow_two, "txtHint", "Bring it to your zone");
+                hints.bubble_0 = hints.bubble_1 = hints.bubble_2 = hints.rocketHint = None<GameObject>();
+            }
+            else
+            {
+                // Trainer Joe: the stun and rocket hints over him, and where the lesson's pickup appears.
+                hints.carlTutorialArrow_one = hints.carlTutorialArrow_two = None<GameObject>();
+                hints.bubble_0 = Obj("bubble_0", duel.opponentDrone, false);
+                Label(hints.bubble_0, "txtHint", "Tap Joe to stun him");
+                hints.bubble_1 = Obj("bubble_1", duel.opponentDrone, false);
+                Label(hints.bubble_1, "txtHint", "Stunned!");
+                hints.bubble_2 = Obj("bubble_2", duel.opponentDrone, false);
+                Label(hints.bubble_2, "txtHint", "Stunned again!");
+                hints.rocketHint = Obj("rocketHint", canvas, false);
+                Label(hints.rocketHint, "txtHint", "Tap the rocket to fire it at Joe");
+                hints.powerUpSpawnPosition = powerUpSpawns[1];
+            }
+            return;
+        }
+
+        var prefabs = Prefabs();
+        var drone = Drone("helicopterPlayer", new Vector2(0f, 2f), 0, prefabs);
+        drone.isUsingFlyingPoints = true;
+        Hud(canvas, "HUD", drone);
+        var level = Add<LevelManagerScript>("LevelManager");
+        level.myDrone = drone;
+        level.opponentDrone = None<ControlScript>();
+        LevelScreens(level, canvas);
+        FollowingCamera(drone);
+
+        // The lesson: hover in the circle (trigger 0) while the digits count down, then fly to the side (trigger 1),
+        // then the crate and its zone appear.
+        var t = Add<TutorialScript>("TutorialScript");
+        t.tutorialStage = 0;
+        t.playerScript = drone;
+        t.hookScript = drone.hookScript;
+        var landmark = t.gameObject.AddComponent<CircleCollider2D>();
+        landmark.isTrigger = true;
+        landmark.offset = new Vector2(0f, 6f);
+        landmark.radius = 1.5f;
+        landmark.enabled = false;
+        var side = t.gameObject.AddComponent<BoxCollider2D>();
+        side.isTrigger = true;
+        side.offset = new Vector2(10f, 6f);
+        side.size = new Vector2(2f, 4f);
+        side.enabled = false;
+        t.digits = new Sprite[4];
+        t.circleLandmark = Obj("circleLandmark", t, false);
+        t.tapAndHold = Obj("tapAndHold", canvas, false);
+        Label(t.tapAndHold, "txtHint", "Tap and hold to fly up to the circle");
+        t.arrowUp = Obj("arrowUp", canvas, false);
+        t.xSign = Add<SpriteRenderer>("xSign", t.circleLandmark);
+        t.sprAccelerometer = Obj("sprAccelerometer", canvas, false);
+        Label(t.sprAccelerometer, "txtHint", "Tilt the phone to steer");
+        t.sideArrow = Obj("sideArrow", canvas, false);
+        Label(t.sideArrow, "txtHint", "Fly to the side");
+        t.batteries = Obj("batteries", null, false);
+        for (int i = 0; i < 4; i++)
+            Battery(t.batteries, i, new Vector2(3f + 2f * i, 6f));
+        t.zoomIcon = Obj("zoomIcon", canvas);
+        t.bigArrow = Obj("bigArrow", canvas);
+        Label(t.bigArrow, "txtHint", "Hook the crate and bring it to the zone");
+        t.crate = Crate(new Vector2(14f, 2f)).gameObject;
+        t.crate.name = "crate_0";
+        t.crateZone = Zone(0, new Vector2(2f, 1f)).gameObject;
+        TutorialScreens(t, canvas);
     }
 
-    static void PlayScene(int map)
+    /// <summary>The end screen of a tutorial (its numbers roll, its button goes on) and the loading screens.</summary>
+    static void TutorialScreens(TutorialScript t, RectTransform canvas)
     {
-        MainCamera(6f);
+        t.endScreen = Obj("endScreen", canvas, false);
+        Label(t.endScreen, "txtWellDone", "Well done!");
+        t.txtBatteries = Rolling(t.endScreen, "txtBatteries").GetComponent<RollingNumberEffect>();
+        t.txtCrates = Rolling(t.endScreen, "txtCrates").GetComponent<RollingNumberEffect>();
+        t.loadingScreen = Obj("loadingScreen", canvas, false);
+        Label(t.loadingScreen, "txtLoading", "Loading...");
+        t.loadingScreenIpad = Obj("loadingScreenIpad", canvas, false);
+        // Flying points and crates of the tutorials, from the delivery to the HUD.
+        var flying = Add<TutorialCollectables>("TutorialCollectables");
+        flying.batteries = new Transform[5];
+        flying.crates = new Transform[5];
+        for (int i = 0; i < 5; i++)
+        {
+            flying.batteries[i] = Obj("flyingBattery " + i, flying, false).transform;
+            flying.crates[i] = Obj("flyingCrate " + i, flying, false).transform;
+        }
+    }
+
+    /// <summary>PlayScene_0..3: a duel, online or against the AI (the AI drone is destroyed for online duels).</summary>
+    static void PlayScene()
+    {
+        Battle(Canvas());
+    }
+
+    /// <summary>
+    /// A duel arena: the two drones with their HUDs, the level (crates, batteries, pickups, end and pause menus),
+    /// the intro, the power-ups with their HUD slots and effects, the AI pilot of the opponent, the two zones.
+    /// </summary>
+    static LevelManagerScript Battle(RectTransform canvas)
+    {
+        var prefabs = Prefabs();
+        var me = Drone("helicopterLeft", leftStart, 0, prefabs);
+        var opponent = Drone("helicopterRight", rightStart, 1, prefabs);
+        var leftHud = Hud(canvas, "leftHUD", me);
+        var rightHud = Hud(canvas, "rightHUD", opponent);
+        var camera = FollowingCamera(me);
+        Zone(0, leftZone);
+        Zone(1, rightZone);
+
+        var level = Add<LevelManagerScript>("LevelManager");
+        level.myDrone = me;
+        level.opponentDrone = opponent;
+        LevelScreens(level, canvas);
+        level.cratePrefab = Crate(Vector2.zero, prefabs).gameObject;
+        level.crateSpawnPoints = new Transform[crateSpawns.Length];
+        for (int i = 0; i < crateSpawns.Length; i++)
+            level.crateSpawnPoints[i] = Point("crateSpawn " + i, crateSpawns[i]);
+        level.powerUpPrefab = PowerUpPickup(prefabs);
+        level.powerUpSpawnPoints = new Transform[powerUpSpawns.Length];
+        for (int i = 0; i < powerUpSpawns.Length; i++)
+            level.powerUpSpawnPoints[i] = Point("powerUpSpawn " + i, powerUpSpawns[i]);
+        var batteries = Obj("batteries");
+        level.levelCollectables = new GameObject[6];
+        for (int i = 0; i < level.levelCollectables.Length; i++)
+            level.levelCollectables[i] = Battery(batteries, i, new Vector2(2f + 2.4f * i, 14f));
+        level.rotatingPlatform = None<Transform>();
+
+        // The intro: names slide in, the countdown, then the HUDs fade in and the match starts.
+        var intro = Add<IntroBattleScript>("IntroBattle", canvas, false);
+        intro.levelManagerScript = level;
+        intro.baParent = Tween<BetweenAlpha>(intro.gameObject);
+        intro.rectLeft = (RectTransform)Obj("leftName", intro).transform;
+        intro.rectRight = (RectTransform)Obj("rightName", intro).transform;
+        intro.bpLeftName = Tween<BetweenPosition>(intro.rectLeft.gameObject);
+        intro.bpRightName = Tween<BetweenPosition>(intro.rectRight.gameObject);
+        intro.txtLeftName = Label(intro.rectLeft, "txtLeftName", "");
+        intro.txtLeftRank = Label(intro.rectLeft, "txtLeftRank", "");
+        intro.txtRightName = Label(intro.rectRight, "txtRightName", "");
+        intro.txtRightRank = Label(intro.rectRight, "txtRightRank", "");
+        intro.txtFlooredTime = Label(intro, "txtFlooredTime", "");
+        intro.baFlooredText = Tween<BetweenAlpha>(intro.txtFlooredTime.gameObject);
+        intro.bsFlooredText = Tween<BetweenScale>(intro.txtFlooredTime.gameObject);
+        intro.leftHUDCanvasGroup = leftHud.gameObject.AddComponent<CanvasGroup>();
+        intro.rightHUDCanvasGroup = rightHud.gameObject.AddComponent<CanvasGroup>();
+        intro.baLeftHUD = Tween<BetweenAlpha>(leftHud.gameObject);
+        intro.baRightHUD = Tween<BetweenAlpha>(rightHud.gameObject);
+
+        var manager = PowerUps(canvas, camera, leftHud, rightHud, prefabs);
+
+        // The AI pilot of the opponent: its sensors on the four sides, the portals it may jump to.
+        var ai = opponent.gameObject.AddComponent<AI_Navigation>();
+        ai.controlScript = opponent;
+        ai.attachedRigidbody = opponent.attachedRigidbody;
+        ai.crateZoneCoordinates = rightZone;
+        ai.ignoredAvoidColliders = new System.Collections.Generic.List<Collider2D>();
+        ai.borderColliders = Obj("borderColliders", opponent);
+        foreach (BorderCollision border in Enum.GetValues(typeof(BorderCollision)))
+        {
+            var sensor = Add<ColliderNotifier>("border" + border, ai.borderColliders);
+            sensor.gameObject.layer = SensorLayer;
+            sensor.navScipt = ai;
+            sensor.borderType = border;
+            var box = sensor.gameObject.AddComponent<BoxCollider2D>();
+            box.isTrigger = true;
+            bool vertical = border == BorderCollision.Top || border == BorderCollision.Bottom;
+            box.size = vertical ? new Vector2(2f, 0.4f) : new Vector2(0.4f, 2f);
+            box.offset = border == BorderCollision.Top ? new Vector2(0f, 1.2f) : border == BorderCollision.Bottom ? new Vector2(0f, -1.2f)
+                       : border == BorderCollision.Left ? new Vector2(-1.4f, 0f) : new Vector2(1.4f, 0f);
+        }
+        ai.portalJumps = Children(manager.myPortalsParent);
+        ai.enemyPortalJumps = Children(manager.enemyPortalsParent);
+        Add<PolyNav2D>("PolyNav2D");
+        return level;
+    }
+
+    /// <summary>The level's timer, messages, game-over menu (with its result) and pause menu.</summary>
+    static void LevelScreens(LevelManagerScript level, RectTransform canvas)
+    {
+        level.txtTimer = Label(canvas, "txtTimer", "");
+        level.messagesParent = Add<RectTransform>("messages", canvas);
+        level.GameOveMenu = Obj("GameOverMenu", canvas, false);
+        level.txtResolution = Label(Obj("resolution", level.GameOveMenu), "txtResolution", "");
+        level.confetti = Obj("confetti", level.GameOveMenu, false);
+        level.pauseMenu = Obj("pauseMenu", canvas, false);
+        Label(level.pauseMenu, "txtPaused", "Paused");
+    }
+
+    /// <summary>The main camera following the player's drone, with two parallax layers.</summary>
+    static CameraScript FollowingCamera(ControlScript drone)
+    {
+        var cam = MainCamera(6f);
+        var follow = cam.gameObject.AddComponent<CameraScript>();
+        follow.helicopter = drone.transform;
+        follow.transform.position = new Vector3(drone.transform.position.x, drone.transform.position.y, -10f);
+        follow.layerOne = Obj("layerOne");
+        follow.layerTwo = Obj("layerTwo");
+        follow.movingLayers = new System.Collections.Generic.List<PralaxLayerScript>();
+        foreach (var layer in new[] { follow.layerOne, follow.layerTwo })
+        {
+            var parallax = layer.AddComponent<PralaxLayerScript>();
+            parallax.layerToMove = layer.transform;
+            parallax.speedRatio = layer == follow.layerOne ? 0.5f : 0.25f;
+            follow.movingLayers.Add(parallax);
+        }
+        return follow;
+    }
+
+    /// <summary>
+    /// A drone: its body, the four parts the drone profile is drawn with ("helicopter": core, Body, base, landing),
+    /// the stun target and hand, its health bar, the rope with the hook at its end, and the prefabs of its
+    /// propellers, jets and rockets.
+    /// </summary>
+    static ControlScript Drone(string name, Vector2 position, byte zone, Transform prefabs)
+    {
+        var drone = Add<ControlScript>(name);
+        drone.tag = "Player";
+        drone.transform.position = position;
+        drone.zoneID = zone;
+        drone.attachedRigidbody = drone.gameObject.AddComponent<Rigidbody2D>();
+        drone.attachedAudioSource = drone.gameObject.AddComponent<AudioSource>();
+        drone.droneSpritesParent = Obj("helicopter", drone).transform;
+        foreach (string part in new[] { "helicopterCore", "Body", "helicopterBase" })
+        {
+            var go = Obj(part, drone.droneSpritesParent);
+            go.AddComponent<SpriteRenderer>();
+            go.AddComponent<PolygonCollider2D>();
+        }
+        Obj("helicopterLanding", drone.droneSpritesParent).AddComponent<BoxCollider2D>();
+        drone.propellerPrefab = Prefab("propellerPrefab", prefabs);
+        drone.propellerPrefab.AddComponent<Animator>();
+        Add<SpriteRenderer>("blades", drone.propellerPrefab);
+        Add<SpriteRenderer>("hub", drone.propellerPrefab);
+        drone.jetEngineCollPrefab = Prefab("jetEngineCollPrefab", prefabs);
+        for (int i = 0; i < 2; i++)
+            Add<PolygonCollider2D>("propellerJet " + i, drone.jetEngineCollPrefab);
+        drone.jetEnginePrefab = Prefab("jetEnginePrefab", prefabs);
+        drone.jetEnginePrefab.AddComponent<ParticleSystem>();
+
+        var stunTarget = Add<CircleCollider2D>("StuntTarget", drone, false);
+        stunTarget.gameObject.layer = LayerMask.NameToLayer("StuntCollider");
+        stunTarget.isTrigger = true;
+        Obj("StunHand", drone, false);
+        drone.stunEffect = Obj("stunEffect", drone, false);
+        drone.turretGun = Obj("turretGun", drone, false);
+        drone.txtTurretAmmo = Add<TextMesh>("txtTurretAmmo", drone.turretGun);
+        drone.droneHUD = Obj("droneHUD", drone);
+        drone.healthBarImage = Add<Image>("healthBar", drone.droneHUD);
+        drone.shieldBarImage = Add<Image>("shieldBar", drone.droneHUD);
+
+        // The rope: links hanging from the drone, the hook last; its colliders grow while a crate hangs on it.
+        var rope = Add<RopeScript>("rope", drone);
+        rope.helicopter = drone.attachedRigidbody;
+        rope.ropeElements = new Transform[5];
+        for (int i = 0; i < rope.ropeElements.Length; i++)
+        {
+            var link = Obj(i < rope.ropeElements.Length - 1 ? "chain " + i : "hook", rope);
+            link.layer = LayerMask.NameToLayer("Rope");
+            link.transform.position = position + new Vector2(0f, -0.3f - 0.26f * i);
+            link.AddComponent<Rigidbody2D>();
+            link.AddComponent<HingeJoint2D>();
+            rope.ropeElements[i] = link.transform;
+        }
+        var hookObject = rope.ropeElements[rope.ropeElements.Length - 1].gameObject;
+        hookObject.AddComponent<SpriteRenderer>();
+        var hookCollider = hookObject.AddComponent<CircleCollider2D>();
+        hookCollider.isTrigger = true;
+        hookCollider.radius = 0.12f;
+        rope.colliders = new[] { hookCollider };
+        var hook = hookObject.AddComponent<HookScript>();
+        hook.rs = rope;
+        hook.controlScript = drone;
+        hook.attachedRigidbody = hookObject.GetComponent<Rigidbody2D>();
+        Obj("hookTarget", hook);
+        drone.hookScript = hook;
+        return drone;
+    }
+
+    /// <summary>A drone's HUD: its crates and points during the duel, its end-of-duel panel.</summary>
+    static PlayerHUDScript Hud(RectTransform canvas, string name, ControlScript drone)
+    {
+        var hud = Add<PlayerHUDScript>(name, canvas);
+        hud.controlScript = drone;
+        hud.inGameHUDParent = Add<RectTransform>("inGameHUD", hud);
+        drone.txtDeliveredCrates = Label(hud.inGameHUDParent, "txtDeliveredCrates", "");
+        drone.txtPoints = Label(hud.inGameHUDParent, "txtPoints", "");
+
+        var end = Obj("endGameHUD", hud, false);
+        hud.endGameHUD = end;
+        hud.endGameParentOne = end;
+        hud.txtEndGameName = Label(end, "txtEndGameName", "");
+        hud.endGameDeathsIcon = Obj("deathsIcon", end, false);
+        hud.txtEndGameDeaths = Rolling(end, "txtEndGameDeaths");
+        hud.txtEndGameDeaths.gameObject.SetActive(false);
+        hud.rlnEndGameDeaths = hud.txtEndGameDeaths.GetComponent<RollingNumberEffect>();
+        hud.endGameCratesIcon = Obj("cratesIcon", end, false);
+        hud.txtEndGameDeliveredCrates = Rolling(end, "txtEndGameDeliveredCrates");
+        hud.txtEndGameDeliveredCrates.gameObject.SetActive(false);
+        hud.rlnEndGameDeliveredCrates = hud.txtEndGameDeliveredCrates.GetComponent<RollingNumberEffect>();
+        hud.imgWinnerCrates = Add<Image>("imgWinnerCrates", end, false);
+        hud.endGameRankIcon = Obj("rankIcon", end, false);
+        var rank = Rolling(end, "txtEndGameGainedRank");
+        rank.gameObject.SetActive(false);
+        hud.rlnEndGameGainedRank = rank.GetComponent<RollingNumberEffect>();
+        hud.rlnWinnerRewardAmount = Rolling(Obj("winnerReward", end, false), "txtWinnerReward").GetComponent<RollingNumberEffect>();
+        hud.menuButton = Obj("menuButton", end, false);
+        hud.skipButton = Obj("skipButton", end);
+        return hud;
+    }
+
+    /// <summary>
+    /// The power-ups: two HUD slots on each side (image, fill, tap sign, cooldown), the pickups' effects (particles,
+    /// force fields, bullets, TNT), the rocket and gun locks, and the portals of the map view.
+    /// </summary>
+    static PowerUpsManager PowerUps(RectTransform canvas, CameraScript camera, PlayerHUDScript leftHud, PlayerHUDScript rightHud, Transform prefabs)
+    {
+        var manager = Add<PowerUpsManager>("PowerUpsManager");
+        manager.cameraScript = camera;
+        manager.allPowerUpSprites = new Sprite[16];
+        manager.leftPowerUpImages = Slots(leftHud.inGameHUDParent, out manager.leftButtonStateManagers);
+        manager.rightPowerUpImages = Slots(rightHud.inGameHUDParent, out manager.rightButtonStateManagers);
+
+        manager.rocketLock = Obj("rocketLock", null, false).transform;
+        manager.machineGunLock = Obj("machineGunLock", null, false).transform;
+        manager.reverseControlIcon = Obj("reverseControlIcon", null, false).transform;
+        manager.opponentRocketHand = Obj("opponentRocketHand", canvas, false).transform;
+        manager.portalJumpMapCenter = Point("portalJumpMapCenter", new Vector2(8f, 12f));
+        manager.myPortalsParent = Portals("myPortals", "Portal");
+        manager.enemyPortalsParent = Portals("enemyPortals", "EnemyPortal");
+        manager.mapPortalHand = Obj("mapPortalHand", canvas, false);
+        manager.enemyMapPortalHand = Obj("enemyMapPortalHand", canvas, false);
+
+        // TNT: the countdown on it, then its explosion (child 1).
+        manager.tntPrefab = Prefab("tntPrefab", prefabs);
+        manager.tntPrefab.AddComponent<SpriteRenderer>();
+        Add<TextMesh>("txtCountdown", manager.tntPrefab);
+        var blast = Add<BombScript>("explosion", manager.tntPrefab, false);
+        blast.makeDamage = true;
+        blast.gameObject.AddComponent<AudioSource>();
+
+        manager.forceFields = new GameObject[2];
+        for (int i = 0; i < 2; i++)
+        {
+            manager.forceFields[i] = Obj("ForceField " + i, null, false);
+            manager.forceFields[i].tag = "ForceField";
+            manager.forceFields[i].AddComponent<SpriteRenderer>();
+        }
+        manager.bulletsParent = Obj("bullets").transform;
+        for (int i = 0; i < 10; i++)
+        {
+            var bullet = Add<Rigidbody2D>("Bullet " + i, manager.bulletsParent, false);
+            bullet.gravityScale = 0f;
+            bullet.gameObject.AddComponent<CircleCollider2D>().isTrigger = true;
+        }
+        // Each effect's pool: its particles wait inactive.
+        foreach (string pool in new[] { "healthPowerUps", "camouflagePowerUps", "magnetPowerUps", "portalJumpPowerUps", "overclockPowerUps",
+                                        "slowDownPowerUps", "reparDronesPowerUps", "damageDronesPowerUps", "enemTeleportPowerUps", "radarRingsPowerUps" })
+        {
+            var particles = new ParticleSystem[2];
+            for (int i = 0; i < particles.Length; i++)
+                particles[i] = Add<ParticleSystem>(pool + " " + i, null, false);
+            typeof(PowerUpsManager).GetField(pool).SetValue(manager, particles);
+        }
+        manager.camouflageParticle = Add<ParticleSystem>("camouflageParticle", null, false);
+
+        // The tutorial hands over the HUD.
+        var hands = Add<UIHelpScript>("UIHelp", canvas);
+        hands.onScreenHands = new RectTransform[4];
+        for (int i = 0; i < hands.onScreenHands.Length; i++)
+            hands.onScreenHands[i] = Add<RectTransform>("hand " + i, hands, false);
+        return manager;
+    }
+
+    /// <summary>Two power-up slots of a HUD: child 0 the fill, child 1 the tap sign, child 2 the cooldown, and its
+    /// frame (the code destroys the tap sign of the other side's slots and the cooldown of its own, and still asks
+    /// for child 2).</summary>
+    static Image[] Slots(RectTransform hud, out ButtonStateManager[] buttons)
+    {
+        var images = new Image[2];
+        buttons = new ButtonStateManager[2];
+        for (int i = 0; i < 2; i++)
+        {
+            images[i] = Add<Image>("powerUpSlot " + i, hud, false);
+            images[i].gameObject.AddComponent<Animator>();
+            buttons[i] = images[i].gameObject.AddComponent<ButtonStateManager>();
+            buttons[i].OnClickDown = new UnityEngine.Events.UnityEvent();
+            Add<Image>("fill", images[i]);
+            Obj("tapSign", images[i]);
+            Label(Obj("cooldown", images[i], false), "txtCooldown", "");
+            Add<Image>("frame", images[i]);
+        }
+        return images;
+    }
+
+    /// <summary>The portals of the map view (hidden until it opens).</summary>
+    static GameObject Portals(string name, string portal)
+    {
+        var parent = Obj(name, null, false);
+        for (int i = 0; i < 3; i++)
+        {
+            var p = Add<CircleCollider2D>(portal + " " + i, parent);
+            p.gameObject.layer = LayerMask.NameToLayer("PortalLayer");
+            p.transform.position = new Vector3(2f + 6f * i, 16f - 4f * (i % 2), 0f);
+        }
+        return parent;
+    }
+
+    static Transform[] Children(GameObject parent)
+    {
+        var children = new Transform[parent.transform.childCount];
+        for (int i = 0; i < children.Length; i++) children[i] = parent.transform.GetChild(i);
+        return children;
+    }
+
+    /// <summary>A crate zone: the zone's id is the number in its name.</summary>
+    static CrateZoneScript Zone(int id, Vector2 position)
+    {
+        var zone = Add<CrateZoneScript>("zone_" + id);
+        zone.tag = "CollectableZone";
+        zone.transform.position = position;
+        var box = zone.gameObject.AddComponent<BoxCollider2D>();
+        box.isTrigger = true;
+        box.size = new Vector2(2.5f, 1f);
+        return zone;
+    }
+
+    /// <summary>
+    /// A crate resting where it is: its body, the ring the hook grabs (child 0), its bottom that a zone takes
+    /// (child 1) and its countdown text.
+    /// </summary>
+    static Rigidbody2D Crate(Vector2 position, Transform parent = null)
+    {
+        var crate = Add<Rigidbody2D>(parent != null ? "cratePrefab" : "crate", parent);
+        crate.tag = "Collectable";
+        crate.transform.position = position;
+        crate.gameObject.AddComponent<SpriteRenderer>();
+        crate.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(0.8f, 0.8f);
+        var ring = Add<CircleCollider2D>("crateTop", crate);
+        ring.gameObject.layer = CratePartsLayer;
+        ring.tag = "CollectableHook";
+        ring.isTrigger = true;
+        ring.radius = 0.3f;
+        ring.offset = new Vector2(0f, 0.4f);
+        var bottom = Add<BoxCollider2D>("crateBottom", crate);
+        bottom.gameObject.layer = CratePartsLayer;
+        bottom.isTrigger = true;
+        bottom.size = new Vector2(0.6f, 0.2f);
+        bottom.offset = new Vector2(0f, -0.4f);
+        Add<TextMesh>("txtCountdown", crate);
+        crate.Sleep();
+        return crate;
+    }
+
+    /// <summary>A battery to collect (Point_N).</summary>
+    static GameObject Battery(GameObject parent, int id, Vector2 position)
+    {
+        var battery = Add<CircleCollider2D>("Point_" + id, parent);
+        battery.isTrigger = true;
+        battery.radius = 0.3f;
+        battery.transform.position = position;
+        battery.gameObject.AddComponent<SpriteRenderer>();
+        return battery.gameObject;
+    }
+
+    static GameObject PowerUpPickup(Transform prefabs)
+    {
+        var pickup = Prefab("powerUpPrefab", prefabs);
+        pickup.tag = "RandomPowerUP";
+        pickup.AddComponent<SpriteRenderer>();
+        var circle = pickup.AddComponent<CircleCollider2D>();
+        circle.isTrigger = true;
+        circle.radius = 0.4f;
+        return pickup;
+    }
+
+    static Transform Point(string name, Vector2 position)
+    {
+        var point = Obj(name).transform;
+        point.position = position;
+        return point;
+    }
+
+    /// <summary>Prefabs wait under an inactive holder: out of play until the code instantiates them.</summary>
+    static Transform Prefabs() => Obj("Prefabs", null, false).transform;
+
+    static GameObject Prefab(string name, Transform prefabs) => Obj(name, prefabs);
+
+    /// <summary>A tween that waits (disabled) until the code plays it.</summary>
+    static T Tween<T>(GameObject go) where T : BetweenBase
+    {
+        var tween = go.AddComponent<T>();
+        tween.enabled = false;
+        return tween;
     }
 
     // ---------------------------------------------------------------- helpers
@@ -420,11 +942,12 @@ public static class BuildList
 
     /// <summary>A reference the scene file leaves empty (None): a destroyed object, which the code sees as null
     /// and the engine leaves unfilled.</summary>
-    static T None<T>() where T : Component
+    static T None<T>() where T : Object
     {
-        var c = new GameObject("None").AddComponent<T>();
-        Object.DestroyImmediate(c.gameObject);
-        return c;
+        var go = new GameObject("None");
+        Object none = typeof(T) == typeof(GameObject) ? (Object)go : go.AddComponent(typeof(T));
+        Object.DestroyImmediate(go);
+        return (T)none;
     }
 
     /// <summary>A UI label with the text the scene gives it.</summary>
@@ -483,12 +1006,13 @@ public static class BuildList
         return e;
     }
 
-    static void MainCamera(float size)
+    static Camera MainCamera(float size)
     {
         var cam = Add<Camera>("Main Camera");
         cam.tag = "MainCamera";
         cam.orthographicSize = size;
         cam.transform.position = new Vector3(0f, 0f, -10f);
+        return cam;
     }
 
     /// <summary>The UI root, stretched over the screen.</summary>
@@ -537,6 +1061,14 @@ public static class BuildList
         var button = Add<Button>("btnUpgrade" + stat, row);
         Obj("price", row);
         return Label(button, "txtUpgrade" + stat + "LevelNextBtn", "");
+    }
+
+    /// <summary>A leaderboard list: its scroller is on the scroll view itself, so the rows show and hide with it.</summary>
+    static LeaderBoardScrollerController Board(string name, Object parent)
+    {
+        var board = Add<LeaderBoardScrollerController>(name, parent);
+        board.scroller = board.gameObject.AddComponent<EnhancedUI.EnhancedScroller.EnhancedScroller>();
+        return board;
     }
 
     static ToolboxRewardWindow Toolbox(Object parent, string name, int type)

@@ -211,8 +211,9 @@ public partial class MenuSceneScript : MonoBehaviour
 		PopulateHeader();
 		isDroneGaragePopulated = false;
 		// The shop close button is used as the marker that the tutorial is running. While it is,
-		// the first purchase takes away drone 0 and saves that in PlayerPrefs.
-		var TutorialDroneRemoved = btnDroneShopClose != null;
+		// the first purchase takes away drone 0 and saves that in PlayerPrefs. The marker stays set
+		// after the tutorial, so the tutorial flag is checked too.
+		var TutorialDroneRemoved = isInDroneShopTutorial && btnDroneShopClose != null;
 		if (TutorialDroneRemoved)
 		{
 			Debug.Log("remove zero drone");

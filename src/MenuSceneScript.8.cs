@@ -268,23 +268,9 @@ public partial class MenuSceneScript : MonoBehaviour
         musicSlider.value = PlayerData.MusicVolume;
         sldSettingsVolume.value = Mathf.Max(PlayerData.SoundsVolume, PlayerData.MusicVolume);
 
-        soundsSlider.onValueChanged.AddListener(value =>
-        {
-            PlayerData.SoundsVolume = value;
-            UpdateEnvironmentSoundsVolume();
-        });
-        musicSlider.onValueChanged.AddListener(value =>
-        {
-            PlayerData.MusicVolume = value;
-            AudioManager.RefreshMusicVolume();
-        });
-        sldSettingsVolume.onValueChanged.AddListener(value =>
-        {
-            PlayerData.SoundsVolume = value;
-            PlayerData.MusicVolume = value;
-            UpdateEnvironmentSoundsVolume();
-            AudioManager.RefreshMusicVolume();
-        });
+        soundsSlider.onValueChanged.AddListener(OnSoundsVolumeChanged);
+        musicSlider.onValueChanged.AddListener(OnMusicVolumeChanged);
+        sldSettingsVolume.onValueChanged.AddListener(OnSettingsVolumeChanged);
 
         bool isLoggedInFacebook = FB.IsInitialized && FB.IsLoggedIn;
         txtSettingsFacebookButton.text = TranslationsManager.Translate(isLoggedInFacebook ? "key_facebook_connected" : "key_facebook_connect");
@@ -297,6 +283,25 @@ public partial class MenuSceneScript : MonoBehaviour
         }
 
         txtSettingsCurrentLanguage.text = TranslationsManager.Language;
+    }
+
+    public void OnSoundsVolumeChanged(float value)
+    {
+        PlayerData.SoundsVolume = value;
+        UpdateEnvironmentSoundsVolume();
+    }
+
+    public void OnMusicVolumeChanged(float value)
+    {
+        PlayerData.MusicVolume = value;
+        AudioManager.RefreshMusicVolume();
+    }
+
+    /// <summary>The settings volume moves the effects and the music together.</summary>
+    public void OnSettingsVolumeChanged(float value)
+    {
+        OnSoundsVolumeChanged(value);
+        OnMusicVolumeChanged(value);
     }
 
     /// <summary>
@@ -624,7 +629,7 @@ public partial class MenuSceneScript : MonoBehaviour
     {
         Button btnConnect = btnFBConnect.GetComponent<Button>();
         btnConnect.onClick.RemoveAllListeners();
-        btnConnect.onClick.AddListener(() => FacebookManager.Login(LoadFacebookFriends));
+        btnConnect.onClick.AddListener(OnFacebookConnectClicked);
 
         Button btnRefresh = btnFriendsWindowRefresh.GetComponent<Button>();
         btnRefresh.onClick.RemoveAllListeners();
@@ -652,6 +657,12 @@ public partial class MenuSceneScript : MonoBehaviour
             ShowFriendsList();
             CheckFacebookFriendsOnlineStatus();
         }
+    }
+
+    /// <summary>Connect button of the friends window: the friends load once Facebook is logged in.</summary>
+    public void OnFacebookConnectClicked()
+    {
+        FacebookManager.Login(LoadFacebookFriends);
     }
 
     void LoadFacebookFriends()

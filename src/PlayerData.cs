@@ -576,8 +576,9 @@ public static class PlayerData
     #region Power-ups
 
     /// <summary>
-    /// The selected drone's power-ups for the duel as {(byte)type, level}; they are also kept as the
-    /// ones GetOneRandomPowerUp hands to the player, and start the duel inactive.
+    /// The selected drone's power-ups for the duel are kept as the ones GetOneRandomPowerUp hands to the
+    /// player. All start the duel inactive, so the activated ones ({(byte)type, level}, which ReadyToPlay
+    /// sends and the opponent's HUD shows and applies at once) are none.
     /// </summary>
     public static Dictionary<byte, byte> GetSetMyActivatedPowerUps()
     {
@@ -591,11 +592,10 @@ public static class PlayerData
             for (int i = 0; i < skills.Length; i++)
             {
                 byte skill = skills[i];
-                if (skill >= AllPowerUps.Count || result.ContainsKey(skill))
+                if (skill >= AllPowerUps.Count || myDuelPowerUps.Contains((PowerUpType)skill))
                     continue;
                 PowerUp p = AllPowerUps[skill];
                 p.isActive = false;
-                result.Add(skill, p.currentLevel);
                 myDuelPowerUps.Add((PowerUpType)skill);
             }
         }

@@ -1044,7 +1044,7 @@ public class PowerUpsManager : MonoBehaviour
                 break;
         }
         // Sent only against a remote player. The AI opponent reads local state instead.
-        if (opponentDrone.playerType == PlayerType.Multiplayer)
+        if (opponentDrone.playerType == PlayerType.Opponent)
         {
             CommunicationScript.instance.SendMessage(NetworkCommand.DuelUpdate, new DuelUpdate()
             {
@@ -1484,7 +1484,7 @@ public class PowerUpsManager : MonoBehaviour
             opponentStuntTarget.SetActive(false);
         }
         opponentDrone.Stun();
-        if (LevelManagerScript.instance.opponentDrone.playerType == PlayerType.Multiplayer)
+        if (LevelManagerScript.instance.opponentDrone.playerType == PlayerType.Opponent)
         {
             CommunicationScript.instance.SendMessage(NetworkCommand.DuelUpdate,
                                                      new DuelUpdate()

@@ -168,10 +168,12 @@ public class GameServer
     void Login(Session s, ConnectData c)
     {
         if (c == null) return;
-        foreach (Session old in sessions.Where(x => x != s && x.Me != null && x.Me.Id == c.id && c.id != 0).ToList())
-            Drop(old); // the same player connecting again: the old connection is stale
+        // The same player connecting again: the old connection is stale. (Clients of other web services on this
+        // machine may share this server and ids, hence the name too.)
+        foreach (Session old in sessions.Where(x => x != s && x.Me != null && x.Me.Id == c.id && c.id != 0 && x.Me.Name == c.name).ToList())
+            Drop(old);
         Player me;
-        if (!known.TryGetValue(c.id, out me)) known[c.id] = me = new Player { Id = c.id };
+        if (!known.TryGetValue(c.id, out me) || me.Name != (c.name ?? "")) known[c.id] = me = new Player { Id = c.id };
         me.Name = c.name ?? ""; me.Rank = c.rank; me.Points = c.scores; me.Wins = c.wins; me.Losses = c.losses; me.MapId = c.mapId;
         c.isConnected = c.version == SerializationUtillity.version; // an old client is told to update
         if (c.isConnected) { s.Me = me; s.State = State.Menu; s.Heartbeat = true; }
