@@ -198,7 +198,14 @@ namespace UnityEngine
         public Rigidbody2D connectedBody
         {
             get => m_ConnectedBody;
-            set { m_ConnectedBody = value; if (this is AnchoredJoint2D a) a.m_NeedsConfigure = true; }
+            set
+            {
+                m_ConnectedBody = value;
+                if (this is AnchoredJoint2D a) a.m_NeedsConfigure = true;
+                // Joining bodies wakes them, as in Unity.
+                if (value != null) value.WakeUp();
+                if (attachedRigidbody != null) attachedRigidbody.WakeUp();
+            }
         }
         public bool enableCollision { get => m_EnableCollision; set => m_EnableCollision = value; }
         public Rigidbody2D attachedRigidbody => gameObject.GetComponents<Rigidbody2D>() is var a && a.Length > 0 ? a[0] : null;

@@ -81,7 +81,8 @@ namespace UnityEngine
                 Dispatch(kv.Key, kv.Value, known ? "Stay2D" : "Enter2D");
             }
             foreach (var kv in previous)
-                if (!current.ContainsKey(kv.Key)) Dispatch(kv.Key, kv.Value, "Exit2D");
+                // As in Unity 5, a destroyed collider sends no exit message.
+                if (!current.ContainsKey(kv.Key) && !Object.IsDead(kv.Key.a) && !Object.IsDead(kv.Key.b)) Dispatch(kv.Key, kv.Value, "Exit2D");
         }
 
         struct Shape
