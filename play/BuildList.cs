@@ -17,6 +17,9 @@ public static class BuildList
     {
         Physics2D.IgnoreLayerCollision(SensorLayer, CratePartsLayer);
         Physics2D.IgnoreLayerCollision(SensorLayer, LayerMask.NameToLayer("Rope"));
+        // The portals of the map view are only for taps: nothing runs into them.
+        for (int layer = 0; layer < 32; layer++)
+            Physics2D.IgnoreLayerCollision(LayerMask.NameToLayer("PortalLayer"), layer);
         Engine.RegisterScene("Splash", 0, Splash);
         Engine.RegisterScene("Tutorial_0", 1, () => Tutorial(0));
         Engine.RegisterScene("Tutorial_1", 2, () => Tutorial(1));
@@ -237,6 +240,17 @@ public static class BuildList
         m.txtUpgradeSpeedLevelNextBtn = UpgradeButton(garage, "Speed");
         m.customPowerUpsWindow = Add<RectTransform>("customPowerUpsWindow", canvas, false);
         Parts(m, m.customPowerUpsWindow, "txtCustomPowerUpInfo", "txtSutomPowerUpInfoTitle");
+        // Its picker: "none", then a button per power-up (the window orders them by arena as it opens), each with
+        // its level stars (child 0, the fill inside), its lock (child 1) and its status (child 2).
+        m.customPowerUpsParent = Obj("customPowerUps", m.customPowerUpsWindow).transform;
+        for (int i = 0; i <= 16; i++)
+        {
+            var choice = Add<ButtonStateManager>("customPowerUp " + i, m.customPowerUpsParent);
+            choice.gameObject.AddComponent<Image>();
+            Add<Image>("fill", Obj("stars", choice));
+            Obj("lock", choice, false);
+            Label(choice, "txtStatus", "");
+        }
 
         // Shop: toolboxes paid with diamonds and diamond packs paid with money.
         var shopScroll = Add<ScrollRect>("shopScrollView", m.shopWindow);
@@ -400,12 +414,29 @@ public static class BuildList
 
     // ---------------------------------------------------------------- Tutorials and duels
 
-    // The arena: my drone starts on the left (side 0) over its zone, the opponent on the right over its own; the
-    // crates wait between them, the batteries and power-up pickups above.
-    static readonly Vector2 leftStart = new Vector2(0f, 10f), rightStart = new Vector2(16f, 10f);
-    static readonly Vector2 leftZone = new Vector2(-4f, 6f), rightZone = new Vector2(20f, 6f);
-    static readonly Vector2[] crateSpawns = { new Vector2(4f, 6f), new Vector2(8f, 6f), new Vector2(12f, 6f) };
+    // The arena: a floor (its top at y 0) between two walls (x -8 and 24) under a ceiling (y 18). My drone stands on
+    // the left (side 0) near its zone by the wall, the opponent on the right near its own; the crates stand on the floor
+    // between them, the batteries and power-up pickups float above.
+    static readonly Vector2 leftStart = new Vector2(0f, DroneOnFloor), rightStart = new Vector2(16f, DroneOnFloor);
+    static readonly Vector2 leftZone = new Vector2(-5f, 0.5f), rightZone = new Vector2(21f, 0.5f);
+    static readonly Vector2[] crateSpawns = { new Vector2(4f, 0.4f), new Vector2(8f, 0.4f), new Vector2(12f, 0.4f) };
     static readonly Vector2[] powerUpSpawns = { new Vector2(8f, 15f), new Vector2(8f, 10f) };
+    const float DroneOnFloor = 1.4f;
+
+    /// <summary>The floor, the walls and the ceiling (colliders without a body: they stop the drones).</summary>
+    static void Arena()
+    {
+        var arena = Obj("arena");
+        foreach (var (name, center, size) in new[] { ("floor", new Vector2(8f, -1f), new Vector2(40f, 2f)),
+                                                     ("ceiling", new Vector2(8f, 19f), new Vector2(40f, 2f)),
+                                                     ("wallLeft", new Vector2(-9f, 9f), new Vector2(2f, 22f)),
+                                                     ("wallRight", new Vector2(25f, 9f), new Vector2(2f, 22f)) })
+        {
+            var box = Add<BoxCollider2D>(name, arena);
+            box.transform.position = center;
+            box.size = size;
+        }
+    }
 
     /// <summary>Tutorial_0: the player's drone alone (hover, steer, hook and deliver a crate). Tutorial_1 and _2: a
     /// duel against Trainer Carl / Trainer Joe with the tutorial's hints.</summary>
@@ -447,8 +478,9 @@ public static class BuildList
             return;
         }
 
+        Arena();
         var prefabs = Prefabs();
-        var drone = Drone("helicopterPlayer", new Vector2(0f, 2f), 0, prefabs);
+        var drone = Drone("helicopterPlayer", leftStart, 0, prefabs);
         drone.isUsingFlyingPoints = true;
         Hud(canvas, "HUD", drone);
         var level = Add<LevelManagerScript>("LevelManager");
@@ -466,7 +498,7 @@ public static class BuildList
         var landmark = t.gameObject.AddComponent<CircleCollider2D>();
         landmark.isTrigger = true;
         landmark.offset = new Vector2(0f, 6f);
-        landmark.radius = 1.5f;
+        landmark.radius = 2f;
         landmark.enabled = false;
         var side = t.gameObject.AddComponent<BoxCollider2D>();
         side.isTrigger = true;
@@ -489,9 +521,9 @@ public static class BuildList
         t.zoomIcon = Obj("zoomIcon", canvas);
         t.bigArrow = Obj("bigArrow", canvas);
         Label(t.bigArrow, "txtHint", "Hook the crate and bring it to the zone");
-        t.crate = Crate(new Vector2(14f, 2f)).gameObject;
+        t.crate = Crate(new Vector2(14f, 0.4f)).gameObject;
         t.crate.name = "crate_0";
-        t.crateZone = Zone(0, new Vector2(2f, 1f)).gameObject;
+        t.crateZone = Zone(0, new Vector2(2f, 0.5f)).gameObject;
         TutorialScreens(t, canvas);
     }
 
@@ -528,6 +560,7 @@ public static class BuildList
     /// </summary>
     static LevelManagerScript Battle(RectTransform canvas)
     {
+        Arena();
         var prefabs = Prefabs();
         var me = Drone("helicopterLeft", leftStart, 0, prefabs);
         var opponent = Drone("helicopterRight", rightStart, 1, prefabs);
@@ -841,7 +874,8 @@ public static class BuildList
         return children;
     }
 
-    /// <summary>A crate zone: the zone's id is the number in its name.</summary>
+    /// <summary>A crate zone on the floor: the zone's id is the number in its name; it takes a crate lowered into it
+    /// (a crate on a hook hangs through the floor).</summary>
     static CrateZoneScript Zone(int id, Vector2 position)
     {
         var zone = Add<CrateZoneScript>("zone_" + id);
@@ -849,7 +883,7 @@ public static class BuildList
         zone.transform.position = position;
         var box = zone.gameObject.AddComponent<BoxCollider2D>();
         box.isTrigger = true;
-        box.size = new Vector2(2.5f, 1f);
+        box.size = new Vector2(2.5f, 3f);
         return zone;
     }
 
@@ -1041,6 +1075,7 @@ public static class BuildList
     static ScrollerSnap Scroller(Object parent, string name, int count, bool drones)
     {
         var snap = Add<ScrollerSnap>(name, parent);
+        snap.Screens = count; // the code sets it only for the drone shop and the garage
         snap.gameObject.AddComponent<ScrollRect>();
         snap.MainScrollRect = Obj("content", snap);
         snap.MainScrollRect.AddComponent<ContentSizeFitter>();

@@ -1956,6 +1956,7 @@ public partial class MenuSceneScript : MonoBehaviour
                 ShowNotification(string.Format(TranslationsManager.Translate("key_coins_reward"), 2000), PopulateHeader);
                 newCoins = true;
                 PlayerData.IncrementPoints(2000);
+                WebCommunication.instance.SendStats();
                 PlayerData.AppClosedTimeStamp = PlayerData.ToUnixTime(System.DateTime.Now);
             }
             else if (CheckRateUS())
