@@ -67,6 +67,9 @@ public static class BuildList
 
     static void MenuScene()
     {
+        // The connection object, for a menu reached without one (Trainer Carl's end destroys it before it loads the
+        // menu); when the splash's is alive, this one removes itself.
+        Add<CommunicationScript>("CommunicationScript").menuScript = None<MenuSceneScript>();
         MainCamera(6f);
         var canvas = Canvas();
         var m = Add<MenuSceneScript>("MenuSceneScript", canvas);
@@ -119,6 +122,8 @@ public static class BuildList
 
         // Main window: the chests and the maps button.
         Parts(m, m.mainWindow, "txtChestRemainingTime", "txtCratesChestText", "txtMapsButtonProgress", "imgMapsButtonImage");
+        // The crates count rolls up after duels (MenuSceneScript.SetCratesChestCounterOn).
+        m.txtCratesChestText.gameObject.AddComponent<RollingNumberEffect>().textComponent = m.txtCratesChestText;
         m.imgMapsButtonProgress = Add<Image>("imgMapsButtonProgress", Obj("mapsButtonProgress", m.mainWindow));
         m.newMapUnlockedNotification = Obj("newMapUnlockedNotification", m.mainWindow, false);
         m.newDroneUnlockedNotification = Obj("newDroneUnlockedNotification", m.mainWindow, false);
@@ -416,11 +421,11 @@ public static class BuildList
 
     // The arena: a floor (its top at y 0) between two walls (x -8 and 24) under a ceiling (y 18). My drone stands on
     // the left (side 0) near its zone by the wall, the opponent on the right near its own; the crates stand on the floor
-    // between them, the batteries and power-up pickups float above.
+    // between them, the batteries float above them; a power-up pickup waits under the ceiling, one above each start.
     static readonly Vector2 leftStart = new Vector2(0f, DroneOnFloor), rightStart = new Vector2(16f, DroneOnFloor);
     static readonly Vector2 leftZone = new Vector2(-5f, 0.5f), rightZone = new Vector2(21f, 0.5f);
     static readonly Vector2[] crateSpawns = { new Vector2(4f, 0.4f), new Vector2(8f, 0.4f), new Vector2(12f, 0.4f) };
-    static readonly Vector2[] powerUpSpawns = { new Vector2(8f, 15f), new Vector2(8f, 10f) };
+    static readonly Vector2[] powerUpSpawns = { new Vector2(8f, 17f), new Vector2(0f, 5f), new Vector2(16f, 5f) };
     const float DroneOnFloor = 1.4f;
 
     /// <summary>The floor, the walls and the ceiling (colliders without a body: they stop the drones).</summary>
@@ -446,6 +451,8 @@ public static class BuildList
         if (stage > 0)
         {
             var duel = Battle(canvas);
+            // The trainers' matches have one pickup: the lesson's, under the ceiling.
+            duel.powerUpSpawnPoints = new[] { duel.powerUpSpawnPoints[0] };
             var hints = Add<TutorialScript>("TutorialScript");
             hints.tutorialStage = stage;
             hints.playerScript = duel.myDrone;
@@ -460,6 +467,10 @@ public static class BuildList
                 hints.carlTutorialArrow_two = Obj("carlTutorialArrow_two", canvas, false);
                 Label(hints.carlTutorialArrow_two, "txtHint", "Bring it to your zone");
                 hints.bubble_0 = hints.bubble_1 = hints.bubble_2 = hints.rocketHint = None<GameObject>();
+                // Beside Next (to the menu), the end screen offers the power-ups lesson against Trainer Joe.
+                var lesson = Add<Button>("btnPowerUpsLesson", hints.endScreen);
+                lesson.onClick.AddPersistentListener(hints.LoadTutorial_2);
+                Label(lesson, "text", "Learn the power-ups");
             }
             else
             {
@@ -473,7 +484,7 @@ public static class BuildList
                 Label(hints.bubble_2, "txtHint", "Stunned again!");
                 hints.rocketHint = Obj("rocketHint", canvas, false);
                 Label(hints.rocketHint, "txtHint", "Tap the rocket to fire it at Joe");
-                hints.powerUpSpawnPosition = powerUpSpawns[1];
+                hints.powerUpSpawnPosition = powerUpSpawns[0];
             }
             return;
         }
@@ -523,15 +534,18 @@ public static class BuildList
         Label(t.bigArrow, "txtHint", "Hook the crate and bring it to the zone");
         t.crate = Crate(new Vector2(14f, 0.4f)).gameObject;
         t.crate.name = "crate_0";
-        t.crateZone = Zone(0, new Vector2(2f, 0.5f)).gameObject;
+        t.crateZone = Zone(0, leftZone).gameObject;
         TutorialScreens(t, canvas);
     }
 
-    /// <summary>The end screen of a tutorial (its numbers roll, its button goes on) and the loading screens.</summary>
+    /// <summary>The end screen of a tutorial (its numbers roll, its Next button goes on) and the loading screens.</summary>
     static void TutorialScreens(TutorialScript t, RectTransform canvas)
     {
         t.endScreen = Obj("endScreen", canvas, false);
         Label(t.endScreen, "txtWellDone", "Well done!");
+        var next = Add<Button>("btnNext", t.endScreen);
+        next.onClick.AddPersistentListener(t.OnNextLevelClicked);
+        Label(next, "text", "Next");
         t.txtBatteries = Rolling(t.endScreen, "txtBatteries").GetComponent<RollingNumberEffect>();
         t.txtCrates = Rolling(t.endScreen, "txtCrates").GetComponent<RollingNumberEffect>();
         t.loadingScreen = Obj("loadingScreen", canvas, false);
@@ -648,12 +662,15 @@ public static class BuildList
         Label(level.pauseMenu, "txtPaused", "Paused");
     }
 
-    /// <summary>The main camera following the player's drone, with two parallax layers.</summary>
+    /// <summary>The main camera following the player's drone inside the arena, with two parallax layers.</summary>
     static CameraScript FollowingCamera(ControlScript drone)
     {
         var cam = MainCamera(6f);
         var follow = cam.gameObject.AddComponent<CameraScript>();
         follow.helicopter = drone.transform;
+        follow.openSpaceZoomBehaviour = true;
+        follow.minCameraClamp = new Vector2(-8f + 6f * 16f / 9f, 6f);
+        follow.maxCameraClamp = new Vector2(24f - 6f * 16f / 9f, 12f);
         follow.transform.position = new Vector3(drone.transform.position.x, drone.transform.position.y, -10f);
         follow.layerOne = Obj("layerOne");
         follow.layerTwo = Obj("layerTwo");
@@ -699,9 +716,12 @@ public static class BuildList
         drone.jetEnginePrefab = Prefab("jetEnginePrefab", prefabs);
         drone.jetEnginePrefab.AddComponent<ParticleSystem>();
 
+        // The tap target over the drone (its body hangs below its origin) for the stun.
         var stunTarget = Add<CircleCollider2D>("StuntTarget", drone, false);
         stunTarget.gameObject.layer = LayerMask.NameToLayer("StuntCollider");
         stunTarget.isTrigger = true;
+        stunTarget.offset = new Vector2(0f, -0.7f);
+        stunTarget.radius = 1.5f;
         Obj("StunHand", drone, false);
         drone.stunEffect = Obj("stunEffect", drone, false);
         drone.turretGun = Obj("turretGun", drone, false);

@@ -132,7 +132,7 @@ public static class Program
         input.text = text;
     }
 
-    // show: the texts of the active objects, as the screen would show them.
+    // show: the texts and slider values of the active objects, as the screen would show them, and where the drones are.
     static void Show()
     {
         Console.WriteLine("scene " + SceneManager.GetActiveScene().name);
@@ -140,5 +140,10 @@ public static class Program
             foreach (Text text in go.GetComponents<Text>())
                 if (text.enabled && !string.IsNullOrEmpty(text.text))
                     Console.WriteLine("  " + go.name + ": " + text.text);
+        foreach (GameObject go in Engine.AllObjects.Where(o => o.activeInHierarchy))
+            foreach (Slider slider in go.GetComponents<Slider>())
+                Console.WriteLine("  " + go.name + ": " + slider.value.ToString(CultureInfo.InvariantCulture));
+        foreach (ControlScript drone in UnityEngine.Object.FindObjectsOfType<ControlScript>())
+            Console.WriteLine("  drone " + drone.name + " (" + drone.playerType + ") at " + drone.transform.position);
     }
 }

@@ -1126,7 +1126,8 @@ public class CommunicationScript : MonoBehaviour
         SetLocalNotificationFirstDay();
         SetLocalNotificationFifthDay();
         SetLocalNotificationTenthDay();
-
+        // Scheduled again: the next resume or menu load must cancel them.
+        areLocalNotificationsCleared = false;
     }
 
     private void SetLocalNotificationFullRecharge(bool isChestPostponed)

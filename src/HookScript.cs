@@ -44,7 +44,9 @@ public class HookScript : MonoBehaviour
             return;
         }
 
-		if (isMoving)
+		// A hook that carries a crate takes no other (AttachCrate refuses it, and its id and respawn must not
+		// be taken from the crate passed over).
+		if (isMoving || isCrateHookedUp)
 		{
 			return;
 		}

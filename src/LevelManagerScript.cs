@@ -150,7 +150,12 @@ public class LevelManagerScript : MonoBehaviour
             myDrone.EnableControl();
             return;
         }
-        // The trainer matches are loaded by TutorialScript, not through CommunicationScript.
+        // The trainer matches are loaded by TutorialScript, not through CommunicationScript; the splash
+        // loads a trainer's scene again (without TutorialScript's flag) for a player who left during it.
+        if (tutorial != null)
+        {
+            isTutorial = true;
+        }
         if (IsTutorialBattle)
         {
             ApplyGameRulesWithAI();
@@ -219,6 +224,8 @@ public class LevelManagerScript : MonoBehaviour
         }
         myDrone.playerType = PlayerType.Multiplayer;
         opponentDrone.playerType = PlayerType.Opponent;
+        // The rules come after the drones' Start: mine holds its place until the match starts, as Start does.
+        myDrone.StartHoverDrone();
         if (opponentDrone.attachedRigidbody != null)
         {
             opponentDrone.attachedRigidbody.isKinematic = true;

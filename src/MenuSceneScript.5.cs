@@ -595,11 +595,12 @@ public partial class MenuSceneScript : MonoBehaviour
 		btnDroneGarageStatsTab.OnClickDown.Invoke();
 		int count3 = smallBodiesScrollerSnap.MainScrollRect.transform.childCount;
 		// Small picker child i shows part i + 15; child 0 is the default part slot, whose sprite
-		// is set for each drone.
+		// is set for each drone. The garage may be closed (a sale from the shop), so inactive
+		// pages count too.
 		for (int i = 1; i < count3; i++)//not 0 for default part
 		{
-			smallBodiesScrollerSnap.MainScrollRect.transform.GetChild(i).GetComponentInChildren<Image>().sprite = Resources.Load<Sprite>(DroneData.allDroneBodies[i + 15].smallImagePath);
-			smallBasesScrollerSnap.MainScrollRect.transform.GetChild(i).GetComponentInChildren<Image>().sprite = Resources.Load<Sprite>(DroneData.allDroneBases[i + 15].smallImagePath);
+			smallBodiesScrollerSnap.MainScrollRect.transform.GetChild(i).GetComponentInChildren<Image>(true).sprite = Resources.Load<Sprite>(DroneData.allDroneBodies[i + 15].smallImagePath);
+			smallBasesScrollerSnap.MainScrollRect.transform.GetChild(i).GetComponentInChildren<Image>(true).sprite = Resources.Load<Sprite>(DroneData.allDroneBases[i + 15].smallImagePath);
 		}
 	}
 	#endregion

@@ -25,8 +25,15 @@ public class Purchaser : MonoBehaviour, IStoreListener
 
 	static Action<bool> callbackRestorePurchase;
 
+	/// <summary>
+	/// The store keeps the listener it was initialized with (the first menu's Purchaser), so the
+	/// store's answers are handed on to the Purchaser of the menu loaded last.
+	/// </summary>
+	static Purchaser current;
+
 	void Start()
 	{
+		current = this;
 		menuScript.purchaseScript = this;
 		// If we haven't set up the Unity Purchasing reference
 		if (m_StoreController == null)
@@ -178,6 +185,8 @@ public class Purchaser : MonoBehaviour, IStoreListener
 	/// </summary>
 	public PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs args) 
 	{
+		if (current != this && current != null)
+			return current.ProcessPurchase(args);
 		Debug.Log ("ProcessPurchase");
 		// A consumable product has been purchased by this user.
 		BatteryPack purchasedPack = null;
@@ -273,6 +282,10 @@ public class Purchaser : MonoBehaviour, IStoreListener
 
 	public void OnPurchaseFailed(Product product, PurchaseFailureReason failureReason) 
 	{
+		if (current != this && current != null) {
+			current.OnPurchaseFailed(product, failureReason);
+			return;
+		}
 		// A product purchase attempt did not succeed. Check failureReason for more detail. Consider sharing 
 		// this reason with the user to guide their troubleshooting actions.
 		Debug.Log(string.Format("OnPurchaseFailed: FAIL. Product: '{0}', PurchaseFailureReason: {1}", product.definition.storeSpecificId, failureReason));

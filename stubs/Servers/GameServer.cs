@@ -31,6 +31,8 @@ public class GameServer
     readonly object gate = new object();
     readonly List<Session> sessions = new List<Session>();
     readonly Dictionary<uint, Player> known = new Dictionary<uint, Player>();
+    readonly List<TcpListener> listeners = new List<TcpListener>();
+    volatile bool stopped;
 
     public GameServer(int port) { this.port = port; }
 
@@ -42,10 +44,23 @@ public class GameServer
             TcpListener listener = new TcpListener(ip, port);
             try { listener.Start(); }
             catch (SocketException) when (ip.AddressFamily == AddressFamily.InterNetworkV6) { continue; }
-            Run(() => { while (true) Accept(listener.AcceptTcpClient()); });
+            listeners.Add(listener);
+            Run(() =>
+            {
+                try { while (true) Accept(listener.AcceptTcpClient()); }
+                catch (Exception e) when (stopped && (e is SocketException || e is ObjectDisposedException)) { }
+            });
         }
         Run(CheckHeartbeats);
         Console.WriteLine("game server on 127.0.0.1:" + port);
+    }
+
+    /// <summary>Stops listening and closes every connection (for a start inside a test run).</summary>
+    public void Stop()
+    {
+        stopped = true;
+        foreach (TcpListener listener in listeners) listener.Stop();
+        lock (gate) foreach (Session s in sessions.ToList()) Drop(s);
     }
 
     static void Run(ThreadStart work) { new Thread(work) { IsBackground = true }.Start(); }
@@ -121,10 +136,11 @@ public class GameServer
                 if (InDuel(s) && InDuel(p)) SendRaw(p, raw);
                 break;
             case NetworkCommand.EndDuel:
-                // Only the first end of a duel is relayed; the survivor's answer to OpponentUnreachable is not.
+                // Only the first end of a duel is relayed (a forfeit too, which says OpponentUnreachable); the
+                // survivor's answer to the server's OpponentUnreachable is not: that duel has ended already.
                 if (!InDuel(s) || !(data is EndDuelData)) break;
                 s.Ended = true;
-                if (InDuel(p) && ((EndDuelData)data).type != EndDuelType.OpponentUnreachable) SendRaw(p, raw);
+                if (InDuel(p)) SendRaw(p, raw);
                 if (p != null) p.Ended = true;
                 break;
             case NetworkCommand.PlayerDataUpdate:
@@ -168,10 +184,8 @@ public class GameServer
     void Login(Session s, ConnectData c)
     {
         if (c == null) return;
-        // The same player connecting again: the old connection is stale. (Clients of other web services on this
-        // machine may share this server and ids, hence the name too.)
-        foreach (Session old in sessions.Where(x => x != s && x.Me != null && x.Me.Id == c.id && c.id != 0 && x.Me.Name == c.name).ToList())
-            Drop(old);
+        // A player connecting again keeps the old connection until it ends (the client reconnects without closing
+        // it; clients of other web services on this machine may share this server, its ids and even names).
         Player me;
         if (!known.TryGetValue(c.id, out me) || me.Name != (c.name ?? "")) known[c.id] = me = new Player { Id = c.id };
         me.Name = c.name ?? ""; me.Rank = c.rank; me.Points = c.scores; me.Wins = c.wins; me.Losses = c.losses; me.MapId = c.mapId;
@@ -273,7 +287,7 @@ public class GameServer
 
     static bool InDuel(Session s) { return s != null && s.State == State.Playing && !s.Ended; }
 
-    Session Online(uint id) { return sessions.FirstOrDefault(x => x.Me != null && x.Me.Id == id); }
+    Session Online(uint id) { return sessions.LastOrDefault(x => x.Me != null && x.Me.Id == id); }
 
     string NameOf(uint id) { Player p; return known.TryGetValue(id, out p) ? p.Name : ""; }
 
@@ -289,7 +303,7 @@ public class GameServer
     // With its check on, a client silent for 5 s is probed (it echoes ServerToClientIsAlive); silent for 20 s, dropped.
     void CheckHeartbeats()
     {
-        while (true)
+        while (!stopped)
         {
             Thread.Sleep(1000);
             lock (gate)

@@ -1,7 +1,7 @@
 // Stand-in for the game's Mixpanel analytics wrapper (a global static class Mixpanel, community-style API plus
 // profile helpers). Nothing is sent: every event and profile call is recorded in Mixpanel.Calls (for tests),
 // whether or not the game set Token/Active first (the game calls it either way). Event properties are the
-// super properties overlaid with the event's own; with EnableLogging each call is also written to the log.
+// super properties overlaid with the event's own; each call is also written to the log.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -46,6 +46,6 @@ public static class Mixpanel
     static void Record(string kind, string name, Dictionary<string, object> properties)
     {
         Calls.Add(new Call { Kind = kind, Name = name, Properties = properties });
-        if (EnableLogging) Debug.Log("Mixpanel " + kind + " " + name + " (not sent)");
+        Debug.Log("Mixpanel " + kind + " " + name + " (recorded, not sent)");
     }
 }

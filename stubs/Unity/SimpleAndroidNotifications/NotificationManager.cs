@@ -1,6 +1,6 @@
 // Stand-in for the Simple Android Notifications plugin (Assets.SimpleAndroidNotifications.NotificationManager):
 // local notifications scheduled on the device. Nothing is shown here: each scheduled notification is recorded
-// in NotificationManager.Scheduled (for tests) until CancelAll removes them.
+// in NotificationManager.Scheduled (for tests) and written to the log, until CancelAll removes them.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -30,9 +30,14 @@ namespace Assets.SimpleAndroidNotifications
                 Title = title, Message = message, SmallIconColor = smallIconColor, SmallIcon = smallIcon
             };
             Scheduled.Add(n);
+            Debug.Log("Notification scheduled in " + delay + ": " + message);
             return n.Id;
         }
 
-        public static void CancelAll() => Scheduled.Clear();
+        public static void CancelAll()
+        {
+            if (Scheduled.Count > 0) Debug.Log("Notifications cancelled: " + Scheduled.Count);
+            Scheduled.Clear();
+        }
     }
 }

@@ -1,8 +1,9 @@
-// Stand-in for Unity's Physics2D, RaycastHit2D and LayerMask. Plain 2D physics without a solver (nothing is pushed
-// apart): Simulate(dt), called by the engine after each FixedUpdate round, integrates the bodies, applies the joints,
-// then tests the world bounds of all active colliders for overlap and sends OnTriggerEnter2D/Stay2D/Exit2D
-// (Collider2D) or OnCollisionEnter2D/Stay2D/Exit2D (Collision2D) to the scripts on both sides. Raycast, BoxCast and
-// OverlapCircle test the same shapes; like Unity's default, queries also hit triggers.
+// Stand-in for Unity's Physics2D, RaycastHit2D and LayerMask. Plain 2D physics without a solver (bodies are not pushed
+// apart, except that colliders without a body stop the dynamic ones): Simulate(dt), called by the engine after each
+// FixedUpdate round, integrates the bodies, applies the joints, stops bodies at static colliders, then tests the
+// world bounds of all active colliders for overlap and sends OnTriggerEnter2D/Stay2D/Exit2D (Collider2D) or
+// OnCollisionEnter2D/Stay2D/Exit2D (Collision2D) to the scripts on both sides. Raycast, BoxCast and OverlapCircle
+// test the same shapes; like Unity's default, queries also hit triggers.
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
@@ -71,6 +72,7 @@ namespace UnityEngine
             // A chain of joints settles from any order after a few passes.
             for (int pass = 0; pass < 4; pass++)
                 foreach (var j in joints) if (j.isActiveAndEnabled) j.Solve();
+            StopAtStaticColliders(colliders);
 
             var current = FindContacts(colliders);
             var previous = s_Contacts;
@@ -83,6 +85,40 @@ namespace UnityEngine
             foreach (var kv in previous)
                 // As in Unity 5, a destroyed collider sends no exit message.
                 if (!current.ContainsKey(kv.Key) && !Object.IsDead(kv.Key.a) && !Object.IsDead(kv.Key.b)) Dispatch(kv.Key, kv.Value, "Exit2D");
+        }
+
+        // The one contact that is solved: a collider without a body (ground, wall, platform) stops the dynamic bodies'
+        // solid colliders. The body is put back out on the side of least overlap and loses its speed into the collider.
+        static void StopAtStaticColliders(List<Collider2D> colliders)
+        {
+            var solids = colliders.FindAll(c => c.attachedRigidbody == null && !c.isTrigger && c.isActiveAndEnabled && c.HasShape);
+            if (solids.Count == 0) return;
+            foreach (var c in colliders)
+            {
+                Rigidbody2D rb = c.attachedRigidbody;
+                if (rb == null || c.isTrigger || !c.isActiveAndEnabled || !c.HasShape || !rb.Live || !rb.Movable) continue;
+                foreach (var s in solids)
+                {
+                    if (s_IgnoreLayers[c.gameObject.layer, s.gameObject.layer]) continue;
+                    Bounds a = c.bounds, b = s.bounds;
+                    float dx = Math.Min(a.max.x - b.min.x, b.max.x - a.min.x), dy = Math.Min(a.max.y - b.min.y, b.max.y - a.min.y);
+                    if (dx <= 0f || dy <= 0f) continue;
+                    Vector2 v = rb.velocity;
+                    if (dy <= dx)
+                    {
+                        bool up = a.center.y > b.center.y;
+                        rb.position += new Vector2(0f, up ? dy : -dy);
+                        if (up ? v.y < 0f : v.y > 0f) v.y = 0f;
+                    }
+                    else
+                    {
+                        bool right = a.center.x > b.center.x;
+                        rb.position += new Vector2(right ? dx : -dx, 0f);
+                        if (right ? v.x < 0f : v.x > 0f) v.x = 0f;
+                    }
+                    rb.velocity = v;
+                }
+            }
         }
 
         struct Shape
