@@ -93,10 +93,18 @@ public static class Program
         return type;
     }
 
-    // tap Class.Method [argument]: what a button's click calls.
+    // tap Class.Method [argument]: what a button's click calls; tap ButtonName: the active button of that name is clicked.
     static void Tap(string target, string argument)
     {
         int dot = target.LastIndexOf('.');
+        if (dot < 0)
+        {
+            Button button = Engine.AllObjects.Where(o => o.name == target && o.activeInHierarchy)
+                .SelectMany(o => o.GetComponents<Button>()).FirstOrDefault();
+            if (button == null) throw new ArgumentException("no active button " + target);
+            button.onClick.Invoke();
+            return;
+        }
         Type type = Class(target.Substring(0, dot));
         string name = target.Substring(dot + 1);
         MethodInfo method = type.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static)
@@ -115,7 +123,9 @@ public static class Program
 
     static object Convert(string value, Type type)
     {
-        if (type == typeof(string) || type == typeof(object)) return value;
+        int number;
+        if (type == typeof(object)) return int.TryParse(value, out number) ? (object)number : value;
+        if (type == typeof(string)) return value;
         if (type.IsEnum) return Enum.Parse(type, value);
         return System.Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
     }

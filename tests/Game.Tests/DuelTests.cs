@@ -304,17 +304,21 @@ public class DuelTests : FlightTest
         PlayerData.RocketPowerUp.currentLevel = 1;
         PlayerData.StunPowerUp.currentLevel = 1;
         var manager = PowerUpsManager.instance;
-        var pickups = new[] { new Vector2(0f, 5f), new Vector2(8f, 17f), new Vector2(16f, 5f) };
         var seen = new System.Collections.Generic.List<PowerUpType>();
-        foreach (Vector2 pickup in pickups)
+        // The pickups over my start, under the ceiling and over the AI's start (a taken one comes back later).
+        int[] order = { 1, 0, 2 };
+        for (int visit = 0; seen.Count < 3 && visit < 9; visit++)
         {
-            int held = seen.Count;
-            Assert.True(FlyTo(Me, pickup + new Vector2(0f, 0.8f), () => manager.myActivatedPowerUps.Count > 0 && !seen.Contains(manager.myActivatedPowerUps[0].type)));
+            int id = order[visit % order.Length];
+            Assert.True(StepUntil(() => Level.levelPowerUps.ContainsKey(id), 16f, 0.05f));
+            Vector2 pickup = Level.levelPowerUps[id].position;
+            Assert.True(FlyTo(Me, pickup + new Vector2(0f, 0.8f), () => !Level.levelPowerUps.ContainsKey(id)));
             PowerUp p = manager.myActivatedPowerUps[0];
-            seen.Add(p.type);
             Assert.True(p.isActive);
             Assert.Contains((byte)p.type, PlayerData.SelectedDrone.supportedSkills);
             Assert.True(manager.myActivatedPowerUps.Count <= 2);
+            if (seen.Contains(p.type)) continue;
+            seen.Add(p.type);
             FlyTo(Me, new Vector2(8f, 1.4f), () => false, 5f);
 
             if (p.type == PowerUpType.Stun)
@@ -359,7 +363,7 @@ public class DuelTests : FlightTest
                 Assert.Equal(PlayerData.SelectedDrone.Health, Me.health);
             }
         }
-        Assert.Equal(3, seen.Distinct().Count());
+        Assert.Equal(3, seen.Count);
     }
 
     [Fact]

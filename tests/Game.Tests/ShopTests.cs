@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -24,7 +23,7 @@ public class ShopTests : MenuWebTest
     /// <summary>The next start on the same device: the saved data read again, the player logs in by itself.</summary>
     static MenuSceneScript Restart()
     {
-        Run(0.5f);
+        Uploaded();
         Engine.Reset();
         PlayerPrefs.Reload();
         PlayerData.InitStaticData();
@@ -35,7 +34,7 @@ public class ShopTests : MenuWebTest
     /// service (so only what was uploaded).</summary>
     static MenuSceneScript OnAnotherDevice(string name)
     {
-        Run(0.5f);
+        Uploaded();
         NewDevice();
         PlayerData.IsRegistered = true;
         PlayerData.MyName = name;
@@ -43,6 +42,13 @@ public class ShopTests : MenuWebTest
         PlayerData.MenuTutorialState = 4;
         PlayerData.InitStaticData();
         return StartGame();
+    }
+
+    /// <summary>Runs frames for half a second of real time: the uploads made so far reach the web service.</summary>
+    static void Uploaded()
+    {
+        var until = System.DateTime.UtcNow.AddSeconds(0.5);
+        RunUntil(() => System.DateTime.UtcNow > until);
     }
 
     static void SlideTo(ScrollerSnap scroller, int screen)
@@ -58,8 +64,6 @@ public class ShopTests : MenuWebTest
         Assert.Equal(drone, menu.currentSelectedDroneIndex);
         menu.BuyDrone();
         Assert.True(DroneData.allDrones[drone].isBought);
-        // Its uploads are done before the player's next tap.
-        Run(0.5f);
     }
 
     /// <summary>A finger on a ButtonStateManager button and off it again.</summary>

@@ -1,8 +1,9 @@
 // Stand-in for Unity's legacy UnityEngine.WWW and WWWForm: real HTTP through System.Net.Http.HttpClient.
 // The request starts when the WWW is made (GET, or POST of the form as application/x-www-form-urlencoded) and runs
-// on the thread pool; a coroutine that does `yield return www` waits until it is done (WWW is a
-// CustomYieldInstruction). An address starting with https://games.example/ (the game's own web service) goes to the
-// setting GAME_WEB_URL (default http://127.0.0.1:8080/) followed by the rest of the address, read at each request.
+// in the background, one at a time a server in the order they were made; a coroutine that does `yield return www`
+// waits until it is done (WWW is a CustomYieldInstruction). An address starting with https://games.example/ (the
+// game's own web service) goes to the setting GAME_WEB_URL (default http://127.0.0.1:8080/) followed by the rest of
+// the address, read at each request.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -18,7 +19,9 @@ namespace UnityEngine
     public class WWW : CustomYieldInstruction, IDisposable
     {
         const string GameHost = "https://games.example/";
-        static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(60) };
+        // One connection a server: the uploads of one frame (a purchase's stats, then those of the first drone's sale)
+        // reach the service in the order the game made them.
+        static readonly HttpClient client = new HttpClient(new SocketsHttpHandler { MaxConnectionsPerServer = 1 }) { Timeout = TimeSpan.FromSeconds(60) };
 
         readonly CancellationTokenSource cancel = new CancellationTokenSource();
         volatile bool done;
@@ -33,7 +36,7 @@ namespace UnityEngine
             this.url = url;
             string target = Resolve(url);
             byte[] body = form?.data;
-            Task.Run(() => Fetch(target, body));
+            _ = Fetch(target, body); // started here, in order; it goes on on its own
         }
 
         public string url { get; }
