@@ -228,6 +228,18 @@ public class GameServerTests : GameTest
         }
     }
 
+    [Fact]
+    public void APlayerBackAfterDaysAwayGetsTheComebackBonusOnce()
+    {
+        // J7: the earlier hints already seen, the app last closed five days ago.
+        PlayerData.ShowMultiplayerHand = false;
+        PlayerData.ShowFacebookFeature = false;
+        PlayerData.AppClosedTimeStamp = PlayerData.ToUnixTime(DateTime.Now.AddDays(-5));
+        SignIn("Ann", 100);
+        Assert.Equal(2000u, PlayerData.Points);
+        Assert.False(PlayerData.IsLastAppLaunchBiggerThan(4));
+    }
+
     // ---------------------------------------------------------------- helpers
 
     static uint RegisterOnWeb(string name, uint rank)
