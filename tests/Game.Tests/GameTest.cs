@@ -24,6 +24,8 @@ public abstract class GameTest : IDisposable
     protected GameTest()
     {
         Engine.Reset();
+        // The game's random choices (pickups, prizes, the AI) come out the same in every run.
+        UnityEngine.Random.InitState(1);
         BuildList.Register();
         PlayerPrefs.DeleteAll();
         PlayerData.CheckPlayerPrefs();
