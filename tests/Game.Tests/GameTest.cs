@@ -12,6 +12,7 @@ public abstract class GameTest : IDisposable
 {
     protected static readonly string DataDir = Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId);
     Servers.WebServer web;
+    string translations;
 
     [ModuleInitializer]
     internal static void UseTemporaryDataFolder()
@@ -35,6 +36,8 @@ public abstract class GameTest : IDisposable
     {
         Engine.Reset();
         if (web != null) web.Stop();
+        Environment.SetEnvironmentVariable("GAME_TRANSLATIONS_DIR", null);
+        if (translations != null) Directory.Delete(translations, true);
     }
 
     static int FreePort()
@@ -46,11 +49,20 @@ public abstract class GameTest : IDisposable
         return port;
     }
 
-    /// <summary>Starts the web service stand-in on a free loopback port with an empty player table, and points the game at it.</summary>
-    protected void StartWebService()
+    /// <summary>Starts the web service stand-in on a free loopback port with an empty player table, and points the game at it.
+    /// Called again, it starts a new one on the same table; with frenchFile it also serves that text as the French file.</summary>
+    protected void StartWebService(string frenchFile = null)
     {
         int port = FreePort();
-        Environment.SetEnvironmentVariable("GAME_SERVER_DATA", Path.Combine(DataDir, "web-" + port, "players.json"));
+        if (web == null) Environment.SetEnvironmentVariable("GAME_SERVER_DATA", Path.Combine(DataDir, "web-" + port, "players.json"));
+        else web.Stop();
+        if (frenchFile != null)
+        {
+            translations = Path.Combine(DataDir, "translations-" + port);
+            Directory.CreateDirectory(translations);
+            File.WriteAllText(Path.Combine(translations, "fr.txt"), frenchFile);
+        }
+        Environment.SetEnvironmentVariable("GAME_TRANSLATIONS_DIR", translations);
         web = new Servers.WebServer(port);
         web.Start();
         Environment.SetEnvironmentVariable("GAME_WEB_URL", "http://127.0.0.1:" + port + "/");

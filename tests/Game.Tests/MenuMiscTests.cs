@@ -16,8 +16,6 @@ using Xunit;
 // language switch itself are MenuSceneTests'.
 public class MenuMiscTests : MenuWebTest
 {
-    Servers.WebServer withTranslations;
-    string translations;
 
     public MenuMiscTests()
     {
@@ -33,9 +31,6 @@ public class MenuMiscTests : MenuWebTest
         RewardBasedVideoAd.FillForTests = false;
         RewardBasedVideoAd.Instance.LoadAd(new AdRequest.Builder().Build(), "none");
         MenuSceneScript.isInAdVideo = MenuSceneScript.isInDroneBattlesVideo = false;
-        if (withTranslations != null) withTranslations.Stop();
-        Environment.SetEnvironmentVariable("GAME_TRANSLATIONS_DIR", null);
-        if (translations != null) Directory.Delete(translations, true);
     }
 
     /// <summary>A player who has been through the menu tutorial starts the game again.</summary>
@@ -335,17 +330,7 @@ public class MenuMiscTests : MenuWebTest
     [Fact]
     public void TheLanguageChosenIsKeptForTheNextStart()
     {
-        translations = Path.Combine(DataDir, "translations-" + Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(translations);
-        File.WriteAllText(Path.Combine(translations, "fr.txt"),
-            "key_facebook_connect|Connexion\nkey_change_language|Passer en {0} ?\nkey_battery_manager|Batterie\n");
-        Environment.SetEnvironmentVariable("GAME_TRANSLATIONS_DIR", translations);
-        var port = new TcpListener(IPAddress.Loopback, 0);
-        port.Start();
-        withTranslations = new Servers.WebServer(((IPEndPoint)port.LocalEndpoint).Port);
-        port.Stop();
-        withTranslations.Start();
-        Environment.SetEnvironmentVariable("GAME_WEB_URL", "http://127.0.0.1:" + withTranslations.Port + "/");
+        StartWebService("key_facebook_connect|Connexion\nkey_change_language|Passer en {0} ?\nkey_battery_manager|Batterie\n");
 
         var menu = ReturningPlayer("Ann");
         menu.ShowSettingsWindow();

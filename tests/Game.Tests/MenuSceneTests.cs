@@ -11,19 +11,9 @@ using Xunit;
 // tweens, the confirmation, the not-enough window, the language switch and the battery window.
 public class MenuSceneTests : MenuWebTest
 {
-    string translations;
-    Servers.WebServer withTranslations;
 
     // The drones of earlier tests are forgotten: the menu reads them again from the new device's data.
     public MenuSceneTests() { PlayerData.isInitialized = false; }
-
-    public override void Dispose()
-    {
-        base.Dispose();
-        if (withTranslations != null) withTranslations.Stop();
-        Environment.SetEnvironmentVariable("GAME_TRANSLATIONS_DIR", null);
-        if (translations != null) Directory.Delete(translations, true);
-    }
 
     /// <summary>A player who has been through the menu tutorial starts the game again.</summary>
     static MenuSceneScript ReturningPlayer(string name)
@@ -108,17 +98,7 @@ public class MenuSceneTests : MenuWebTest
     public void PickingALanguageTheWebServiceServesAsksFirstThenRetranslatesTheTexts()
     {
         // A web service with a French file (its folder is read when the service starts).
-        translations = Path.Combine(DataDir, "translations-" + Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(translations);
-        File.WriteAllText(Path.Combine(translations, "fr.txt"),
-            "key_must_update|Une nouvelle version est sortie.\nkey_change_language|Passer en {0} ?\nkey_facebook_connect|Se connecter\n");
-        Environment.SetEnvironmentVariable("GAME_TRANSLATIONS_DIR", translations);
-        var port = new TcpListener(IPAddress.Loopback, 0);
-        port.Start();
-        withTranslations = new Servers.WebServer(((IPEndPoint)port.LocalEndpoint).Port);
-        port.Stop();
-        withTranslations.Start();
-        Environment.SetEnvironmentVariable("GAME_WEB_URL", "http://127.0.0.1:" + withTranslations.Port + "/");
+        StartWebService("key_must_update|Une nouvelle version est sortie.\nkey_change_language|Passer en {0} ?\nkey_facebook_connect|Se connecter\n");
 
         var menu = ReturningPlayer("Ann");
         menu.ShowSettingsWindow();
