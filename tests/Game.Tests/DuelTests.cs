@@ -142,6 +142,8 @@ public class DuelTests : FlightTest
         CommunicationScript.instance.StartCoroutine(CommunicationScript.instance.StartDuel(
             new DuelData { opponentName = "Bot", opponentRank = 110, mapID = 0, isAI = true }, true));
         Assert.True(StepUntil(() => InScene("PlayScene_0") && Level != null, 10f));
+        // The menu's web replies came in real time: the duel's random choices start from the same point in every run.
+        UnityEngine.Random.InitState(1);
         Assert.Equal(PlayerType.AI, Opponent.playerType);
         Assert.Equal(cells - PlayerData.SelectedDrone.batteryChargePerBattle, PlayerData.ChargedCells);
         Run(5.5f);
