@@ -137,6 +137,9 @@ public class WebServiceTests : MenuWebTest
         Assert.True(RunUntil(() => menu.leaderBoardController.data.Count == 2));
         Assert.Equal(new[] { "1 Ann 57", "2 Bob 10" }, Rows(menu.leaderBoardController));
         Assert.False(menu.txtLeaderBoardLoading.gameObject.activeSelf);
+        // The other requests of the leaderboard window (the local list, the online marks) answer in real time too.
+        System.DateTime settled = System.DateTime.UtcNow.AddSeconds(1);
+        RunUntil(() => System.DateTime.UtcNow > settled);
 
         menu.ipfSearchPlayer.text = "zz";
         menu.OnSearchPlayerClicked();
