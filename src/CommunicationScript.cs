@@ -100,7 +100,7 @@ public class CommunicationScript : MonoBehaviour
 
                 if (menuScript.mainWindow.gameObject.activeSelf)
                 {
-                    menuScript.ShowConfirmationWindow(TranslationsManager.Translate("key_confirm_exit_game"), OnApplicationQuit);
+                    menuScript.ShowConfirmationWindow(TranslationsManager.Translate("key_confirm_exit_game"), Application.Quit);
                 }
                 else if (!menuScript.CloseActivePopupIfSuch())
                 {
@@ -641,6 +641,7 @@ public class CommunicationScript : MonoBehaviour
         }
         if (!isFriendlyBattle)
             menuScript.SendMixpanelOpponentFound(isAI);
+        menuScript.PopulateMultiplayerOpponent(PlayerData.OpponentName, PlayerData.OpponentRank, PlayerData.OpponentWins, PlayerData.OpponentLosses, PlayerData.OpponentDroneProfile);
 
         // The heartbeat is turned off only for online duels; it is turned back on when the menu
         // scene loads.
@@ -824,7 +825,10 @@ public class CommunicationScript : MonoBehaviour
         if (state)
         {
             if (CheckIfQuitDuringDuel())
+            {
+                PlayerPrefs.SetString("SuspendTimeStamp", PlayerData.ToUnixTime(DateTime.Now).ToString());
                 return;
+            }
 
 
             // Ads pause the app too; those pauses must not record a suspend time or schedule

@@ -428,6 +428,7 @@ public partial class MenuSceneScript : MonoBehaviour
         PlayerData.CheckRefreshBatteryStatus();
         PopulateMapsBars();
         ShowMainWindow();
+        PopulateHeader();
     }
 
     private void GetCountryMenuCallback()
@@ -477,7 +478,7 @@ public partial class MenuSceneScript : MonoBehaviour
         ShowMainWindow();
         AudioManager.PlaySound(Sounds.Reward);
 
-        int newIndex = (index * index) - 1;
+        int newIndex = -index - 1;
 
         if (newIndex < 0  || newIndex >= PlayerData.WeeklySpecialRewards.Length)
         {

@@ -48,10 +48,8 @@ public partial class MenuSceneScript : MonoBehaviour
         dailyLeaderBoardParent.SetActive(false);
         leaderBoardScrollview.SetActive(false);
         txtLeaderBoardLoading.gameObject.SetActive(false);
-        // The daily loading text is reused here, but the weekly callback only hides
-        // txtWeeklyBoardLoading. This one therefore stays in whatever state it was left in.
-        txtDailyBoardLoading.gameObject.SetActive(true);
-        txtDailyBoardLoading.text = TranslationsManager.Translate("key_loading");
+        txtWeeklyBoardLoading.gameObject.SetActive(true);
+        txtWeeklyBoardLoading.text = TranslationsManager.Translate("key_loading");
 
         GetWeeklyHighscore();
         GetWeeklyRanklistPrizes();

@@ -43,7 +43,7 @@ public class PowerUpPopupScript : MonoBehaviour
 
         int powerIndex = currentDrone.supportedSkills[powerUpSlotId];
         //there is no power up in this slot
-        if (menuScript.dronesShopWindow.gameObject.activeSelf && currentDrone.customPowerUpSlotIds.Contains((byte)powerUpSlotId) || powerIndex == 255)
+        if (menuScript.dronesShopWindow.gameObject.activeSelf && currentDrone.customPowerUpSlotIds != null && currentDrone.customPowerUpSlotIds.Contains((byte)powerUpSlotId) || powerIndex == 255)
         {
             PopulateEmptySlot();
             return;

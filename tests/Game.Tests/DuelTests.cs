@@ -279,13 +279,17 @@ public class DuelTests : FlightTest
     }
 
     [Fact]
-    public void LeavingTheAppDuringADuelCostsTheLossPenaltyOnceThoughTheDuelIsForfeitedLater()
+    public void LeavingTheAppDuringADuelCostsTheLossPenaltyOnceAndALongAbsenceForfeitsAndResets()
     {
         AIDuel();
         Engine.ApplicationPause(true);
         Assert.Equal(90u, PlayerData.Rank);
+        // The time away: the suspend time stored at the pause, moved back past the threshold.
+        long suspended = long.Parse(PlayerPrefs.GetString("SuspendTimeStamp"));
+        Assert.InRange(PlayerData.ToUnixTime(DateTime.Now) - suspended, 0, 2);
+        PlayerPrefs.SetString("SuspendTimeStamp", (suspended - PlayerData.reconnectThreshold - 1).ToString());
         Engine.ApplicationPause(false);
-        Level.Forfit();
+        Assert.True(StepUntil(() => InScene("Splash"), 1f));
         Assert.Equal(1u, PlayerData.Losses);
         Assert.Equal(90u, PlayerData.Rank);
     }

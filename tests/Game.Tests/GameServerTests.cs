@@ -61,6 +61,8 @@ public class GameServerTests : GameTest
 
             RawNetworkData start = null;
             Assert.True(RunUntil(() => (start = bob.Take(NetworkCommand.StartDuel)) != null));
+            Assert.True(RunUntil(() => menu.txtMultiplayerOpponentName.text == "Bob"));
+            Assert.False(menu.txtMultiplayerEstimatedTime.gameObject.activeSelf);
             Run(3f); // the tip, then the play scene
             Assert.True(RunUntil(() => CommunicationScript.instance.isPlayingRightNow));
             var toBob = (DuelData)start.data;

@@ -17,6 +17,7 @@ public class MenuAccountTests : MenuWebTest
     {
         base.Dispose();
         if (nextDay != null) nextDay.Stop();
+        Environment.SetEnvironmentVariable("GAME_WEEKLY_PRIZES", null);
     }
 
     /// <summary>The next start of the game on the same device (its saved data kept).</summary>
@@ -122,8 +123,9 @@ public class MenuAccountTests : MenuWebTest
         Assert.Equal("10", menu.txtMyDailyRank.text);
 
         menu.ShowWeeklyLeaderboard();
-        Assert.True(RunUntil(() => menu.weeklyLeaderBoardController.data.Count == 2));
+        Assert.True(RunUntil(() => menu.weeklyLeaderBoardController.data.Count == 2 && !menu.txtWeeklyBoardLoading.gameObject.activeSelf));
         Assert.Equal(new[] { "1 Ann 57", "2 Bob 10" }, Rows(menu.weeklyLeaderBoardController));
+        Assert.False(menu.txtDailyBoardLoading.gameObject.activeSelf);
         Assert.True(RunUntil(() => menu.weeklyRanklistPrizes[2].text == "III. 2500"));
     }
 
@@ -149,6 +151,22 @@ public class MenuAccountTests : MenuWebTest
         Run(2f);
         Assert.Equal(11500u, PlayerData.Points);
         Assert.False(menu.dailyRewardLeaderboardWonWindow.activeSelf);
+    }
+
+    [Fact]
+    public void TheSecondOfASpecialWeekGetsTheSecondPrizesShippingForm()
+    {
+        Register("Ann");
+        WinDuels(57, 4);
+        Register("Bob");
+        PlayerData.MenuTutorialState = 4;
+        Environment.SetEnvironmentVariable("GAME_WEEKLY_PRIZES", "Bike^1_Watch^2_Cap^3");
+        ADayPasses();
+
+        var menu = Restart();
+        Assert.True(RunUntil(() => menu.bsSpecialWeeklyRewardWindow.transform.parent.gameObject.activeSelf));
+        Assert.Contains("second", menu.txtWeeklySpecialWindowTitle.text);
+        Assert.Equal("Watch", menu.txtWeeklySpecialWindowtRewardName.text);
     }
 
     [Fact]

@@ -402,6 +402,8 @@ public class MenuMiscTests : MenuWebTest
 
         menu.btnConfirmationOK.onClick.Invoke();
         Assert.False(menu.confirmationWindow.gameObject.activeSelf);
+        Assert.True(Engine.QuitRequested);
+        Engine.ApplicationQuit(); // the start ends the game as the engine does
         Assert.InRange(PlayerData.ToUnixTime(DateTime.Now) - PlayerData.AppClosedTimeStamp, 0, 2);
         Assert.False(CommunicationScript.instance.isRunning);
     }

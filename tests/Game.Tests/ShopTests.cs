@@ -344,6 +344,16 @@ public class ShopTests : MenuWebTest
         }
     }
 
+    [Fact]
+    public void J21_ASkillIconOfADroneWithoutCustomSlotsShowsItsPowerUpInTheShop()
+    {
+        var menu = NewPlayer("Ann");
+        menu.ShowDroneShop();
+        SlideTo(menu.droneShopScrollerSnap, 3);
+        Press(menu.imgDroneShopSkills[0].GetComponent<ButtonStateManager>());
+        Assert.Equal(PlayerData.AllPowerUps[DroneData.allDrones[3].supportedSkills[0]].name, menu.powerUpPopupScript.txtPowerUpName.text);
+    }
+
     static ButtonStateManager Choice(MenuSceneScript menu, int powerUp)
     {
         return menu.customPowerUpsParent.GetComponentsInChildren<ButtonStateManager>(true)

@@ -124,6 +124,7 @@ public class WebServiceTests : MenuWebTest
         Assert.Equal(10u, PlayerData.Diamonds);
         Assert.Equal(57u, PlayerData.HighestRank);
         Assert.True(menu.mainWindow.gameObject.activeSelf);
+        Assert.Equal("57", menu.txtHeaderRank.text);
     }
 
     [Fact]
