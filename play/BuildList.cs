@@ -61,6 +61,14 @@ public static class BuildList
         splash.chooseAccountScreen = Obj("chooseAccountScreen", canvas, false);
         Label(splash.chooseAccountScreen, "txtChooseAccount", "Choose an account");
         splash.inputName = Add<InputField>("inputName", splash.chooseAccountScreen);
+        // One button per account (the n-th: 0 wipes, 1-4 the tier accounts, 5 the typed name).
+        for (int i = 0; i <= 5; i++)
+        {
+            int type = i;
+            var account = Add<Button>("btnAccount", splash.chooseAccountScreen);
+            account.onClick.AddPersistentListener(() => splash.OnAccountClicked(type));
+            Label(account, "text", i == 0 ? "Wipe" : i == 5 ? "Typed name" : "Tier_" + i);
+        }
     }
 
     // ---------------------------------------------------------------- MenuScene
@@ -191,6 +199,7 @@ public static class BuildList
             var item = Add<PowerUpItem>("powerUpItem " + i, m.powerUpsWindow);
             item.menuScript = m;
             Parts(item, item, "txtInfo", "txtUpgrade", "txtName", "txtLevelInfo", "txtSupported", "btnUpgrade");
+            item.btnUpgrade.onClick.AddPersistentListener(item.Upgrade);
             item.txtPriceNextUpgrade = Label(Obj("nextUpgrade", item), "txtPriceNextUpgrade", "");
             m.powerUpItems[i] = item;
         }
@@ -265,7 +274,7 @@ public static class BuildList
             // The price label's grandparent is the buy button: with enough diamonds it buys, otherwise it scrolls to
             // the diamond packs.
             int type = i;
-            var toolbox = Add<ShopItemsScript>("toolbox " + i, shopScroll);
+            var toolbox = Add<ShopItemsScript>("toolbox", shopScroll);
             var button = toolbox.gameObject.AddComponent<Button>();
             button.onClick.AddPersistentListener(() => m.OnToolboxClicked(type));
             button.onClick.AddPersistentListener(m.OnMoveToDiamondsClicked);
@@ -294,6 +303,7 @@ public static class BuildList
             var row = Add<AchievementUIItem>("achievement " + i, achievementsScroll);
             row.gameObject.AddComponent<VerticalLayoutGroup>();
             Parts(row, row, "txtName", "txtDescription", "txtRankReward", "txtBatteryReward", "txtProgress", "btnClaim");
+            row.btnClaim.onClick.AddPersistentListener(row.ClaimAchievement);
         }
 
         // Maps window: its scroller (one page per map and the tutorial's), the progress and thresholds of the maps,
@@ -338,6 +348,7 @@ public static class BuildList
         Label(m.btnFBConnect, "txtFBConnect", "Connect").gameObject.AddComponent<UI_Translator>().key = "key_facebook_connect";
         Label(m.noFriendsText, "txtNoFriends", "None of your friends plays yet: invite them!");
         m.btnFriendsWindowRefresh.AddComponent<Button>();
+        m.btnFriendsWindowInvite.AddComponent<Button>().onClick.AddPersistentListener(m.OnFriendsInviteClicked);
         m.friendsScroller = Obj("friendsScroller", friends);
         m.facebookItems = new UIFacebookFriendItem[10];
         for (int i = 0; i < m.facebookItems.Length; i++)
@@ -371,7 +382,11 @@ public static class BuildList
 
         // Battery window.
         Parts(m, m.batteryWindow, "txtBatteryHeader", "txtBatteryWindowCurrentCells", "txtBatteryWindowFullRecharge",
-              "txtButtonBatteryCharge", "batteryWindowBlackPart", "imgBatteryWindowGrayScale", "freeRechargeVideoParent");
+              "batteryWindowBlackPart", "imgBatteryWindowGrayScale", "freeRechargeVideoParent");
+        // The charge button: batteries in the shop.
+        var charge = Add<Button>("btnBatteryCharge", m.batteryWindow);
+        charge.onClick.AddPersistentListener(m.OnShopBatteriesClicked);
+        m.txtButtonBatteryCharge = Label(charge, "txtButtonBatteryCharge", "");
         m.batteryWindowNextCellTimerParent = Add<RectTransform>("nextCellTimer", m.batteryWindow);
         m.txtBatteryWindowNextCellTimer = Label(m.batteryWindowNextCellTimerParent, "txtNextCellTimer", "");
 
@@ -389,6 +404,12 @@ public static class BuildList
         Parts(m, m.bsNotEnoughResourcesScreen, "txtNotEnoughTitle", "txtNotEnoughMessage");
         m.bsLanguageDialog = Window(canvas, "languageDialog");
         m.rateUsScreen = Obj("rateUsScreen", canvas, false);
+        var rate = Add<Button>("btnRateUs", m.rateUsScreen);
+        rate.onClick.AddPersistentListener(m.OnUpdateClicked);
+        Label(rate, "text", "Rate us");
+        var later = Add<Button>("btnRateUsClose", m.rateUsScreen);
+        later.onClick.AddPersistentListener(() => m.rateUsScreen.SetActive(false));
+        Label(later, "text", "Not now");
         m.feedbackPopup = Obj("feedbackPopup", canvas, false);
         m.friendsHintScreen = Obj("friendsHintScreen", canvas, false);
         m.customizationScreen = Obj("customizationScreen", canvas, false);

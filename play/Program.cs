@@ -18,6 +18,8 @@ public static class Program
     public static int Main()
     {
         BuildList.Register();
+        // GAME_MULTI_ACCOUNTS=1: the developers' account chooser (a debug switch of the game).
+        PlayerData.useMultiAccounts = Environment.GetEnvironmentVariable("GAME_MULTI_ACCOUNTS") == "1";
         SceneManager.LoadScene(0);
         var lines = new BlockingCollection<string>();
         new Thread(() => { string l; while ((l = Console.ReadLine()) != null) lines.Add(l); lines.CompleteAdding(); }) { IsBackground = true }.Start();
@@ -93,16 +95,17 @@ public static class Program
         return type;
     }
 
-    // tap Class.Method [argument]: what a button's click calls; tap ButtonName: the active button of that name is clicked.
+    // tap Class.Method [argument]: what a button's click calls; tap ButtonName [n]: the (n-th, from 0) active button of that
+    // name is clicked, which does nothing unless it is interactable.
     static void Tap(string target, string argument)
     {
         int dot = target.LastIndexOf('.');
         if (dot < 0)
         {
             Button button = Engine.AllObjects.Where(o => o.name == target && o.activeInHierarchy)
-                .SelectMany(o => o.GetComponents<Button>()).FirstOrDefault();
+                .SelectMany(o => o.GetComponents<Button>()).ElementAtOrDefault(argument == null ? 0 : int.Parse(argument));
             if (button == null) throw new ArgumentException("no active button " + target);
-            button.onClick.Invoke();
+            button.OnPointerClick(null);
             return;
         }
         Type type = Class(target.Substring(0, dot));

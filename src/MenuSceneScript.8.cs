@@ -665,6 +665,15 @@ public partial class MenuSceneScript : MonoBehaviour
         FacebookManager.Login(LoadFacebookFriends);
     }
 
+    /// <summary>
+    /// Invite button of the friends window: Facebook's invite dialog with the store page that
+    /// OnUpdateClicked opens (the game has no preview picture of its own, so the page stands for it).
+    /// </summary>
+    public void OnFriendsInviteClicked()
+    {
+        FacebookManager.AppInvite("market://details?id=com.example.dronewars", "market://details?id=com.example.dronewars", null);
+    }
+
     void LoadFacebookFriends()
     {
         btnFBConnect.SetActive(false);

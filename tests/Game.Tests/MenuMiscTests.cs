@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
@@ -11,7 +12,7 @@ using UnityEngine.UI;
 using Xunit;
 
 // Issue 9, the menu's other jobs from the start: J6 (menu tutorial), J23 (arenas), J26 (video ad), J27 (no cells),
-// J35 (friends), J37/J38 (volumes, language kept), J40 (reminders), J41 (back key), J42 (analytics).
+// J35 (friends), J37/J38 (volumes, language kept), J39 (rate us), J40 (reminders), J41 (back key), J42 (analytics).
 // The online marks of the friends come from the game server (helper "network"); the battery window's display and the
 // language switch itself are MenuSceneTests'.
 public class MenuMiscTests : MenuWebTest
@@ -242,6 +243,11 @@ public class MenuMiscTests : MenuWebTest
                      menu.txtBatteryHeader.text);
         Assert.True(menu.notEnoughtBatteSign.activeSelf);
         Assert.Equal(0, PlayerData.ChargedCells);
+
+        // Its charge button opens the shop at the batteries.
+        menu.txtButtonBatteryCharge.GetComponentInParent<Button>().OnPointerClick(null);
+        Assert.True(menu.shopWindow.gameObject.activeSelf);
+        Assert.False(menu.batteryWindow.gameObject.activeInHierarchy);
     }
 
     [Fact]
@@ -296,6 +302,34 @@ public class MenuMiscTests : MenuWebTest
         Assert.Equal(new[] { "1. Bob Bob Builder 57", "2. Ann Ann Smith 10" },
                      rows.Select(r => r.txtPosition.text + " " + r.txtNickname.text + " " + r.txtName.text + " " + r.txtRank.text));
         Assert.False(rows[1].btnBattle.gameObject.activeSelf);
+
+        // Her invite goes to Facebook's invite dialog, which sends it.
+        Assert.Contains(Logged(menu.btnFriendsWindowInvite.GetComponent<Button>()), l => l.StartsWith("AppInviteCallback : {\"didComplete\":true"));
+    }
+
+    // ---------------------------------------------------------------- J39
+
+    [Fact]
+    public void TheRateUsScreenOpensTheStorePageOrCloses()
+    {
+        var menu = ReturningPlayer("Ann");
+        PlayerData.Wins = 1;
+        PlayerData.LaunchCount = 3;
+        Assert.True(menu.CheckRateUS());
+        var buttons = menu.rateUsScreen.GetComponentsInChildren<Button>();
+        Assert.Contains("OpenURL: market://details?id=com.example.dronewars", Logged(buttons[0]));
+        buttons[1].OnPointerClick(null);
+        Assert.False(menu.rateUsScreen.activeSelf);
+    }
+
+    /// <summary>What the game logs while the button is clicked.</summary>
+    static List<string> Logged(Button button)
+    {
+        var log = new List<string>();
+        Engine.Log = log.Add;
+        try { button.OnPointerClick(null); }
+        finally { Engine.Log = Console.WriteLine; }
+        return log;
     }
 
     // ---------------------------------------------------------------- J37, J38

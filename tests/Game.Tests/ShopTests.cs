@@ -370,14 +370,20 @@ public class ShopTests : MenuWebTest
         PowerUpItem stun = menu.powerUpItems[0];
         Assert.Equal(PowerUpType.Stun, stun.powerUp.type);
         Assert.Equal("400", stun.txtPriceNextUpgrade.text);
-        stun.Upgrade();
+        stun.btnUpgrade.OnPointerClick(null);
         Assert.Equal(1, stun.powerUp.currentLevel);
         Assert.Equal(4600u, PlayerData.Points);
         Assert.Equal("800", stun.txtPriceNextUpgrade.text);
+        // The next row's button upgrades its own power-up.
+        menu.powerUpItems[1].btnUpgrade.OnPointerClick(null);
+        Assert.Equal(1, PlayerData.AllPowerUps[(int)PowerUpType.Rocket].currentLevel);
+        Assert.Equal(1, stun.powerUp.currentLevel);
+        uint points = PlayerData.Points;
 
         OnAnotherDevice("Ann");
         Assert.Equal(1, PlayerData.AllPowerUps[(int)PowerUpType.Stun].currentLevel);
-        Assert.Equal(4600u, PlayerData.Points);
+        Assert.Equal(1, PlayerData.AllPowerUps[(int)PowerUpType.Rocket].currentLevel);
+        Assert.Equal(points, PlayerData.Points);
     }
 
     [Fact]
@@ -397,6 +403,11 @@ public class ShopTests : MenuWebTest
         stun.Upgrade();
         Assert.Equal((int)PowerUpLevel.LEVEL_SIX, stun.powerUp.currentLevel);
         Assert.Equal(2600u, PlayerData.Points);
+
+        // The achievement's row (the second) pays through its own button.
+        menu.ShowAchievementsWindow();
+        menu.achievementsWindow.GetComponentsInChildren<AchievementUIItem>()[1].btnClaim.OnPointerClick(null);
+        Assert.Equal(40u, PlayerData.Diamonds);
     }
 
     // ---------------------------------------------------------------- J25, J28, J29: toolboxes and diamonds
@@ -496,10 +507,13 @@ public class ShopTests : MenuWebTest
         menu.ShowAchievementsWindow();
         Assert.True(row.btnClaim.interactable);
         uint coins = PlayerData.Points;
-        row.ClaimAchievement();
+        row.btnClaim.OnPointerClick(null);
         Assert.Equal(30u, PlayerData.Diamonds);
         Assert.Equal(coins + 1000, PlayerData.Points);
         Assert.False(row.btnClaim.interactable);
+        // Its greyed button pays no more.
+        row.btnClaim.OnPointerClick(null);
+        Assert.Equal(30u, PlayerData.Diamonds);
         Assert.Equal(TranslationsManager.Translate("key_claimed"), row.btnClaim.GetComponentInChildren<UnityEngine.UI.Text>().text);
 
         menu = Restart();

@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 // J1, J2: the splash's version check and routing, in the Splash scene as the start builds it.
@@ -9,6 +10,17 @@ public class SplashTests : GameTest
     static SplashScript Splash { get { return UnityEngine.Object.FindObjectOfType<SplashScript>(); } }
 
     static bool InScene(string name) { return SceneManager.GetActiveScene().name == name; }
+
+    public override void Dispose() { base.Dispose(); PlayerData.useMultiAccounts = false; }
+
+    /// <summary>The splash with the developers' switch on: the chooser after the version check, its n-th button.</summary>
+    static Button Account(int n)
+    {
+        Load("Splash");
+        Run(6f);
+        Assert.True(RunUntil(() => Splash.chooseAccountScreen.activeSelf));
+        return Splash.chooseAccountScreen.GetComponentsInChildren<Button>()[n];
+    }
 
     [Fact]
     public void ANewPlayerIsSentToTheFirstTutorialAndARegisteredOneToTheMenu()
@@ -48,16 +60,17 @@ public class SplashTests : GameTest
     [Fact]
     public void TheAccountChooserWipesThePlayerOrSignsInTheTypedName()
     {
+        StartWebService();
+        PlayerData.useMultiAccounts = true;
         PlayerData.Points = 500;
-        Load("Splash");
-        Splash.OnAccountClicked(0);
+        Account(0).OnPointerClick(null);
         Engine.Step(0.02f);
         Assert.True(InScene("Tutorial_0"));
         Assert.Equal(0u, PlayerData.Points);
 
-        Load("Splash");
+        var typed = Account(5);
         Splash.inputName.text = "Zed";
-        Splash.OnAccountClicked(5);
+        typed.OnPointerClick(null);
         Engine.Step(0.02f);
         Assert.True(InScene("MenuScene"));
         Assert.Equal("Zed", PlayerData.MyName);
