@@ -157,9 +157,11 @@ public class GameServer
                 break;
             case NetworkCommand.FacebookOnlineCheck:
                 // Only the results go back (ids too would not fit the 512-byte packet for 126 ids); no ids, no reply.
+                // The table's AI players are always online.
                 FacebookIdsInfo ids = data as FacebookIdsInfo;
                 if (ids == null || ids.gameIds == null) break;
-                Send(s, cmd, new FacebookIdsInfo { results = ids.gameIds.Select(id => Online(id) != null).ToArray() });
+                HashSet<uint> aiIds = new HashSet<uint>(AIPlayers().Select(x => x.Id));
+                Send(s, cmd, new FacebookIdsInfo { results = ids.gameIds.Select(id => Online(id) != null || aiIds.Contains(id)).ToArray() });
                 break;
             case NetworkCommand.ChallengePlayer: Challenge(s, data as ChallengeInfo); break;
             case NetworkCommand.ConfirmChallengePlayer:
@@ -228,13 +230,22 @@ public class GameServer
             opponentBodyIndex = isAI ? (byte)0 : o.Body, opponentBaseIndex = isAI ? (byte)0 : o.Base, mapID = map, isChallenge = isChallenge };
     }
 
-    // The AI plays as the known player of the nearest rank; a server that knows nobody else mirrors the player
-    // (id 0, so its AI_PlayerDataUpdate changes no one).
+    // The AI plays as the table's AI player of the nearest rank; without one, as the known player of the nearest rank;
+    // a server that knows nobody else mirrors the player (id 0, so its AI_PlayerDataUpdate changes no one).
     Player AIOpponentFor(Player me)
     {
+        Servers.PlayerRecord ai = AIPlayers().OrderBy(x => Math.Abs((long)x.Rank - me.Rank)).ThenBy(x => x.Id).FirstOrDefault();
+        if (ai != null) return new Player { Id = ai.Id, Name = ai.Name, Rank = ai.Rank, Wins = ai.Wins, Losses = ai.Losses };
         Player o = known.Values.Where(x => x.Id != me.Id && x.Id != 0)
             .OrderBy(x => Math.Abs((long)x.Rank - me.Rank)).ThenBy(x => x.Id).FirstOrDefault();
         return o ?? new Player { Name = me.Name, Rank = me.Rank, Wins = me.Wins, Losses = me.Losses };
+    }
+
+    // The web service's AI players (PlayerRecord.IsAI), read from its player table file (GAME_SERVER_DATA) as it is now.
+    static List<Servers.PlayerRecord> AIPlayers()
+    {
+        string path = Environment.GetEnvironmentVariable("GAME_SERVER_DATA");
+        return new Servers.PlayerTable(string.IsNullOrEmpty(path) ? "server-data/players.json" : path).Players.Where(p => p.IsAI).ToList();
     }
 
     void Challenge(Session s, ChallengeInfo info)

@@ -42,6 +42,9 @@ public sealed class PlayerRecord
     public string PrizeAddress { get; set; } = "";
     public long RegisteredAt { get; set; }
     public string FacebookId { get; set; }
+    /// <summary>An AI "player" (added to the file by hand): its profile says so, and the game server shows it online
+    /// and offers it as the AI opponent.</summary>
+    public bool IsAI { get; set; }
 }
 
 public sealed class PlayerTable

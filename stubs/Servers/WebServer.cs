@@ -274,7 +274,7 @@ public sealed class WebServer
                     int selected = p.SelectedDrone >= 0 && p.SelectedDrone < 16 && p.SelectedDrone < drones.Length ? p.SelectedDrone : 0;
                     string record = selected < drones.Length && drones[selected].Split('-').Length >= 3 ? drones[selected] : DefaultDroneRecord;
                     return string.Join("_", p.Id, p.Rank, Math.Max(p.HighestRank, p.Rank), p.Wins, p.Losses, p.SuddenWins, p.SuddenLosses,
-                        0, p.MapId, selected, record);
+                        p.IsAI ? 1 : 0, p.MapId, selected, record);
                 }
 
             case "chest_remaining_time.php":

@@ -27,15 +27,15 @@ public class GameServerTests : GameTest
             try { server.Start(); break; }
             catch (SocketException) when (tries < 50) { Thread.Sleep(200); }
         }
-        // The web service with player ids from 7001: other clients on this machine (their ids from 1) may reach
-        // this port too, and the online marks go by id.
+        // The web service with player ids from 7001 (7001 the AI player Robo): other clients on this machine (their
+        // ids from 1) may reach this port too, and the online marks go by id.
         var free = new TcpListener(IPAddress.Loopback, 0);
         free.Start();
         int webPort = ((IPEndPoint)free.LocalEndpoint).Port;
         free.Stop();
         string players = Path.Combine(DataDir, "web-" + webPort, "players.json");
         Directory.CreateDirectory(Path.GetDirectoryName(players));
-        File.WriteAllText(players, "{\"NextId\": 7001, \"Players\": []}");
+        File.WriteAllText(players, "{\"NextId\": 7002, \"Players\": [{\"Id\": 7001, \"Name\": \"Robo\", \"Rank\": 150, \"Wins\": 3, \"IsAI\": true}]}");
         Environment.SetEnvironmentVariable("GAME_SERVER_DATA", players);
         web = new Servers.WebServer(webPort);
         web.Start();
@@ -206,28 +206,53 @@ public class GameServerTests : GameTest
         {
             menu.ShowAllLeaderBoards();
             List<LeaderBoardItemInfo> rows = menu.leaderBoardController.data;
-            Assert.True(RunUntil(() => rows.Count == 3 && rows.Any(r => r.isOnline)));
-            Assert.Equal(new[] { "Bob", "Cid", "Ann" }, rows.Select(r => r.playerName));
-            Assert.Equal(new[] { true, false, true }, rows.Select(r => r.isOnline));
+            Assert.True(RunUntil(() => rows.Count == 4 && rows.Any(r => r.isOnline)));
+            Assert.Equal(new[] { "Bob", "Cid", "Robo", "Ann" }, rows.Select(r => r.playerName));
+            Assert.Equal(new[] { true, false, true, true }, rows.Select(r => r.isOnline)); // an AI player is online
         }
     }
 
     [Fact]
-    public void ALoneSearchIsAnsweredWithAnAIOpponentWhenItsTimeRunsOut()
+    public void ALoneSearchIsAnsweredWithTheTablesAIPlayerWhenItsTimeRunsOut()
     {
         MenuSceneScript menu = SignIn("Ann", 4321);
         using (new Partner("Bob", 9001, 4320))
         {
             menu.ShowMultiPlayerWindow();
             Run(PlayerData.LookForOpponentTime + 1f);
-            Assert.True(RunUntil(() => PlayerData.OpponentName == "Bob"));
+            Assert.True(RunUntil(() => PlayerData.OpponentName == "Robo"));
             Run(3f);
             Assert.True(RunUntil(() => LevelManagerScript.instance != null
                                         && LevelManagerScript.instance.opponentDrone.playerType == PlayerType.AI));
             Assert.Equal("PlayScene_0", SceneManager.GetActiveScene().name);
-            Assert.Equal(9001u, PlayerData.OpponentId); // the player the server knows nearest in rank
+            Assert.Equal(7001u, PlayerData.OpponentId); // not Bob, though nearer in rank
             Assert.False(CommunicationScript.instance.isPlayingRightNow);
         }
+    }
+
+    [Fact]
+    public void AnAIPlayerFoundWithTheSearchIsOnlineAndItsProfilesBattleButtonStartsAnAIDuelAgainstIt()
+    {
+        MenuSceneScript menu = SignIn("Ann", 100);
+        menu.ShowAllLeaderBoards();
+        Assert.True(RunUntil(() => menu.leaderBoardController.data.Count == 2));
+        DateTime settled = DateTime.UtcNow.AddSeconds(1); // the window's other replies land first
+        RunUntil(() => DateTime.UtcNow > settled);
+        menu.ipfSearchPlayer.text = "rob";
+        menu.OnSearchPlayerClicked();
+        Assert.True(RunUntil(() => menu.leaderBoardController.data.Count == 1 && menu.leaderBoardController.data[0].isOnline));
+        Run(0.1f);
+        menu.leaderBoardScrollview.GetComponentsInChildren<LeaderboardItem>().Single(r => r.txtName.text == "Robo").OnPlayerClicked();
+        PlayerProfileWindow profile = menu.profileWindow;
+        Assert.True(RunUntil(() => profile.windowSubParent.activeSelf));
+        Assert.Equal(TranslationsManager.Translate("key_freindly_battle"), profile.txtBattleButton.text);
+
+        profile.OnBattleClicked();
+        Run(8f);
+        Assert.True(RunUntil(() => LevelManagerScript.instance != null
+                                    && LevelManagerScript.instance.opponentDrone.playerType == PlayerType.AI));
+        Assert.Equal("Robo", PlayerData.OpponentName);
+        Assert.Equal(7001u, PlayerData.OpponentId);
     }
 
     [Fact]
