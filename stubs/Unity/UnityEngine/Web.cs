@@ -28,6 +28,7 @@ namespace UnityEngine
         volatile float received;
         byte[] data = Array.Empty<byte>();
         string failure;
+        readonly int madeInFrame = Time.frameCount;
 
         public WWW(string url) : this(url, (WWWForm)null) { }
 
@@ -61,7 +62,8 @@ namespace UnityEngine
             }
         }
 
-        public override bool keepWaiting => !done;
+        // As in Unity, a coroutine that yields the request goes on no sooner than the frame after it was made.
+        public override bool keepWaiting => !done || Time.frameCount == madeInFrame;
 
         public void Dispose() => cancel.Cancel();
 
