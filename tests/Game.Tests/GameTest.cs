@@ -30,6 +30,8 @@ public abstract class GameTest : IDisposable
         BuildList.Register();
         PlayerPrefs.DeleteAll();
         PlayerData.CheckPlayerPrefs();
+        // No ad or store screen of an earlier test is still thought to be open (the app came back from none).
+        MenuSceneScript.isInAdVideo = MenuSceneScript.isInDroneBattlesVideo = false;
     }
 
     public virtual void Dispose()

@@ -31,7 +31,6 @@ public class MenuMiscTests : MenuWebTest
         // No video stays loaded for the next test.
         RewardBasedVideoAd.FillForTests = false;
         RewardBasedVideoAd.Instance.LoadAd(new AdRequest.Builder().Build(), "none");
-        MenuSceneScript.isInAdVideo = MenuSceneScript.isInDroneBattlesVideo = false;
     }
 
     /// <summary>A player who has been through the menu tutorial starts the game again.</summary>
