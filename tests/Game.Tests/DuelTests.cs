@@ -397,6 +397,10 @@ public class DuelTests : FlightTest
         Assert.False(PlayerData.BombPowerUp.isActive);
         Assert.True(StepUntil(() => Me.health < mine, 4f));
         Assert.Equal(health - 1, Opponent.health);
+        // It throws me down and right at some 50 units a step: the 2-unit floor and the wall stop me.
+        Run(0.5f);
+        Assert.InRange(Me.transform.position.y, 1.3f, 1.5f);
+        Assert.InRange(Me.transform.position.x, 8f, 24f);
 
         // The portal jump: the slot opens the map with the portals; a tap on one takes the drone there.
         manager.ActivateTutorialPowerUp(PlayerType.Multiplayer, PowerUpType.PortalJump);

@@ -10,6 +10,7 @@ namespace UnityEngine
     {
         [SerializeField] bool m_IsTrigger;
         [SerializeField] Vector2 m_Offset;
+        internal Bounds m_StepStart;   // the bounds when the physics step began (Physics2D stops fast bodies by it)
 
         public bool isTrigger { get => m_IsTrigger; set => m_IsTrigger = value; }
         public Vector2 offset { get => m_Offset; set => m_Offset = value; }

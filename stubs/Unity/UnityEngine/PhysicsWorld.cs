@@ -68,6 +68,7 @@ namespace UnityEngine
             }
 
             Vector2 g = gravity;
+            foreach (var c in colliders) c.m_StepStart = c.bounds;
             foreach (var rb in bodies) if (rb.Live) rb.Integrate(dt, g);
             // A chain of joints settles from any order after a few passes.
             for (int pass = 0; pass < 4; pass++)
@@ -88,7 +89,10 @@ namespace UnityEngine
         }
 
         // The one contact that is solved: a collider without a body (ground, wall, platform) stops the dynamic bodies'
-        // solid colliders. The body is put back out on the side of least overlap and loses its speed into the collider.
+        // solid colliders, judged from where they were when the step began, so that one that went through it within the
+        // step is stopped too (as by continuous collision detection): a collider in or on it then goes out on the axis of
+        // least overlap, one that came from outside on the axis it met it by. The body is put back out on the side it came
+        // from and loses its speed into the collider.
         static void StopAtStaticColliders(List<Collider2D> colliders)
         {
             var solids = colliders.FindAll(c => c.attachedRigidbody == null && !c.isTrigger && c.isActiveAndEnabled && c.HasShape);
@@ -97,25 +101,27 @@ namespace UnityEngine
             {
                 Rigidbody2D rb = c.attachedRigidbody;
                 if (rb == null || c.isTrigger || !c.isActiveAndEnabled || !c.HasShape || !rb.Live || !rb.Movable) continue;
+                // A second pass stops a body that a stop moved past a collider tried before.
+                for (int pass = 0; pass < 2; pass++)
                 foreach (var s in solids)
                 {
                     if (s_IgnoreLayers[c.gameObject.layer, s.gameObject.layer]) continue;
-                    Bounds a = c.bounds, b = s.bounds;
-                    float dx = Math.Min(a.max.x - b.min.x, b.max.x - a.min.x), dy = Math.Min(a.max.y - b.min.y, b.max.y - a.min.y);
-                    if (dx <= 0f || dy <= 0f) continue;
-                    Vector2 v = rb.velocity;
-                    if (dy <= dx)
+                    Bounds a = c.bounds, b = s.bounds, from = c.m_StepStart;
+                    Vector2 moved = a.center - from.center;
+                    float dx = Math.Min(from.max.x - b.min.x, b.max.x - from.min.x), dy = Math.Min(from.max.y - b.min.y, b.max.y - from.min.y);
+                    int k = dy <= dx ? 1 : 0;
+                    if (dx < 0f || dy < 0f)
                     {
-                        bool up = a.center.y > b.center.y;
-                        rb.position += new Vector2(0f, up ? dy : -dy);
-                        if (up ? v.y < 0f : v.y > 0f) v.y = 0f;
+                        if (!RayBox(from.center, moved.normalized, b.min - a.extents, b.max + a.extents, out float t, out Vector2 n) || t >= moved.magnitude) continue;
+                        if (t > 0f) k = n.x != 0f ? 0 : 1;
                     }
-                    else
-                    {
-                        bool right = a.center.x > b.center.x;
-                        rb.position += new Vector2(right ? dx : -dx, 0f);
-                        if (right ? v.x < 0f : v.x > 0f) v.x = 0f;
-                    }
+                    bool up = from.center[k] > b.center[k];
+                    float shift = up ? b.max[k] - a.min[k] : b.min[k] - a.max[k];
+                    if (up ? shift <= 0f : shift >= 0f) continue;
+                    Vector2 p = rb.position, v = rb.velocity;
+                    p[k] += shift;
+                    if (up ? v[k] < 0f : v[k] > 0f) v[k] = 0f;
+                    rb.position = p;
                     rb.velocity = v;
                 }
             }
