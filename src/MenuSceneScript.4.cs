@@ -336,7 +336,7 @@ public partial class MenuSceneScript : MonoBehaviour
 
 	public void OnUpdateClicked()
 	{
-		Application.OpenURL ("market://details?id=com.example.dronewars");
+		Application.OpenURL (storePageURL);
 	}
 
 

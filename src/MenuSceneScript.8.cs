@@ -665,13 +665,16 @@ public partial class MenuSceneScript : MonoBehaviour
         FacebookManager.Login(LoadFacebookFriends);
     }
 
+    /// <summary>The game's store page, opened by OnUpdateClicked and sent with an invite.</summary>
+    const string storePageURL = "market://details?id=com.example.dronewars";
+
     /// <summary>
     /// Invite button of the friends window: Facebook's invite dialog with the store page that
     /// OnUpdateClicked opens (the game has no preview picture of its own, so the page stands for it).
     /// </summary>
     public void OnFriendsInviteClicked()
     {
-        FacebookManager.AppInvite("market://details?id=com.example.dronewars", "market://details?id=com.example.dronewars", null);
+        FacebookManager.AppInvite(storePageURL, storePageURL, null);
     }
 
     void LoadFacebookFriends()
