@@ -244,8 +244,7 @@ public class GameServer
     // The web service's AI players (PlayerRecord.IsAI), read from its player table file (GAME_SERVER_DATA) as it is now.
     static List<Servers.PlayerRecord> AIPlayers()
     {
-        string path = Environment.GetEnvironmentVariable("GAME_SERVER_DATA");
-        return new Servers.PlayerTable(string.IsNullOrEmpty(path) ? "server-data/players.json" : path).Players.Where(p => p.IsAI).ToList();
+        return new Servers.PlayerTable(Servers.PlayerTable.SettingPath).Players.Where(p => p.IsAI).ToList();
     }
 
     void Challenge(Session s, ChallengeInfo info)

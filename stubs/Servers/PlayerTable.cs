@@ -64,6 +64,10 @@ public sealed class PlayerTable
     public Data Store { get; }
     public List<PlayerRecord> Players => Store.Players;
 
+    /// <summary>The table file of this start: the setting GAME_SERVER_DATA, default server-data/players.json.</summary>
+    public static string SettingPath =>
+        Environment.GetEnvironmentVariable("GAME_SERVER_DATA") is { Length: > 0 } v ? v : "server-data/players.json";
+
     public PlayerTable(string path)
     {
         this.path = Path.GetFullPath(path);

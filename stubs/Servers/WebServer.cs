@@ -38,7 +38,7 @@ public sealed class WebServer
     public WebServer(int port)
     {
         Port = port;
-        table = new PlayerTable(Env("GAME_SERVER_DATA", "server-data/players.json"));
+        table = new PlayerTable(PlayerTable.SettingPath);
         version = Env("GAME_VERSION", PlayerData.version.ToString(CultureInfo.InvariantCulture));
         translationsDir = Environment.GetEnvironmentVariable("GAME_TRANSLATIONS_DIR");
         imagesDir = Environment.GetEnvironmentVariable("GAME_WEEKLY_IMAGES_DIR");
