@@ -236,8 +236,7 @@ public class GameServerTests : GameTest
         MenuSceneScript menu = SignIn("Ann", 100);
         menu.ShowAllLeaderBoards();
         Assert.True(RunUntil(() => menu.leaderBoardController.data.Count == 2));
-        DateTime settled = DateTime.UtcNow.AddSeconds(1); // the window's other replies land first
-        RunUntil(() => DateTime.UtcNow > settled);
+        RunRealTime(1); // the window's other replies land first
         menu.ipfSearchPlayer.text = "rob";
         menu.OnSearchPlayerClicked();
         Assert.True(RunUntil(() => menu.leaderBoardController.data.Count == 1 && menu.leaderBoardController.data[0].isOnline));

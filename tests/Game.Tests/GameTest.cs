@@ -83,6 +83,13 @@ public abstract class GameTest : IDisposable
         for (float t = 0; t < seconds; t += frame) Engine.Step(frame);
     }
 
+    /// <summary>Runs frames for seconds of real time, so that web replies under way arrive.</summary>
+    protected static void RunRealTime(double seconds)
+    {
+        var until = DateTime.UtcNow.AddSeconds(seconds);
+        RunUntil(() => DateTime.UtcNow > until);
+    }
+
     /// <summary>Runs frames until the condition holds (web replies arrive in real time), at most 10 s of real time.</summary>
     protected static bool RunUntil(Func<bool> condition, float frame = 0.02f)
     {

@@ -47,8 +47,7 @@ public class ShopTests : MenuWebTest
     /// <summary>Runs frames for half a second of real time: the uploads made so far reach the web service.</summary>
     static void Uploaded()
     {
-        var until = System.DateTime.UtcNow.AddSeconds(0.5);
-        RunUntil(() => System.DateTime.UtcNow > until);
+        RunRealTime(0.5);
     }
 
     static void SlideTo(ScrollerSnap scroller, int screen)

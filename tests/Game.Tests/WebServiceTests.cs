@@ -139,8 +139,7 @@ public class WebServiceTests : MenuWebTest
         Assert.Equal(new[] { "1 Ann 57", "2 Bob 10" }, Rows(menu.leaderBoardController));
         Assert.False(menu.txtLeaderBoardLoading.gameObject.activeSelf);
         // The other requests of the leaderboard window (the local list, the online marks) answer in real time too.
-        System.DateTime settled = System.DateTime.UtcNow.AddSeconds(1);
-        RunUntil(() => System.DateTime.UtcNow > settled);
+        RunRealTime(1);
 
         menu.ipfSearchPlayer.text = "zz";
         menu.OnSearchPlayerClicked();
