@@ -185,6 +185,8 @@ public static class BuildList
         Parts(m, m.dailyRewardLeaderboardWonWindow, "txtYouGotDailyReward", "rlnDailyRewardLeaderboard", "dailyRankRewardBackground");
         m.bsWeeklyNormalReward = Add<BetweenScale>("weeklyNormalReward", Obj("weeklyNormalRewardParent", canvas, false));
         Parts(m, m.bsWeeklyNormalReward, "txtYouGotWeeklyReward", "rlnWeeklyRewardLeaderboard");
+        PrizeClose(m, m.dailyRewardLeaderboardWonWindow, "btnDailyRewardClose");
+        PrizeClose(m, m.bsWeeklyNormalReward.transform.parent.gameObject, "btnWeeklyRewardClose");
         m.bsSpecialWeeklyRewardWindow = Add<BetweenScale>("specialWeeklyRewardWindow", Obj("specialWeeklyRewardParent", canvas, false));
         Parts(m, m.bsSpecialWeeklyRewardWindow, "txtWeeklySpecialWindowTitle", "txtWeeklySpecialWindowtRewardName",
               "imgWeeklySpecialWindowRewardMain", "weeklySpecialWindowInputAddress", "weeklySpecialWindowInputName",
@@ -339,6 +341,7 @@ public static class BuildList
         m.mapInfoPopup = Obj("mapInfoPopup", maps, false);
         m.newMapRewardWindow = Obj("newMapRewardWindow", canvas, false);
         Parts(m, m.newMapRewardWindow, "rlnNewMapRewardRollingText", "newMapRewardBackground");
+        PrizeClose(m, m.newMapRewardWindow, "btnNewMapRewardClose");
 
         // Friends (Facebook): the connect button, the loading bar, the friends' rows, and the popup of a challenge.
         var friends = m.friendsWindow;
@@ -1102,6 +1105,14 @@ public static class BuildList
 
     /// <summary>A window (scale tween) that starts closed.</summary>
     static BetweenScale Window(Object parent, string name) => Add<BetweenScale>(name, parent, false);
+
+    /// <summary>A prize window's close button: the prize was added as the window opened, so the header shows it now.</summary>
+    static void PrizeClose(MenuSceneScript m, GameObject window, string name)
+    {
+        var close = Add<Button>(name, window);
+        close.onClick.AddPersistentListener(() => { window.SetActive(false); m.PopulateHeader(); });
+        Label(close, "text", "OK");
+    }
 
     /// <summary>A drone drawn in the UI: four images, base, body, core and propeller.</summary>
     static Transform DroneImages(Object parent, string name)

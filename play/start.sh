@@ -12,6 +12,8 @@ if [ "${NO_SERVERS:-0}" != 1 ]; then
   GAME_WEB_PORT=$port dotnet stubs/Servers/bin/Debug/net10.0/Servers.dll < /dev/null >&2 &
   servers=$!
   trap 'kill $servers 2>/dev/null' EXIT
-  for _ in $(seq 100); do (exec 3<>/dev/tcp/127.0.0.1/"$port") 2>/dev/null && break; sleep 0.1; done
+  # The game server's port opens only after the web service's Start has returned: a connection that reached the
+  # web port during that Start could trip .NET's HttpListener.
+  for _ in $(seq 100); do (exec 3<>/dev/tcp/127.0.0.1/"${GAME_SERVER_PORT:-10343}") 2>/dev/null && break; sleep 0.1; done
 fi
 dotnet play/bin/Debug/net10.0/Play.dll

@@ -240,9 +240,12 @@ public partial class MenuSceneScript : MonoBehaviour
         };
         for (int i = 0; i < popups.Length; i++)
         {
-            if (popups[i].activeSelf)
+            if (popups[i].activeInHierarchy)
             {
                 popups[i].SetActive(false);
+                // As OnConfirmCustomPowerUpClicked does, the selector goes back to the "none" button.
+                if (popups[i] == customPowerUpsWindow.gameObject)
+                    imgPowerUpSelector.transform.SetParent(customPowerUpsParent.GetChild(0));
                 return true;
             }
         }

@@ -5,6 +5,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Text.Json.Nodes;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 // Issue 9, the menu's account jobs from the start: J7/J9 (the next start logs in by itself, the header), J24 (the free
@@ -146,6 +147,13 @@ public class MenuAccountTests : MenuWebTest
         Assert.Contains("second", menu.txtYouGotWeeklyReward.text);
         Assert.Equal(0u, PlayerData.DailyRank);
         Assert.Equal(0u, PlayerData.WeeklyRank);
+        // Each window's button closes it, and the header shows the coins added as it opened.
+        menu.dailyRewardLeaderboardWonWindow.GetComponentInChildren<Button>().OnPointerClick(null);
+        GameObject weekly = menu.bsWeeklyNormalReward.transform.parent.gameObject;
+        weekly.GetComponentInChildren<Button>().OnPointerClick(null);
+        Assert.False(menu.dailyRewardLeaderboardWonWindow.activeSelf || weekly.activeSelf);
+        Run(1.5f);
+        Assert.Equal("11.5K", menu.txtHeaderPoints.text);
 
         menu = Restart();
         Run(2f);

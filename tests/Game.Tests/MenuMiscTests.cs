@@ -150,7 +150,10 @@ public class MenuMiscTests : MenuWebTest
         Assert.Equal(coins + 500, PlayerData.Points);
         Assert.False(PlayerData.HasUnlockedNewMap);
 
-        menu.newMapRewardWindow.SetActive(false);
+        menu.newMapRewardWindow.GetComponentInChildren<Button>().OnPointerClick(null);
+        Assert.False(menu.newMapRewardWindow.activeSelf);
+        Run(1.5f);
+        Assert.Equal(PlayerData.NumberFormat((int)(coins + 500), true), menu.txtHeaderPoints.text);
         menu.ShowMainWindow();
         menu.ShowMapsWindow();
         Run(1f);
@@ -450,6 +453,12 @@ public class MenuMiscTests : MenuWebTest
         Back();
         Assert.False(menu.bsNotEnoughResourcesScreen.gameObject.activeSelf);
         Assert.True(menu.powerUpsWindow.gameObject.activeSelf);
+        Back();
+        Assert.True(menu.mainWindow.gameObject.activeSelf);
+
+        // A popup inside a closed window (the arenas' tip, shown by the tutorial's timer) is not taken for an open one.
+        menu.mapInfoPopup.SetActive(true);
+        menu.ShowSettingsWindow();
         Back();
         Assert.True(menu.mainWindow.gameObject.activeSelf);
     }

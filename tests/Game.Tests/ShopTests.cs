@@ -2,6 +2,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.Purchasing;
+using UnityEngine.UI;
 using Xunit;
 
 // Issue 9, the menu's shop jobs from the start (the menu scene of the build list, the web service stand-in): J15-J21
@@ -320,6 +321,20 @@ public class ShopTests : MenuWebTest
         Press(menu.btnSelectCustomPowerUp);
         Assert.Equal((byte)PowerUpType.Health, DroneData.allDrones[1].supportedSkills[3]);
         Assert.False(menu.customPowerUpsWindow.gameObject.activeSelf);
+
+        // With the purchase's bubble tapped away, the back key closes the picker of the filled slot, and the
+        // picker opens again.
+        menu.bpNotificationWindow.GetComponent<Button>().OnPointerClick(null);
+        menu.ShowDroneGarageChoosePowerUp(3);
+        Run(0.6f);
+        Input.SimulateKeyDown(KeyCode.Escape);
+        Engine.Step(0.02f);
+        Assert.False(menu.customPowerUpsWindow.gameObject.activeSelf);
+        int errors = Engine.ExceptionCount;
+        menu.ShowDroneGarageChoosePowerUp(3);
+        Run(0.6f);
+        Assert.Equal(errors, Engine.ExceptionCount);
+        Assert.True(menu.customPowerUpsWindow.gameObject.activeSelf);
 
         Restart();
         Assert.Equal((byte)PowerUpType.Health, DroneData.allDrones[1].supportedSkills[3]);
