@@ -359,6 +359,7 @@ public static class BuildList
             var row = Add<UIFacebookFriendItem>("friend " + i, m.friendsScroller, false);
             Parts(row, row, "txtPosition", "txtRank", "txtName", "txtNickname", "btnBattle");
             row.txtButton = row.btnBattle.GetComponentInChildren<Text>(true);
+            row.btnBattle.onClick.AddPersistentListener(row.OnChallengeClicked);
             m.facebookItems[i] = row;
         }
         m.challengedPopup = Add<Animator>("challengedPopup", canvas, false);

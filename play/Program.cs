@@ -5,6 +5,7 @@ using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
+using Facebook.Unity;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -20,6 +21,13 @@ public static class Program
         BuildList.Register();
         // GAME_MULTI_ACCOUNTS=1: the developers' account chooser (a debug switch of the game).
         PlayerData.useMultiAccounts = Environment.GetEnvironmentVariable("GAME_MULTI_ACCOUNTS") == "1";
+        // GAME_FACEBOOK_ACCOUNT=id:name,id:name,...: the Facebook account on the device (the first) and its friends.
+        string facebook = Environment.GetEnvironmentVariable("GAME_FACEBOOK_ACCOUNT");
+        if (!string.IsNullOrEmpty(facebook))
+        {
+            var users = facebook.Split(',').Select(u => u.Split(new[] { ':' }, 2)).Select(u => new FB.TestUser(u[0].Trim(), u[u.Length - 1].Trim())).ToArray();
+            FB.TestLogIn(users[0], users.Skip(1).ToArray());
+        }
         SceneManager.LoadScene(0);
         var lines = new BlockingCollection<string>();
         new Thread(() => { string l; while ((l = Console.ReadLine()) != null) lines.Add(l); lines.CompleteAdding(); }) { IsBackground = true }.Start();

@@ -7,7 +7,9 @@ using System.Net.Http;
 using System.Net.Sockets;
 using System.Threading;
 using UnityEngine;
+using Facebook.Unity;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 // J10, J11, J12 (matchmaking), J34-J36: the game server stand-in on 10343 (the port the client hard-codes), with one
@@ -48,6 +50,7 @@ public class GameServerTests : GameTest
         base.Dispose();
         web.Stop();
         server.Stop();
+        FB.TestReset();
     }
 
     [Fact]
@@ -194,6 +197,28 @@ public class GameServerTests : GameTest
         Run(0.5f);
         profile.OnBattleClicked();
         Assert.True(RunUntil(() => profile.txtBattleButton.text.StartsWith(TranslationsManager.Translate("key_offline"))));
+    }
+
+    [Fact]
+    public void AFacebookFriendWhoIsOnlineIsChallengedFromHisRow()
+    {
+        uint bobId = RegisterOnWeb("Bob", 90);
+        using (var http = new HttpClient()) // Bob's friends window kept his Facebook id
+            http.GetStringAsync(Environment.GetEnvironmentVariable("GAME_WEB_URL") + "dronewars/facebook_friends.php?name=Bob&fb_id=1001").Wait();
+        MenuSceneScript menu = SignIn("Ann", 100);
+        var bob = new Partner("Bob", bobId, 90);
+        FB.TestLogIn(new FB.TestUser("1002", "Ann Smith"), new FB.TestUser("1001", "Bob Builder"));
+        menu.ShowFriendsWindow();
+        menu.btnFBConnect.GetComponent<Button>().onClick.Invoke();
+        UIFacebookFriendItem row = null;
+        Assert.True(RunUntil(() => (row = menu.facebookItems.FirstOrDefault(r => r.gameObject.activeSelf && r.btnBattle.gameObject.activeSelf && r.btnBattle.interactable)) != null));
+        Assert.Equal("Bob", row.txtNickname.text);
+
+        row.btnBattle.OnPointerClick(null);
+        RawNetworkData challenge = null;
+        Assert.True(RunUntil(() => (challenge = bob.Take(NetworkCommand.ChallengePlayer)) != null));
+        Assert.Equal("Ann (Ann Smith)", ((ChallengeInfo)challenge.data).playerName);
+        bob.Dispose();
     }
 
     [Fact]

@@ -1,6 +1,6 @@
 // Stand-in for the Facebook SDK for Unity's FB class (Facebook.Unity.FB): init, login, Graph API, feed share,
 // app invite and app events, answered in-process at once. Nobody is logged in unless a test's own call
-// (FB.TestLogIn) put a Facebook account on the device: then the login dialog accepts it, and the Graph API answers
+// (FB.TestLogIn), or the start's GAME_FACEBOOK_ACCOUNT through it, put a Facebook account on the device: then the login dialog accepts it, and the Graph API answers
 // the game's queries (me?fields=..., friends, scores) from that account's data. Without login the login dialog ends
 // cancelled (Error null, IsLoggedIn false), Graph calls fail with "not logged in", share and invite dialogs end
 // cancelled. App events are recorded in FB.LoggedAppEvents and sent nowhere.
@@ -40,14 +40,14 @@ namespace Facebook.Unity
         /// <summary>Every ActivateApp/LogAppEvent call, in order (for tests).</summary>
         public static readonly List<AppEvent> LoggedAppEvents = new List<AppEvent>();
 
-        static TestUser account; // the account on the device (set only by tests)
+        static TestUser account; // the account on the device (set only through TestLogIn)
         static TestUser user;    // the logged-in user
         static int callbackId;
 
         public static bool IsInitialized { get; private set; }
         public static bool IsLoggedIn => user != null;
 
-        /// <summary>Test hook: puts a Facebook account (with its friends) on the device; the next login accepts it.</summary>
+        /// <summary>Test and start hook: puts a Facebook account (with its friends) on the device; the next login accepts it.</summary>
         public static void TestLogIn(TestUser me, params TestUser[] friends)
         {
             me.Friends.AddRange(friends);
