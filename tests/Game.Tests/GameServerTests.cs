@@ -203,8 +203,7 @@ public class GameServerTests : GameTest
     public void AFacebookFriendWhoIsOnlineIsChallengedFromHisRow()
     {
         uint bobId = RegisterOnWeb("Bob", 90);
-        using (var http = new HttpClient()) // Bob's friends window kept his Facebook id
-            http.GetStringAsync(Environment.GetEnvironmentVariable("GAME_WEB_URL") + "dronewars/facebook_friends.php?name=Bob&fb_id=1001").Wait();
+        OnWeb("facebook_friends.php?name=Bob&fb_id=1001"); // Bob's friends window kept his Facebook id
         MenuSceneScript menu = SignIn("Ann", 100);
         var bob = new Partner("Bob", bobId, 90);
         FB.TestLogIn(new FB.TestUser("1002", "Ann Smith"), new FB.TestUser("1001", "Bob Builder"));
@@ -295,12 +294,13 @@ public class GameServerTests : GameTest
 
     static uint RegisterOnWeb(string name, uint rank)
     {
+        return uint.Parse(OnWeb("register.php?name=" + name + "&password=" + WebCommunication.Md5Sum("1234") + "&rank=" + rank + "&wins=1"));
+    }
+
+    static string OnWeb(string query)
+    {
         using (var http = new HttpClient())
-        {
-            string url = Environment.GetEnvironmentVariable("GAME_WEB_URL") + "dronewars/register.php?name=" + name
-                         + "&password=" + WebCommunication.Md5Sum("1234") + "&rank=" + rank + "&wins=1";
-            return uint.Parse(http.GetStringAsync(url).Result);
-        }
+            return http.GetStringAsync(Environment.GetEnvironmentVariable("GAME_WEB_URL") + "dronewars/" + query).Result;
     }
 
     /// <summary>A registered player past the tutorials starts the menu, logs in and reaches the game server (J10).</summary>
