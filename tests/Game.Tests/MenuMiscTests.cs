@@ -49,12 +49,6 @@ public class MenuMiscTests : MenuWebTest
         return StartGame();
     }
 
-    static void Back()
-    {
-        Input.SimulateKeyDown(KeyCode.Escape);
-        Engine.Step(0.02f);
-    }
-
     static string[] Events(string prefix)
     {
         return Mixpanel.Calls.Where(c => c.Kind == "event" && c.Name.StartsWith(prefix)).Select(c => c.Name).ToArray();

@@ -327,8 +327,7 @@ public class ShopTests : MenuWebTest
         menu.bpNotificationWindow.GetComponent<Button>().OnPointerClick(null);
         menu.ShowDroneGarageChoosePowerUp(3);
         Run(0.6f);
-        Input.SimulateKeyDown(KeyCode.Escape);
-        Engine.Step(0.02f);
+        Back();
         Assert.False(menu.customPowerUpsWindow.gameObject.activeSelf);
         int errors = Engine.ExceptionCount;
         menu.ShowDroneGarageChoosePowerUp(3);

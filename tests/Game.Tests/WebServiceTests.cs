@@ -47,6 +47,13 @@ public abstract class MenuWebTest : GameTest
         Menu.OnRegister();
     }
 
+    /// <summary>The back key, and the frame that reads it.</summary>
+    protected static void Back()
+    {
+        Input.SimulateKeyDown(KeyCode.Escape);
+        Engine.Step(0.02f);
+    }
+
     protected static MenuSceneScript Register(string name)
     {
         NewDevice();

@@ -1,9 +1,10 @@
 // Stand-in for the Facebook SDK for Unity's FB class (Facebook.Unity.FB): init, login, Graph API, feed share,
 // app invite and app events, answered in-process at once. Nobody is logged in unless a test's own call
-// (FB.TestLogIn), or the start's GAME_FACEBOOK_ACCOUNT through it, put a Facebook account on the device: then the login dialog accepts it, and the Graph API answers
-// the game's queries (me?fields=..., friends, scores) from that account's data. Without login the login dialog ends
-// cancelled (Error null, IsLoggedIn false), Graph calls fail with "not logged in", share and invite dialogs end
-// cancelled. App events are recorded in FB.LoggedAppEvents and sent nowhere.
+// (FB.TestLogIn), or the start's GAME_FACEBOOK_ACCOUNT through it, put a Facebook account on the device: then the
+// login dialog accepts it, and the Graph API answers the game's queries (me?fields=..., friends, scores) from that
+// account's data. Without login the login dialog ends cancelled (Error null, IsLoggedIn false), Graph calls fail with
+// "not logged in", share and invite dialogs end cancelled. App events are recorded in FB.LoggedAppEvents and sent
+// nowhere.
 using System;
 using System.Collections.Generic;
 using System.Linq;
