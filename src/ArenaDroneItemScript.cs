@@ -18,9 +18,10 @@ public class ArenaDroneItemScript : MonoBehaviour {
 
 		menuScript.PopulateSingleDroneImages (droneProfile.droneIndex, droneProfile.defaultBodyIndex, droneProfile.defaultBaseIndex, droneImagesParent);
 
-		// GetComponentsInChildren includes the parent itself if it carries an Image, which would
-		// shift slot indices by one.
-		Image[] powerUpSlots = powerUpsParent.GetComponentsInChildren<Image> ();
+		// One slot per direct child, hidden ones included; the slots' own child markers are not slots.
+		Image[] powerUpSlots = new Image[powerUpsParent.childCount];
+		for (int i = 0; i < powerUpSlots.Length; i++)
+			powerUpSlots [i] = powerUpsParent.GetChild (i).GetComponent<Image> ();
 
 		int count = powerUpSlots.Length;
 		int supportedSkillsCount = droneProfile.supportedSkills.Length;

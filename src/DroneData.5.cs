@@ -160,9 +160,8 @@ public static partial class DroneData
         rd.isBought = false;
         rd.SaveToPlayerPrefsDroneData ();
         if (PlayerData.SelectedDroneIndex == droneIndex) {
-            // The loop stops at 1, so index 0 is never picked as the new selection; if no other
-            // drone from 1 upward is owned, the selection stays on the sold drone.
-            for (int i = allDrones.Length - 1; i >= 1; i--) {
+            // The highest other owned drone becomes the selection; at least one stays owned.
+            for (int i = allDrones.Length - 1; i >= 0; i--) {
                 if (allDrones [i].isBought) {
                     PlayerData.SelectedDroneIndex = allDrones [i].droneIndex;
                     break;

@@ -532,7 +532,7 @@ public class FacebookManager : MonoBehaviour {
 	{
 		Debug.Log (result.Error);
 		Dictionary<string, object> dict = result.ResultDictionary as Dictionary<string, object>;
-		if (dict.ContainsKey ("data"))
+		if (dict != null && dict.ContainsKey ("data"))
 		{
 			List<object> listTwo = dict["data"] as List<object>;
 			// -1 marks "no score read yet". The check further down skips entries whose parsed

@@ -218,7 +218,7 @@ public partial class MenuSceneScript : MonoBehaviour
                 txtStatus.text = TranslationsManager.Translate("key_nickname_long");
                 return;
             }
-            if (txtRegisterNickname.text.Contains("tier"))
+            if (txtRegisterNickname.text.ToLower().Contains("tier"))
             {
                 txtStatus.text = "Sorry, that nickname is taken";
                 StartCoroutine(StartSinglePulse(txtStatus.transform, 0.1f, 2f));
@@ -228,7 +228,7 @@ public partial class MenuSceneScript : MonoBehaviour
             SetRegisterButton(false);
             txtStatus.text = string.Empty;
             PlayerData.MyName = txtRegisterNickname.text;
-            PlayerData.Password = WebCommunication.Md5Sum("1234");
+            PlayerData.Password = WebCommunication.Md5Sum(txtRegisterPassword.text);
 
             var sendData = new Dictionary<string, string>() {
                 { "name", PlayerData.MyName }, // string
@@ -325,7 +325,7 @@ public partial class MenuSceneScript : MonoBehaviour
 
             SetRegisterButton(false);
             PlayerData.MyName = txtRegisterNickname.text;
-            PlayerData.Password = WebCommunication.Md5Sum("1234");
+            PlayerData.Password = WebCommunication.Md5Sum(txtRegisterPassword.text);
         }
 
         txtStatus.text = string.Empty;

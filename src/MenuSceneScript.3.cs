@@ -50,6 +50,7 @@ public partial class MenuSceneScript : MonoBehaviour
         txtLeaderBoardLoading.gameObject.SetActive(false);
         txtWeeklyBoardLoading.gameObject.SetActive(true);
         txtWeeklyBoardLoading.text = TranslationsManager.Translate("key_loading");
+        weeklyLeaderBoardScrollview.SetActive(false);
 
         GetWeeklyHighscore();
         GetWeeklyRanklistPrizes();
@@ -571,8 +572,8 @@ public partial class MenuSceneScript : MonoBehaviour
     {
         Debug.Log("GetHighScore");
 
-        // The data is cleared here, before the request, rather than in the callback. Two quick
-        // calls can therefore both append into the same list.
+        // The data is cleared here, before the request, and again in the callback, so of two
+        // quick calls the later reply alone fills the list.
         leaderBoardController.data.Clear();
         leaderBoardController.scroller.Delegate = leaderBoardController;
 
@@ -653,9 +654,12 @@ public partial class MenuSceneScript : MonoBehaviour
         int count = results.Length;
         for (int i = 0; i < count; i++)
         {
-            // This has no bounds check on data. If more results than rows come back, for example
-            // after the list was refilled, this throws, whereas the weekly version skips the extra
-            // entries.
+            // The daily list can be shorter than the results (a reply for another list), so extra
+            // results are skipped, as in the weekly version.
+            if (i >= dailyLeaderBoardController.data.Count)
+            {
+                continue;
+            }
             dailyLeaderBoardController.data[i].isOnline = results[i];
         }
         dailyLeaderBoardController.scroller.RefreshActiveCellViews();
@@ -678,6 +682,7 @@ public partial class MenuSceneScript : MonoBehaviour
 
     private void GetHighscoreCallback(string text)
     {
+        leaderBoardController.data.Clear();
         leaderBoardScrollview.GetComponent<ScrollRect>().verticalNormalizedPosition = 1f;
         List<uint> tempList = new List<uint>();
 
@@ -729,8 +734,12 @@ public partial class MenuSceneScript : MonoBehaviour
         int count = results.Length;
         for (int i = 0; i < count; i++)
         {
-            // This has no bounds check on data either, so every result index must have a matching
-            // row.
+            // Extra results (a reply for a longer list) are skipped, as in the daily and weekly
+            // versions.
+            if (i >= leaderBoardController.data.Count)
+            {
+                continue;
+            }
             leaderBoardController.data[i].isOnline = results[i];
         }
         leaderBoardController.scroller.RefreshActiveCellViews();

@@ -151,17 +151,6 @@ public class PlayerProfileWindow : MonoBehaviour
         #endregion
 
         #region Drone
-        // selectedDroneIndex must be a valid index into DroneData.allDrones. Name, stat bars and
-        // power-up slots come from this drone, before any AI override below.
-        Drone drone = DroneData.allDrones[selectedDroneIndex];
-
-        txtDroneName.text = drone.name;
-
-        imgHealthBar.fillAmount = drone.healthBarValue;
-        imgPowerBar.fillAmount = drone.PowerBarValue;
-        imgSpeedBar.fillAmount = drone.SpeedBarValue;
-        imgMassBar.fillAmount = drone.massBarValue;
-
         if (isAI)
         {
             // Each AI name gets one random drone, cached as three bytes (drone, body, base index).
@@ -176,6 +165,17 @@ public class PlayerProfileWindow : MonoBehaviour
             droneBodyIndex = PlayerData.cachedAIs[playerName][1];
             droneBaseIndex = PlayerData.cachedAIs[playerName][2];
         }
+
+        // selectedDroneIndex must be a valid index into DroneData.allDrones. Name, stat bars,
+        // power-up slots and the picture all come from this drone (an AI's cached one).
+        Drone drone = DroneData.allDrones[selectedDroneIndex];
+
+        txtDroneName.text = drone.name;
+
+        imgHealthBar.fillAmount = drone.healthBarValue;
+        imgPowerBar.fillAmount = drone.PowerBarValue;
+        imgSpeedBar.fillAmount = drone.SpeedBarValue;
+        imgMassBar.fillAmount = drone.massBarValue;
 
         menuScript.PopulateSingleDroneImages(selectedDroneIndex, droneBodyIndex, droneBaseIndex, droneParent);
         #endregion

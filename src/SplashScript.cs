@@ -126,14 +126,13 @@ public class SplashScript : MonoBehaviour {
 		WWW www = new WWW (URL);
 		yield return www;
 		Debug.Log ("WWW version returned : " + www.text);
-		// A network error shows the error screen, and routing stops there.
-		if (!string.IsNullOrEmpty (www.error)) {
+		// A network error, or a reply that is no version number (0 to 255), shows the error screen,
+		// and routing stops there.
+		if (!string.IsNullOrEmpty (www.error) || !byte.TryParse (www.text, out byte serverVersion)) {
 			errorScreen.SetActive (true);
 		} 
 		else {
-			// byte.Parse throws on a non-numeric reply or a value above 255, ending the coroutine
-			// with no screen shown.
-			if (PlayerData.version != byte.Parse (www.text)) {
+			if (PlayerData.version != serverVersion) {
 				updateScreen.SetActive (true);
 			} 
 			else {

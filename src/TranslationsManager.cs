@@ -191,9 +191,9 @@ public static class TranslationsManager {
 		WWW www = new WWW (serverVersionURL, form);
 		yield return www;
 		if (www.error != null) {
-			//Should fetch ENGLISH language pack
+			//Keeps the chosen language from its downloaded file, or falls back to ENGLISH
 			Debug.Log ("Lang version returned error");
-			LoadDefaultLanguage();
+			LoadCurrentLanguage();
 		} else {
 			// int.Parse throws on a non-numeric reply, which ends the coroutine before
 			// isInitialized is set.
@@ -207,7 +207,7 @@ public static class TranslationsManager {
 				yield return www;
 				if (www.error != null) {
 					Debug.Log (string.Format("Downloading Lang {0} returned error", LanguageCode));
-					LoadDefaultLanguage();
+					LoadCurrentLanguage();
 				} else {
 					// The version is recorded only after a successful download, so a failed fetch
 					// is retried on the next launch.

@@ -29,7 +29,7 @@ public class UIFacebookFriendItem : MonoBehaviour
     void OnEnable()
     {
         // Downloads from whatever link is set at enable time. If the row is already active when
-        // Populate calls SetActive(true), this does not run again.
+        // Populate calls SetActive(true), this does not run again, so Populate starts the download.
         runningCoroutine = StartCoroutine(DownloadFacebookProfilePicture(profilePicLink));
     }
 
@@ -75,6 +75,7 @@ public class UIFacebookFriendItem : MonoBehaviour
         else
         {
             background.sprite = orangeBackground;
+            btnBattle.gameObject.SetActive(true);
 
             if (profile.isOnline)
             {
@@ -94,6 +95,8 @@ public class UIFacebookFriendItem : MonoBehaviour
             }
         }
 
+        if (gameObject.activeInHierarchy)
+            runningCoroutine = StartCoroutine(DownloadFacebookProfilePicture(profilePicLink));
         gameObject.SetActive(true);
 
     }
@@ -113,6 +116,7 @@ public class UIFacebookFriendItem : MonoBehaviour
             imgProfile.sprite = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0.5f, 0.5f));
         else
             Debug.Log(string.Format("FB returned - text {0} error {1}", www.text, www.error));
+        www.Dispose();
     }
 
 

@@ -265,10 +265,14 @@ public class GameServerTests : GameTest
         menu.OnSearchPlayerClicked();
         Assert.True(RunUntil(() => menu.leaderBoardController.data.Count == 1 && menu.leaderBoardController.data[0].isOnline));
         Run(0.1f);
+        // Robo was met before with drone 3 (the web service has him on drone 0): his profile shows drone 3.
+        Drone met = DroneData.allDrones[3];
+        PlayerData.cachedAIs["Robo"] = new byte[] { 3, (byte)met.defaultBodyIndex, (byte)met.defaultBaseIndex };
         menu.leaderBoardScrollview.GetComponentsInChildren<LeaderboardItem>().Single(r => r.txtName.text == "Robo").OnPlayerClicked();
         PlayerProfileWindow profile = menu.profileWindow;
         Assert.True(RunUntil(() => profile.windowSubParent.activeSelf));
         Assert.Equal(TranslationsManager.Translate("key_freindly_battle"), profile.txtBattleButton.text);
+        Assert.Equal(met.name, profile.txtDroneName.text);
 
         profile.OnBattleClicked();
         Run(8f);

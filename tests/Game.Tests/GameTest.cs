@@ -42,7 +42,7 @@ public abstract class GameTest : IDisposable
         if (translations != null) Directory.Delete(translations, true);
     }
 
-    static int FreePort()
+    protected static int FreePort()
     {
         var l = new TcpListener(IPAddress.Loopback, 0);
         l.Start();

@@ -115,6 +115,11 @@ public class MenuAccountTests : MenuWebTest
         menu.OnLocalLeaderboardClicked();
         Assert.True(RunUntil(() => menu.leaderBoardController.data.Count == 2 && !menu.txtLeaderBoardLoading.gameObject.activeSelf));
         Assert.Equal(new[] { "Ann", "Bob" }, menu.leaderBoardController.data.Select(r => r.playerName));
+        // The country list asked for before the overall one has come: one list of the two, not both replies.
+        menu.ShowAllLeaderBoards();
+        menu.OnLocalLeaderboardClicked();
+        RunRealTime(1);
+        Assert.Equal(new[] { "Ann", "Bob" }, menu.leaderBoardController.data.Select(r => r.playerName));
 
         // Today's and this week's scores: what each gained since the day began (Ann 47 by her duels, Bob his start).
         menu.ShowDailyLeaderboard();

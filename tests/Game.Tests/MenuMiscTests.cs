@@ -265,8 +265,10 @@ public class MenuMiscTests : MenuWebTest
     [Fact]
     public void TheFriendsWindowAsksForFacebookThenListsTheFriendsWhoPlay()
     {
-        var bob = new FB.TestUser("1001", "Bob Builder");
-        var ann = new FB.TestUser("1002", "Ann Smith");
+        // Their pictures are at an address the web service answers.
+        const string picture = "https://games.example/dronewars/version.php";
+        var bob = new FB.TestUser("1001", "Bob Builder", pictureUrl: picture);
+        var ann = new FB.TestUser("1002", "Ann Smith", pictureUrl: picture);
         var carl = new FB.TestUser("1003", "Carl Nogame");
 
         // Bob: no Facebook account on the device, so the login is refused and the window keeps asking.
@@ -289,6 +291,7 @@ public class MenuMiscTests : MenuWebTest
         menu = Register("Ann");
         FB.TestLogIn(ann, bob, carl);
         menu.ShowFriendsWindow();
+        Sprite[] blank = menu.facebookItems.Select(r => r.imgProfile.sprite).ToArray();
         Assert.True(menu.btnFBConnect.activeSelf);
         menu.btnFBConnect.GetComponent<Button>().onClick.Invoke();
         Assert.True(RunUntil(() => menu.friendsScroller.activeSelf));
@@ -298,6 +301,8 @@ public class MenuMiscTests : MenuWebTest
         Assert.Equal(new[] { "1. Bob Bob Builder 57", "2. Ann Ann Smith 10" },
                      rows.Select(r => r.txtPosition.text + " " + r.txtNickname.text + " " + r.txtName.text + " " + r.txtRank.text));
         Assert.False(rows[1].btnBattle.gameObject.activeSelf);
+        // Each row gets its picture, though the rows were filled once more as their online marks came.
+        Assert.True(RunUntil(() => rows[0].imgProfile.sprite != blank[0] && rows[1].imgProfile.sprite != blank[1]));
 
         // Her invite goes to Facebook's invite dialog, which sends it.
         Assert.Contains(Logged(menu.btnFriendsWindowInvite.GetComponent<Button>()), l => l.StartsWith("AppInviteCallback : {\"didComplete\":true"));
@@ -386,6 +391,15 @@ public class MenuMiscTests : MenuWebTest
         menu.ShowFriendsWindow();
         Engine.Step(0.02f);
         Assert.Equal("Connexion", menu.btnFBConnect.GetComponentInChildren<Text>().text);
+
+        // A start with the web service out of reach reads the saved French file too.
+        Environment.SetEnvironmentVariable("GAME_WEB_URL", "http://127.0.0.1:" + FreePort() + "/");
+        TranslationsManager.isInitialized = false;
+        Engine.Reset();
+        Load("Splash");
+        Assert.True(RunUntil(() => TranslationsManager.isInitialized));
+        Assert.Equal("fr", TranslationsManager.LanguageCode);
+        Assert.Equal("Batterie", TranslationsManager.Translate("key_battery_manager"));
     }
 
     // ---------------------------------------------------------------- J40

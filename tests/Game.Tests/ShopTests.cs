@@ -39,7 +39,7 @@ public class ShopTests : MenuWebTest
         NewDevice();
         PlayerData.IsRegistered = true;
         PlayerData.MyName = name;
-        PlayerData.Password = WebCommunication.Md5Sum("1234");
+        PlayerData.Password = WebCommunication.Md5Sum(Password);
         PlayerData.MenuTutorialState = 4;
         PlayerData.InitStaticData();
         return StartGame();
@@ -200,6 +200,22 @@ public class ShopTests : MenuWebTest
         Assert.False(DroneData.allDrones[3].isBought);
         Assert.True(DroneData.allDrones[2].isBought);
         Assert.Equal(coins + 2150, PlayerData.Points);
+    }
+
+    [Fact]
+    public void J18_SellingTheSelectedDroneBesideDroneZeroSelectsDroneZero()
+    {
+        var menu = NewPlayer("Ann");
+        PlayerData.IncrementPoints(4000);
+        DroneData.BuyDrone(2);
+        PlayerData.SelectedDroneIndex = 2;
+        menu.ShowDroneShop();
+        SlideTo(menu.droneShopScrollerSnap, 2);
+
+        menu.OpenSellDroneDialog();
+        menu.btnConfirmationOK.onClick.Invoke();
+        Assert.False(DroneData.allDrones[2].isBought);
+        Assert.Equal(0, PlayerData.SelectedDroneIndex);
     }
 
     [Fact]

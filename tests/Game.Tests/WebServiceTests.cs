@@ -40,10 +40,14 @@ public abstract class MenuWebTest : GameTest
         Run(0.5f);
     }
 
-    /// <summary>Types a name in the register window and taps its button (register or log in).</summary>
-    protected static void Submit(string name)
+    /// <summary>The password the players of these tests type.</summary>
+    protected const string Password = "pa55word";
+
+    /// <summary>Types a name and a password in the register window and taps its button (register or log in).</summary>
+    protected static void Submit(string name, string password = Password)
     {
         Menu.txtRegisterNickname.text = name;
+        Menu.txtRegisterPassword.text = password;
         Menu.OnRegister();
     }
 
@@ -122,6 +126,11 @@ public class WebServiceTests : MenuWebTest
 
         Submit("Nobody");
         Assert.True(RunUntil(() => menu.txtStatus.text == TranslationsManager.Translate("key_wrong_name")));
+
+        // Her name with another password than hers is refused too.
+        Submit("Ann", "1234");
+        Assert.True(RunUntil(() => menu.txtStatus.text == TranslationsManager.Translate("key_wrong_pass")));
+        Assert.False(PlayerData.isLoggedIn);
 
         Submit("Ann");
         Assert.True(RunUntil(() => PlayerData.isLoggedIn));
