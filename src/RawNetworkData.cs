@@ -96,8 +96,9 @@ public class RawNetworkData
     }
 
     /// <summary>
-    /// Blocks by polling every 4 ms until len bytes have arrived. On an exception it logs and
-    /// returns the partly filled buffer.
+    /// Blocks by polling every 4 ms until len bytes have arrived. When the peer closes the
+    /// connection first, or on any other exception, it logs and throws, so that a partly filled
+    /// buffer is never read as a packet.
     /// </summary>
     private byte[] ReadFromStream(NetworkStream ns,int len)
     {
@@ -110,6 +111,10 @@ public class RawNetworkData
             {
                 if (!ns.DataAvailable)
                 {
+                    // A socket that polls readable with nothing to read has been closed by the peer.
+                    if (ns.Socket.Poll(0, SelectMode.SelectRead) && ns.Socket.Available == 0)
+                        throw new EndOfStreamException("Connection closed after " + offset + " of " + len + " bytes");
+
                     //wait for more data
                     System.Threading.Thread.Sleep(4);
                     continue;
@@ -124,7 +129,7 @@ public class RawNetworkData
         catch (Exception e)
         {
             Console.WriteLine("Error read from stream : " + e.ToString());
-            return buffer;
+            throw;
         }
     }
 

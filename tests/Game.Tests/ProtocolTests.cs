@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
+using System.Threading;
+using System.Threading.Tasks;
 using Xunit;
 
 // The game's own packet framing (RawNetworkData + SerializationUtillity + payload classes) over a loopback socket.
@@ -51,6 +53,37 @@ public class ProtocolTests
                 Assert.Equal(bytes.Length, received.length);
                 Assert.IsType(payload.GetType(), received.data);
                 AssertFieldsEqual(payload, received.data);
+            }
+        }
+        listener.Stop();
+    }
+
+    // A packet cut short, because the peer closes or this side closes the stream as CloseConnection does, ends the
+    // read with an exception (which RunListenerThread takes as the connection lost): no hang, no packet of zeros.
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void APacketCutShortEndsInAnException(bool peerCloses)
+    {
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        using (var client = new TcpClient())
+        {
+            client.Connect(IPAddress.Loopback, ((IPEndPoint)listener.LocalEndpoint).Port);
+            using (var server = listener.AcceptTcpClient())
+            {
+                var sent = new RawNetworkData { data = new PositionData { position_x = 1f } };
+                sent.SetCommand(NetworkCommand.UpdatePosition);
+                byte[] bytes = sent.SerializeClass();
+                client.GetStream().Write(bytes, 0, bytes.Length - 4);
+
+                NetworkStream stream = server.GetStream();
+                Task read = Task.Run(() => new RawNetworkData().DeserializeClass(stream));
+                SpinWait.SpinUntil(() => server.Available == 0, 5000); // the reader waits for the rest
+                if (peerCloses) client.Close(); else stream.Close();
+
+                Assert.True(read == Task.WhenAny(read, Task.Delay(5000)).Result, "the read still waits");
+                Assert.True(read.IsFaulted, "a cut packet was read as whole");
             }
         }
         listener.Stop();
