@@ -76,6 +76,11 @@ public class CommunicationScript : MonoBehaviour
         SceneManager.sceneLoaded += NewLevelLoaded;
     }
 
+    void OnDestroy()
+    {
+        SceneManager.sceneLoaded -= NewLevelLoaded;
+    }
+
     void FixedUpdate()
     {
         if (Input.GetKeyDown(KeyCode.Q))
@@ -183,6 +188,9 @@ public class CommunicationScript : MonoBehaviour
                 return;
             
             IPAddress targetIp = ipHostEntry.AddressList[0];
+            // A reconnect replaces the earlier client, so its socket is closed first.
+            if (clientSocket != null)
+                clientSocket.Close();
             // The socket family must match the resolved address, or connecting to an IPv6-only
             // host fails on an IPv4 socket.
             if (targetIp.AddressFamily == AddressFamily.InterNetworkV6)
@@ -204,8 +212,8 @@ public class CommunicationScript : MonoBehaviour
             clientSocket.SendBufferSize = 64 * 1024;
             IAsyncResult asyncResult = clientSocket.BeginConnect(hostname, 10343, null, null);
 
-            // Waits at most 3 seconds on the main thread; on timeout nothing is started and no
-            // callback runs.
+            // Waits at most 3 seconds on the main thread; on timeout the socket is closed, nothing is
+            // started and no callback runs.
             bool success = asyncResult.AsyncWaitHandle.WaitOne(TimeSpan.FromSeconds(3));
             if (success)
             {
@@ -216,6 +224,9 @@ public class CommunicationScript : MonoBehaviour
                 checkServerTimer = checkServerPeriod;
                 isInMenu = true;
                 clientSocket.EndConnect(asyncResult); // Need to call EndConnect to clean up socket
+                // Taken here, before the listener thread starts, so the login forced out at the end
+                // of this frame never finds the stream unset or left from an earlier connection.
+                serverStream = clientSocket.GetStream();
 
                 Debug.Log("isRunning");
 
@@ -224,6 +235,8 @@ public class CommunicationScript : MonoBehaviour
                 StartCoroutine(RunSender());
                 StartCoroutine(SendInitialData(callback));
             }
+            else
+                clientSocket.Close();
         }
         catch
         {
@@ -252,7 +265,7 @@ public class CommunicationScript : MonoBehaviour
 
     /// <summary>
     /// Waits one frame so the listener thread and sender have started before the login command is
-    /// forced out.
+    /// forced out on the stream that OnConnect took.
     /// </summary>
     private IEnumerator SendInitialData(Action callback)
     {
@@ -660,7 +673,7 @@ public class CommunicationScript : MonoBehaviour
         }
         else if (PlayerData.IsPlayer20thFight)
         {
-            Mixpanel.SendEvent("30 Battle", PlayerData.PlayerStateSnapshot);
+            Mixpanel.SendEvent("20 Battle", PlayerData.PlayerStateSnapshot);
         }
 
         yield return new WaitForEndOfFrame();
@@ -1140,10 +1153,10 @@ public class CommunicationScript : MonoBehaviour
         string message = "Your drone is fully charged!";   // message	: "This is a notification message."
 
         DateTime timeToDeliver = DateTime.Now.AddSeconds(PlayerData.FullRechargeRemainingTime);
-        // Times from 23:00 to 07:59 move to the next day's morning; for example a 02:00 delivery
-        // becomes 08:30, or 10:30 when the chest reminder was postponed.
+        // Times from 23:00 to 07:59 move to that night's morning; for example a 02:00 delivery
+        // becomes 08:30 of the same day, or 10:30 when the chest reminder was postponed.
         if (timeToDeliver.Hour >= 23 || timeToDeliver.Hour < 8)
-            timeToDeliver = DateTime.Today.AddDays(1).AddHours(isChestPostponed ? 10 : 8).AddMinutes(30);
+            timeToDeliver = timeToDeliver.Date.AddDays(timeToDeliver.Hour >= 23 ? 1 : 0).AddHours(isChestPostponed ? 10 : 8).AddMinutes(30);
 
         TimeSpan timeSpanDelay = timeToDeliver - DateTime.Now;   // delay : after how much time since now notification will be shown 
         NotificationManager.SendWithAppIcon(timeSpanDelay, title, message, new Color(0, 0.6f, 1), "notification_icon_bell");
@@ -1175,7 +1188,7 @@ public class CommunicationScript : MonoBehaviour
         if (timeToDeliver.Hour >= 23 || timeToDeliver.Hour < 8)
         {
             isPostponed = true;
-            timeToDeliver = DateTime.Today.AddDays(1).AddHours(8).AddMinutes(30);
+            timeToDeliver = timeToDeliver.Date.AddDays(timeToDeliver.Hour >= 23 ? 1 : 0).AddHours(8).AddMinutes(30);
         }
 
         // Without postponement the delay is the raw remaining time, which equals the computed
