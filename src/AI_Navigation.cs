@@ -130,6 +130,8 @@ public class AI_Navigation : MonoBehaviour
 
     private bool isFollowPathStarted;
 
+    private Coroutine followPathRoutine;
+
     public List<Collider2D> ignoredAvoidColliders;
 
     public Transform[] portalJumps;
@@ -444,12 +446,11 @@ public class AI_Navigation : MonoBehaviour
         ResetAvoidSpeed();
 
         // The coroutine is only started from an active object, because Unity refuses
-        // StartCoroutine on an inactive GameObject.
-        if (!isFollowPathStarted)
+        // StartCoroutine on an inactive GameObject; the flag stays clear until it runs.
+        if (!isFollowPathStarted && gameObject.activeSelf)
         {
             isFollowPathStarted = true;
-            if (gameObject.activeSelf)
-                StartCoroutine(FollowPath());
+            followPathRoutine = StartCoroutine(FollowPath());
         }
     }
 
@@ -800,7 +801,7 @@ public class AI_Navigation : MonoBehaviour
             ControlScript drone = LevelManagerScript.instance.myDrone;
             foreach (var kvp in crates)
             {
-                if (drone.hookScript.attachedCrateId != kvp.Key && kvp.Value.rotation < 2 && kvp.Value.rotation > -2 &&
+                if (kvp.Value != null && drone.hookScript.attachedCrateId != kvp.Key && kvp.Value.rotation < 2 && kvp.Value.rotation > -2 &&
                     IsItemInCloseRange(kvp.Value.transform))
                 {
                     SetCrateDestination(kvp.Key);
@@ -816,7 +817,7 @@ public class AI_Navigation : MonoBehaviour
 
             foreach (var kvp in powerups)
             {
-                if (IsItemInCloseRange(kvp.Value))
+                if (kvp.Value != null && IsItemInCloseRange(kvp.Value))
                 {
                     currentPowerUpId = LevelManagerScript.GetItemNameId(kvp.Value.name);
                     SetDestination(kvp.Value.position);
@@ -845,6 +846,7 @@ public class AI_Navigation : MonoBehaviour
             // The crate target is dropped if the player hooked it, it vanished, or it tipped over.
             if (LevelManagerScript.instance.myDrone.hookScript.attachedCrateId == currentCrateId || 
                 !LevelManagerScript.instance.levelCrates.ContainsKey(currentCrateId) ||
+                LevelManagerScript.instance.levelCrates[currentCrateId] == null ||
                 LevelManagerScript.instance.levelCrates[currentCrateId].rotation > 2 ||
                 LevelManagerScript.instance.levelCrates[currentCrateId].rotation < -2)
             {
@@ -858,7 +860,7 @@ public class AI_Navigation : MonoBehaviour
     {
         if (Time.frameCount % 25 == 0 && currentBatteryId != -1 && LevelManagerScript.instance.collectedBatteries[currentBatteryId])
         {
-            currentCrateId = -1;
+            currentBatteryId = -1;
             Reroute();
         }
     }
@@ -1150,7 +1152,7 @@ public class AI_Navigation : MonoBehaviour
             Dictionary<int, Rigidbody2D> crates = LevelManagerScript.instance.levelCrates;
             foreach (KeyValuePair<int, Rigidbody2D> kvp in crates)
             {
-                if (Vector2.Distance(portalJumps[i].position, kvp.Value.position) < portalJumpMinThresholdDistance)
+                if (kvp.Value != null && Vector2.Distance(portalJumps[i].position, kvp.Value.position) < portalJumpMinThresholdDistance)
                 {
                     destinationCoordinates = portalJumps[i].position;
                     return true;
@@ -1164,7 +1166,8 @@ public class AI_Navigation : MonoBehaviour
     public void JustTeleported()
     {
         StopHoverDrone();
-        StopCoroutine(FollowPath());
+        if (followPathRoutine != null)
+            StopCoroutine(followPathRoutine);
         isFollowPathStarted = false;
 
         // After arriving, a carried crate sends the drone straight to the zone. Otherwise Reroute

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Collections.Generic;
 
 public class BombScript : MonoBehaviour {
 	public bool makeDamage;
@@ -16,6 +17,8 @@ public class BombScript : MonoBehaviour {
 		// Every rigidbody in the radius gets an impulse; the name and layer filter keeps
 		// projectiles, ropes, springs and delivered crates in place.
 		Collider2D[] cols = Physics2D.OverlapCircleAll(transform.position, bombRadius);
+		// A drone takes one damage a blast, however many of its colliders the radius covers.
+		List<ControlScript> damagedDrones = new List<ControlScript>();
 		foreach(Collider2D col in cols) {
 			if(col.attachedRigidbody != null)
 			{
@@ -57,6 +60,9 @@ public class BombScript : MonoBehaviour {
                         Debug.Log("drone == null");
                         continue;
                     }
+                    if (damagedDrones.Contains(drone))
+                        continue;
+                    damagedDrones.Add(drone);
 					// AI drones are not damaged by bombs.
 					if ((int)drone.playerType == (int)PlayerType.AI)
 							continue;

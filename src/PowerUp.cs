@@ -336,8 +336,8 @@ public class PowerUp
 			return;
 		// Points are taken by adding the negative price.
 		PlayerData.IncrementPoints (-CurrentUpgradePrice);
-        ResetCurrentValue();
 		currentLevel++;
+        ResetCurrentValue();
 		// Saved after the level increment so the stored power-up string is written at the new
 		// level.
 		PlayerPrefs.SetString ("PowerUps",PlayerData.PowerUpsString);
@@ -399,7 +399,8 @@ public class PowerUp
 				OnStartCoolDownAction ();
 		}
 		/// <summary>
-		/// Clears the timer and fires the end action even if no cooldown was running.
+		/// Stops the running cooldown, clears the timer, hides the cooldown image and fires the end
+		/// action even if no cooldown was running.
 		/// </summary>
 		public void StopCooldown()
 		{
@@ -410,8 +411,10 @@ public class PowerUp
 			}
 
 			if (cooldownCoroutine != null)
-				CommunicationScript.instance.StopCoroutine (CoolDownTimer ());
+				CommunicationScript.instance.StopCoroutine (cooldownCoroutine);
 			cooldownTimer = 0;
+			if(cooldownImage != null && cooldownImage.activeSelf == true)
+				cooldownImage.SetActive (false);
 			if (OnEndCoolDownAction != null)
 				OnEndCoolDownAction ();
 				

@@ -1985,8 +1985,8 @@ public class PowerUpsManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Only my own bombs are queued, announced to the opponent, and exploded by this coroutine
-    /// after counting 3, 2, 1 at one per second.
+    /// My own bombs are announced to the opponent and exploded by this coroutine after counting
+    /// 3, 2, 1 at one per second; the opponent's are queued until its explode update arrives.
     /// </summary>
     IEnumerator PlantTNTBomb(Vector2 coordinates, PlayerType playerType)
     {
@@ -1998,7 +1998,7 @@ public class PowerUpsManager : MonoBehaviour
             }, false);
         }
         var bomb = Instantiate(tntPrefab, coordinates, Quaternion.identity);
-        if (playerType == PlayerType.Multiplayer)
+        if (playerType != PlayerType.Multiplayer)
         {
             plantedBombsQueue.Enqueue(bomb);
         }

@@ -15,6 +15,8 @@ public class UIHelpScript : MonoBehaviour {
 	public RectTransform[] onScreenHands;
 	
 	private Dictionary<byte, GameObject> activatedHands = new Dictionary<byte, GameObject>();
+
+	private Dictionary<byte, Coroutine> handTimers = new Dictionary<byte, Coroutine>();
 	
 	
 	
@@ -131,7 +133,7 @@ public class UIHelpScript : MonoBehaviour {
 				
 				if(time > 0){ 
 					
-					StartCoroutine(DelayRemove(time,id));
+					handTimers[id] = StartCoroutine(DelayRemove(time,id));
 					
 				}
 				
@@ -161,6 +163,14 @@ public class UIHelpScript : MonoBehaviour {
 			activatedHands.Remove(id);
 			
 		}
+
+		// A timed hand removed early takes its timer along, so the timer cannot hide the next hand of this id.
+		if(handTimers.ContainsKey(id)){
+			
+			StopCoroutine(handTimers[id]);
+			handTimers.Remove(id);
+			
+		}
 		
 	}
 
@@ -169,6 +179,7 @@ public class UIHelpScript : MonoBehaviour {
 		
 		yield return new WaitForSeconds(time);
 		
+		handTimers.Remove(id);
 		RemoveHand(id);
 		
 	}

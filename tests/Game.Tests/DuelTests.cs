@@ -29,7 +29,7 @@ public abstract class FlightTest : GameTest
     /// <summary>A player past the tutorials; the server offered the AI "Bot": the arena loads as CommunicationScript
     /// loads it after StartDuel, and the intro runs until the match starts. Without its pilot the AI's drone holds
     /// its place (as when an online duel removes it).</summary>
-    protected static LevelManagerScript AIDuel(bool pilot = true, uint rank = 100)
+    protected static LevelManagerScript AIDuel(bool pilot = true, uint rank = 100, float intro = 5.5f)
     {
         Started();
         DroneData.InitDroneData();
@@ -44,7 +44,7 @@ public abstract class FlightTest : GameTest
         CommunicationScript.instance.isLoadingSceneToPlayWithAI = true;
         Load("PlayScene_0");
         if (!pilot) Opponent.aiNav.DestroyMe();
-        Run(5.5f);
+        Run(intro);
         return Level;
     }
 
@@ -197,6 +197,8 @@ public class DuelTests : FlightTest
         hud.OnSkipClicked();
         Run(2f);
         Assert.True(hud.menuButton.activeSelf);
+        // The winner's reward is shown at its full size.
+        Assert.Equal(Vector3.one, hud.rlnWinnerRewardAmount.transform.parent.localScale);
         Input.SimulateKeyDown(KeyCode.Escape);
         Assert.True(StepUntil(() => InScene("MenuScene"), 1f));
         Assert.Equal(1u, PlayerData.Wins);
@@ -252,6 +254,30 @@ public class DuelTests : FlightTest
     }
 
     [Fact]
+    public void AHookThatCarriesACrateTakesNoOtherOnTheWay()
+    {
+        AIDuel(pilot: false);
+        Assert.True(HookCrate(Me, Level.levelCrates[0]));
+        byte carried = Me.hookScript.attachedCrateId;
+        FlyTo(Me, Level.levelCrates[1].position + new Vector2(0f, 1.8f), () => false, 6f);
+        Assert.Equal(carried, Me.hookScript.attachedCrateId);
+    }
+
+    [Fact]
+    public void AnAIPathGivenWhileItsDroneIsAwayIsFollowedOnceTheDroneIsBack()
+    {
+        // Before the AI has a path its drone is away (inactive, as in a portal jump) when one comes.
+        AIDuel(intro: 3f);
+        Vector2 start = Opponent.transform.position;
+        Opponent.gameObject.SetActive(false);
+        Opponent.aiNav.SetDestination(start + new Vector2(-4f, 4f));
+        Opponent.gameObject.SetActive(true);
+        Run(2.5f);
+        Opponent.aiNav.SetDestination(start + new Vector2(-4f, 4f));
+        Assert.True(StepUntil(() => Vector2.Distance(Opponent.transform.position, start) > 2f, 10f));
+    }
+
+    [Fact]
     public void PausingStopsTheAIDuelAndAForfeitFromThePauseIsALossWithTheRankPenalty()
     {
         // J14: the back key pauses and resumes; leaving the paused duel forfeits it.
@@ -292,6 +318,41 @@ public class DuelTests : FlightTest
         Assert.True(StepUntil(() => InScene("Splash"), 1f));
         Assert.Equal(1u, PlayerData.Losses);
         Assert.Equal(90u, PlayerData.Rank);
+    }
+
+    [Fact]
+    public void ACooldownStoppedAndStartedAgainRunsItsFullTimeAndEndsOnceEachTime()
+    {
+        AIDuel(pilot: false);
+        PowerUpsManager.instance.ActivateTutorialPowerUp(PlayerType.Multiplayer, PowerUpType.Stun);
+        PowerUp stun = PlayerData.StunPowerUp;
+        int ends = 0;
+        stun.OnEndCoolDownAction += () => ends++;
+        stun.StartCooldown();
+        Run(1f);
+        stun.StopCooldown();
+        Run(0.1f);
+        Assert.Equal(1, ends);
+        stun.StartCooldown();
+        Run(stun.cooldown - 0.5f);
+        Assert.True(stun.IsInCooldown);
+        Run(1f);
+        Assert.False(stun.IsInCooldown);
+        Assert.Equal(2, ends);
+    }
+
+    [Fact]
+    public void ATimedHandTakenAwayEarlyDoesNotTakeAwayTheSameHandShownAgain()
+    {
+        AIDuel(pilot: false);
+        var hands = UIHelpScript.instance;
+        RectTransform hand = hands.ShowStaticHand(Vector2.zero, 1, 2f);
+        Run(1f);
+        hands.RemoveHand(1);
+        Assert.False(hand.gameObject.activeSelf);
+        hand = hands.ShowStaticHand(Vector2.zero, 1);
+        Run(1.5f);
+        Assert.True(hand.gameObject.activeSelf);
     }
 
     /// <summary>Clicks my HUD slot that shows the power-up, as the player's finger does.</summary>
@@ -396,11 +457,22 @@ public class DuelTests : FlightTest
         UseSlot(PlayerData.BombPowerUp);
         Assert.False(PlayerData.BombPowerUp.isActive);
         Assert.True(StepUntil(() => Me.health < mine, 4f));
+        // One point, though the blast covers several parts of the drone.
+        Assert.Equal(mine - 1, Me.health);
         Assert.Equal(health - 1, Opponent.health);
         // It throws me down and right at some 50 units a step: the 2-unit floor and the wall stop me.
         Run(0.5f);
         Assert.InRange(Me.transform.position.y, 1.3f, 1.5f);
         Assert.InRange(Me.transform.position.x, 8f, 24f);
+
+        // An online opponent's bomb (its plant and explode updates), once my bomb's blast is over: it goes off when
+        // the explode update comes.
+        Run(3f);
+        manager.PlantTNTBomb(PlayerType.Opponent);
+        Run(3.5f);
+        Assert.Empty(UnityEngine.Object.FindObjectsOfType<BombScript>());
+        manager.ExplodeTNTBomb();
+        Assert.Single(UnityEngine.Object.FindObjectsOfType<BombScript>());
 
         // The portal jump: the slot opens the map with the portals; a tap on one takes the drone there.
         manager.ActivateTutorialPowerUp(PlayerType.Multiplayer, PowerUpType.PortalJump);

@@ -401,6 +401,8 @@ public class ShopTests : MenuWebTest
         Assert.Equal("400", stun.txtPriceNextUpgrade.text);
         stun.btnUpgrade.OnPointerClick(null);
         Assert.Equal(1, stun.powerUp.currentLevel);
+        // The new level's two stuns.
+        Assert.Equal(2, stun.powerUp.currentValue);
         Assert.Equal(4600u, PlayerData.Points);
         Assert.Equal("800", stun.txtPriceNextUpgrade.text);
         // The next row's button upgrades its own power-up.
