@@ -153,9 +153,9 @@ public class AI_Navigation : MonoBehaviour
 
     private IEnumerator Start()
     {
-        Physics2D.GetIgnoreLayerCollision(10, 8);
+        Physics2D.IgnoreLayerCollision(10, 8);
 
-        Physics2D.GetIgnoreLayerCollision(10, 9);
+        Physics2D.IgnoreLayerCollision(10, 9);
 
         // The wait lets the match settle before moving. It is shorter once the tutorial is past
         // stage 4.

@@ -226,7 +226,7 @@ public class HookScript : MonoBehaviour
         while(Vector2.Distance(crate.position, target.position) > 0.15f && Time.timeSinceLevelLoad - timeStart < 1)
         {
             crate.position = Vector2.MoveTowards(crate.position, target.position, 4.2f * Time.deltaTime);
-            crate.rotation = Mathf.SmoothDampAngle(crate.rotation, target.rotation.z, ref refDampSpeedRotation, dampTime);
+            crate.rotation = Mathf.SmoothDampAngle(crate.rotation, target.eulerAngles.z, ref refDampSpeedRotation, dampTime);
             yield return new WaitForEndOfFrame();
         }
         

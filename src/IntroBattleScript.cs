@@ -40,8 +40,8 @@ public class IntroBattleScript : MonoBehaviour {
 			// Numbers appear only below three seconds; before that the text is cleared.
 			if(timeToStartBattle < 3){
 				// ceiledTime only goes down, so each number from 3 to 1 gets its own fade and
-				// scale pulse exactly once.
-				if(ceiledTime > Mathf.CeilToInt(timeToStartBattle)) {
+				// scale pulse exactly once; the last step, past zero, shows no 0.
+				if(ceiledTime > Mathf.CeilToInt(timeToStartBattle) && timeToStartBattle > 0) {
 					ceiledTime = Mathf.CeilToInt(timeToStartBattle);
 					txtFlooredTime.text = ceiledTime.ToString();
 					baFlooredText.Factor = 0;

@@ -358,7 +358,7 @@ public class PowerUpsManager : MonoBehaviour
                 break;
             case PowerUpType.Rocket:
                 listener.AddListener(RocketClickAction);
-                rotatingImage.SetActive(AreEnemiesInRocketDistance);
+                rotatingImage.SetActive(rocketLock.gameObject.activeSelf);
                 break;
             case PowerUpType.EnemyTeleport:
                 listener.AddListener(EnemyPortalJumpAction);
@@ -1194,15 +1194,14 @@ public class PowerUpsManager : MonoBehaviour
                 {
                     excludes.Add(myActivatedPowerUps[i].type);
                 }
+                if (excludes.Contains(powerUpType))
+                    return;
                 if (myActivatedPowerUps.Count > 1)
                 {
                     DeactivateMyPowerUp(myActivatedPowerUps[myActivatedPowerUps.Count - 1]);
                 }
 
                 Debug.Log("excludes : " + excludes.Count);
-
-                if (excludes.Contains(powerUpType))
-                    return;
             }
 
             PowerUp p = PlayerData.AllPowerUps[(int)powerUpType];
@@ -1229,12 +1228,12 @@ public class PowerUpsManager : MonoBehaviour
                 {
                     excludes.Add(opponentActivatedPowerUps[i].type);
                 }
+                if (excludes.Contains(powerUpType))
+                    return;
                 if (opponentActivatedPowerUps.Count > 1)
                 {
                     DeactivateOpponentPowerUp((byte)opponentActivatedPowerUps[opponentActivatedPowerUps.Count - 1].type);
                 }
-                if (excludes.Contains(powerUpType))
-                    return;
             }
             PowerUp p = new PowerUp();
             p.InitPowerUp(powerUpType, level);

@@ -108,9 +108,9 @@ public class RollingTextEffect : MonoBehaviour
         if (hasScaleEffect)
         {
             halfTime = time / 2;
-            // For example, with fixedDeltaTime 0.02, scale 1 and time 2, the step is 0.02 × 0.2 /
-            // 1 = 0.004.
-            scaleStep = Time.fixedDeltaTime * (transform.localScale.x * scaleFactor - transform.localScale.x) / halfTime;
+            // The step is per second of the frame's time. For example, with scale 1 and time 2, it
+            // is 0.2 / 1 = 0.2, so a frame of 0.02 s adds 0.004.
+            scaleStep = (transform.localScale.x * scaleFactor - transform.localScale.x) / halfTime;
         }
 
         this.destroyOnEnd = destroyOnEnd;
@@ -164,7 +164,7 @@ public class RollingTextEffect : MonoBehaviour
         if (hasScaleEffect)
         {
             halfTime = time / 2;
-            scaleStep = Time.fixedDeltaTime * (transform.localScale.x * scaleFactor - transform.localScale.x) / halfTime;
+            scaleStep = (transform.localScale.x * scaleFactor - transform.localScale.x) / halfTime;
         }
 
         this.destroyOnEnd = destroyOnEnd;
@@ -231,7 +231,7 @@ public class RollingTextEffect : MonoBehaviour
                 scaleStep = -scaleStep;
             }
 
-            transform.localScale = new Vector3(transform.localScale.x + scaleStep, transform.localScale.y + scaleStep, transform.localScale.z);
+            transform.localScale = new Vector3(transform.localScale.x + scaleStep * Time.deltaTime, transform.localScale.y + scaleStep * Time.deltaTime, transform.localScale.z);
         }
         for (int i = startChar; i < stringLenght; i++)
         {

@@ -29,6 +29,7 @@ public class TutorialScript : MonoBehaviour
     public HookScript hookScript;
 
     bool isCounting;
+    Coroutine countDown;
     bool secondStage;
     Collider2D[] colliders;
 
@@ -154,7 +155,14 @@ public class TutorialScript : MonoBehaviour
                 }
                 arrowUp.SetActive(false);
                 tapAndHold.SetActive(false);
-                StartCoroutine(CountDown());
+                // One countdown runs: another part of the drone entering leaves it be, and one still
+                // waiting from before a quick exit is stopped before the new one starts.
+                if (!isCounting)
+                {
+                    if (countDown != null)
+                        StopCoroutine(countDown);
+                    countDown = StartCoroutine(CountDown());
+                }
             }
         }
     }

@@ -220,6 +220,15 @@ public class UIHelpScript : MonoBehaviour {
 			return null;
 		}
 
+		// Without an icon no hand is taken, so none stays registered while inactive, where
+		// GetFreeHand could give it to another caller.
+		if (powerUp.imgCurrentValue == null) { 
+
+
+			return null;
+
+		}
+
 		
 		RectTransform rc = GetFreeHand ();
 
@@ -235,15 +244,6 @@ public class UIHelpScript : MonoBehaviour {
 		
 		powerUpHands.Add (powerUp, rc.gameObject);
 
-
-
-		// Here the hand stays registered but inactive, and the next Update check drops the entry.
-		if (powerUp.imgCurrentValue == null) { 
-
-
-			return null;
-
-		}
 
 
 		
