@@ -244,14 +244,15 @@ public class PlayerHUDScript : MonoBehaviour {
             // don't show it for friendly battles
             if (PlayerData.TutorialState < 4 || !CommunicationScript.instance.isFriendlyBattle) {
                 rlnWinnerRewardAmount.transform.parent.gameObject.SetActive(true);
-                // Scaled to zero so the label starts invisible, then a pulse scales it up as it does
-                // the resolution label.
+                // Scaled to zero so the label starts invisible; on the player's own panel a pulse
+                // then scales it up, as it does the resolution label.
                 rlnWinnerRewardAmount.transform.parent.localScale = Vector3.zero;
 
                 yield return new WaitForSeconds(0.2f);
 
-                LevelManagerScript.instance.StartCoroutine(controlScript.StartSinglePulse(
-                    rlnWinnerRewardAmount.transform.parent, 0.2f, 1.5f, true));
+                if (controlScript.playerType == PlayerType.Multiplayer)
+                    LevelManagerScript.instance.StartCoroutine(controlScript.StartSinglePulse(
+                        rlnWinnerRewardAmount.transform.parent, 0.2f, 1.5f, true));
 
                 // Resetting to zero makes the reward count up from nothing rather than from the
                 // last shown value.

@@ -63,7 +63,7 @@ public class ProtocolTests
     [Theory]
     [InlineData(true)]
     [InlineData(false)]
-    public void APacketCutShortEndsInAnException(bool peerCloses)
+    public async Task APacketCutShortEndsInAnException(bool peerCloses)
     {
         var listener = new TcpListener(IPAddress.Loopback, 0);
         listener.Start();
@@ -82,7 +82,7 @@ public class ProtocolTests
                 SpinWait.SpinUntil(() => server.Available == 0, 5000); // the reader waits for the rest
                 if (peerCloses) client.Close(); else stream.Close();
 
-                Assert.True(read == Task.WhenAny(read, Task.Delay(5000)).Result, "the read still waits");
+                Assert.True(read == await Task.WhenAny(read, Task.Delay(5000)), "the read still waits");
                 Assert.True(read.IsFaulted, "a cut packet was read as whole");
             }
         }
