@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
 using System.Net.Http;
 using System.Net.Sockets;
 using System.Threading;
@@ -31,10 +30,7 @@ public class GameServerTests : GameTest
         }
         // The web service with player ids from 7001 (7001 the AI player Robo): other clients on this machine (their
         // ids from 1) may reach this port too, and the online marks go by id.
-        var free = new TcpListener(IPAddress.Loopback, 0);
-        free.Start();
-        int webPort = ((IPEndPoint)free.LocalEndpoint).Port;
-        free.Stop();
+        int webPort = FreePort();
         string players = Path.Combine(DataDir, "web-" + webPort, "players.json");
         Directory.CreateDirectory(Path.GetDirectoryName(players));
         File.WriteAllText(players, "{\"NextId\": 7002, \"Players\": [{\"Id\": 7001, \"Name\": \"Robo\", \"Rank\": 150, \"Wins\": 3, \"IsAI\": true}]}");

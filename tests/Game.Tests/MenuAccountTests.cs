@@ -1,8 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Text.Json.Nodes;
 using UnityEngine;
 using UnityEngine.UI;
@@ -41,10 +39,7 @@ public class MenuAccountTests : MenuWebTest
         File.WriteAllText(next, table.ToJsonString());
         Environment.SetEnvironmentVariable("GAME_SERVER_DATA", next);
 
-        var l = new TcpListener(IPAddress.Loopback, 0);
-        l.Start();
-        int port = ((IPEndPoint)l.LocalEndpoint).Port;
-        l.Stop();
+        int port = FreePort();
         nextDay = new Servers.WebServer(port);
         nextDay.Start();
         Environment.SetEnvironmentVariable("GAME_WEB_URL", "http://127.0.0.1:" + port + "/");
