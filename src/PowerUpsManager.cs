@@ -340,8 +340,8 @@ public class PowerUpsManager : MonoBehaviour
 
     /// <summary>
     /// Only power-ups the player fires by hand get a listener. The rest work by themselves, so
-    /// their indicator stays hidden. For the rocket, the indicator shows only while the opponent is
-    /// in range.
+    /// their indicator stays hidden. For the rocket, the indicator shows only while the rocket is
+    /// locked on the opponent.
     /// </summary>
     void AddPowerUpOnClickAction(UnityEngine.Events.UnityEvent listener, PowerUpType powerUpType, GameObject rotatingImage)
     {
