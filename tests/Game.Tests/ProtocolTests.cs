@@ -34,28 +34,21 @@ public class ProtocolTests
     [MemberData(nameof(Packets))]
     public void EachPayloadCrossesASocketUnchanged(NetworkCommand command, ISerializable payload)
     {
-        var listener = new TcpListener(IPAddress.Loopback, 0);
-        listener.Start();
-        using (var client = new TcpClient())
+        var (client, server) = ConnectedPair();
+        using (client)
+        using (server)
         {
-            client.Connect(IPAddress.Loopback, ((IPEndPoint)listener.LocalEndpoint).Port);
-            using (var server = listener.AcceptTcpClient())
-            {
-                var sent = new RawNetworkData { data = payload };
-                sent.SetCommand(command);
-                byte[] bytes = sent.SerializeClass();
-                client.GetStream().Write(bytes, 0, bytes.Length);
+            byte[] bytes = Packet(command, payload);
+            client.GetStream().Write(bytes, 0, bytes.Length);
 
-                var received = new RawNetworkData();
-                received.DeserializeClass(server.GetStream());
+            var received = new RawNetworkData();
+            received.DeserializeClass(server.GetStream());
 
-                Assert.Equal(command, received.networkCommand);
-                Assert.Equal(bytes.Length, received.length);
-                Assert.IsType(payload.GetType(), received.data);
-                AssertFieldsEqual(payload, received.data);
-            }
+            Assert.Equal(command, received.networkCommand);
+            Assert.Equal(bytes.Length, received.length);
+            Assert.IsType(payload.GetType(), received.data);
+            AssertFieldsEqual(payload, received.data);
         }
-        listener.Stop();
     }
 
     // A packet cut short, because the peer closes or this side closes the stream as CloseConnection does, ends the
@@ -65,28 +58,41 @@ public class ProtocolTests
     [InlineData(false)]
     public async Task APacketCutShortEndsInAnException(bool peerCloses)
     {
+        var (client, server) = ConnectedPair();
+        using (client)
+        using (server)
+        {
+            byte[] bytes = Packet(NetworkCommand.UpdatePosition, new PositionData { position_x = 1f });
+            client.GetStream().Write(bytes, 0, bytes.Length - 4);
+
+            NetworkStream stream = server.GetStream();
+            Task read = Task.Run(() => new RawNetworkData().DeserializeClass(stream));
+            SpinWait.SpinUntil(() => server.Available == 0, 5000); // the reader waits for the rest
+            if (peerCloses) client.Close(); else stream.Close();
+
+            Assert.True(read == await Task.WhenAny(read, Task.Delay(5000)), "the read still waits");
+            Assert.True(read.IsFaulted, "a cut packet was read as whole");
+        }
+    }
+
+    /// <summary>Two ends of one loopback connection: the sender's and the receiver's.</summary>
+    static (TcpClient client, TcpClient server) ConnectedPair()
+    {
         var listener = new TcpListener(IPAddress.Loopback, 0);
         listener.Start();
-        using (var client = new TcpClient())
-        {
-            client.Connect(IPAddress.Loopback, ((IPEndPoint)listener.LocalEndpoint).Port);
-            using (var server = listener.AcceptTcpClient())
-            {
-                var sent = new RawNetworkData { data = new PositionData { position_x = 1f } };
-                sent.SetCommand(NetworkCommand.UpdatePosition);
-                byte[] bytes = sent.SerializeClass();
-                client.GetStream().Write(bytes, 0, bytes.Length - 4);
-
-                NetworkStream stream = server.GetStream();
-                Task read = Task.Run(() => new RawNetworkData().DeserializeClass(stream));
-                SpinWait.SpinUntil(() => server.Available == 0, 5000); // the reader waits for the rest
-                if (peerCloses) client.Close(); else stream.Close();
-
-                Assert.True(read == await Task.WhenAny(read, Task.Delay(5000)), "the read still waits");
-                Assert.True(read.IsFaulted, "a cut packet was read as whole");
-            }
-        }
+        var client = new TcpClient();
+        client.Connect(IPAddress.Loopback, ((IPEndPoint)listener.LocalEndpoint).Port);
+        TcpClient server = listener.AcceptTcpClient();
         listener.Stop();
+        return (client, server);
+    }
+
+    /// <summary>The bytes the game sends for the command and its payload.</summary>
+    static byte[] Packet(NetworkCommand command, ISerializable payload)
+    {
+        var sent = new RawNetworkData { data = payload };
+        sent.SetCommand(command);
+        return sent.SerializeClass();
     }
 
     static void AssertFieldsEqual(object expected, object actual)
