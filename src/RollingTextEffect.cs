@@ -92,7 +92,7 @@ public class RollingTextEffect : MonoBehaviour
         for (int i = 0, count = positions.Length; i < count; i++)
         {
             // The integer range gives 0–34, so rolling never starts on 'Z'.
-            positions[i] = (byte)UnityEngine.Random.Range(0, 35);
+            positions[i] = UnityEngine.Random.Range(0, 35);
         }
 
         stringLenght = positions.Length;

@@ -36,7 +36,7 @@ namespace SimpleSpritePacker
 				{
 					if (source is UnityEngine.Texture2D)
 					{
-						return new UnityEngine.Vector2((float)(source as UnityEngine.Texture2D).width, (float)(source as UnityEngine.Texture2D).height);
+						return new UnityEngine.Vector2((source as UnityEngine.Texture2D).width, (source as UnityEngine.Texture2D).height);
 					}
 					if (source is UnityEngine.Sprite)
 					{
