@@ -10,7 +10,7 @@ public class GlowingImage : MonoBehaviour {
 	public float TimeToFade = 0.5f;
 
 	private float timeCount;
-	private bool fadeIn = false;
+	private bool fadeOut = false;
 	[System.NonSerialized]
 	public Color originalColor;
 	private Color alphaColor;
@@ -21,14 +21,14 @@ public class GlowingImage : MonoBehaviour {
 
 	void Update () {
 		if(myImage != null){
-			if(fadeIn){
+			if(fadeOut){
 				myImage.color = Color.Lerp(originalColor, alphaColor, timeCount / TimeToFade);
 			} else {
 				myImage.color = Color.Lerp(alphaColor, originalColor, timeCount / TimeToFade);
 			}
 			timeCount+= Time.deltaTime;
 			if(timeCount >= TimeToFade){
-				fadeIn = !fadeIn;
+				fadeOut = !fadeOut;
 				timeCount = 0;
 			}
 		}
