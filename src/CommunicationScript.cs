@@ -381,7 +381,7 @@ public class CommunicationScript : MonoBehaviour
 
     /// <summary>
     /// Coroutine form of the listener; OnConnect starts RunListenerThread instead, so this version
-    /// is never started from the shown code.
+    /// is never started.
     /// </summary>
     IEnumerator RunListener()
     {
