@@ -84,7 +84,7 @@ public class RawNetworkData
         // Reads the body, which is the length minus the prefix that was already consumed.
         buffer = ReadFromStream(ns, length - 2);
 
-        MemoryStream memoryStream = new MemoryStream(buffer, 0, (int)length - 2);
+        MemoryStream memoryStream = new MemoryStream(buffer, 0, length - 2);
         BinaryReader binaryReader = new BinaryReader(memoryStream);
 
         networkCommand = (NetworkCommand)binaryReader.ReadByte();
