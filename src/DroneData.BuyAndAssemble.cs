@@ -308,7 +308,7 @@ public static partial class DroneData
             controlScript.jetParticles = null;
             for (int i = 0; i < len; i++) {
                 GameObject go;
-                go = (GameObject)GameObject.Instantiate (controlScript.propellerPrefab);
+                go = GameObject.Instantiate (controlScript.propellerPrefab);
                 go.transform.SetParent (controlScript.transform.FindChild ("helicopter/Body"));
                 go.name = "propeller";
                 go.transform.localScale = droneProfile.Body.propellerLocaScaleInGame;
@@ -337,7 +337,7 @@ public static partial class DroneData
             
             // One collider prefab holds every jet collider; pcArray must have at least as many as
             // jetEnginesColliderPoints.
-            go = (GameObject)GameObject.Instantiate (controlScript.jetEngineCollPrefab);
+            go = GameObject.Instantiate (controlScript.jetEngineCollPrefab);
             go.transform.SetParent (tempTran);
             go.transform.localScale = Vector3.one;
             go.transform.localPosition = Vector3.zero;            
@@ -346,7 +346,7 @@ public static partial class DroneData
             PolygonCollider2D[] pcArray = go.GetComponentsInChildren<PolygonCollider2D> ();
             
             for (int i = 0; i < len; i++) {                
-                go = (GameObject)GameObject.Instantiate (controlScript.jetEnginePrefab);
+                go = GameObject.Instantiate (controlScript.jetEnginePrefab);
                 go.transform.SetParent (tempTran);
                 go.name = "jetEngineParticle";
                 

@@ -348,7 +348,7 @@ public class PowerUp
 		#endregion
 		// Upgrades stop at the top level, so this increment can happen only once per power-up.
 		if (currentLevel == (byte)PowerUpLevel.LEVEL_SIX)
-			PlayerData.IncrementAchievement ((int)AchievementToFill.PowerUpMaster, 1);
+			PlayerData.IncrementAchievement (AchievementToFill.PowerUpMaster, 1);
 	}
     /// <summary>
     /// Fill shows the portion used up. With currentValue 10 of an initial 26, the fill is 1 - 10/26
