@@ -334,23 +334,23 @@ public class Drone
 
     public void LoadFromPlayerPrefsDroneData()
     {
-        string s = string.Format("DroneData_{0}", droneIndex);
+        string key = string.Format("DroneData_{0}", droneIndex);
 
-        string d = "{0}-{1}-{2}-{3}-{4}";
+        string format = "{0}-{1}-{2}-{3}-{4}";
         // The default record marks drone 0 as bought and every other drone as not bought, and
         // keeps the current upgrade levels.
-        string def = string.Format(d, droneIndex == 0 ? 1 : 0, defaultBodyIndex, defaultBaseIndex,powerLevel,speedLevel);
+        string defaultData = string.Format(format, droneIndex == 0 ? 1 : 0, defaultBodyIndex, defaultBaseIndex,powerLevel,speedLevel);
 
-        string data = PlayerPrefs.GetString(s, def);
+        string data = PlayerPrefs.GetString(key, defaultData);
 
         ReadDroneDataFromString(data);
     }
 
     public void SaveToPlayerPrefsDroneData()
     {
-        string s = string.Format("DroneData_{0}", droneIndex);
+        string key = string.Format("DroneData_{0}", droneIndex);
 
-        PlayerPrefs.SetString(s, SaveString);
+        PlayerPrefs.SetString(key, SaveString);
     }
 
     public string SaveString
@@ -402,16 +402,16 @@ public class Drone
         if (supportedSkills == null)
             return;
         
-        string loadPSTring = string.Format("DronePowerUps_{0}", droneIndex);
+        string key = string.Format("DronePowerUps_{0}", droneIndex);
 
         // On first load, the current supportedSkills array is written as the stored default.
-        if (!PlayerPrefs.HasKey(loadPSTring))
+        if (!PlayerPrefs.HasKey(key))
         {
             SaveAllSupportedPowerUps();
         }
         else
         { 
-            string[] skillSlots = PlayerPrefs.GetString(loadPSTring).Split('_');
+            string[] skillSlots = PlayerPrefs.GetString(key).Split('_');
 
 
             int slotsLength = supportedSkills.Length;
@@ -446,7 +446,7 @@ public class Drone
         if (supportedSkills == null || supportedSkills.Length == 0)
             return;
         
-        string saveString = string.Format("DronePowerUps_{0}", droneIndex);
+        string key = string.Format("DronePowerUps_{0}", droneIndex);
 
 
         StringBuilder sbValues = new StringBuilder();
@@ -464,7 +464,7 @@ public class Drone
             sbValues.Append(string.Format("_{0}", supportedSkills[i]));
         }
 
-        PlayerPrefs.SetString(saveString, sbValues.ToString());
+        PlayerPrefs.SetString(key, sbValues.ToString());
 
     }
 

@@ -534,12 +534,12 @@ public class FacebookManager : MonoBehaviour {
 		Dictionary<string, object> dict = result.ResultDictionary as Dictionary<string, object>;
 		if (dict != null && dict.ContainsKey ("data"))
 		{
-			List<object> listTwo = dict["data"] as List<object>;
+			List<object> scoreEntries = dict["data"] as List<object>;
 			// -1 marks "no score read yet". The check further down skips entries whose parsed
 			// score is negative.
 			int playerScore = -1;
 			string playerIdFromResult = "-1";
-			foreach (var item in listTwo)
+			foreach (var item in scoreEntries)
 			{
 				var itemDict = item as Dictionary<string, object>;
 				if(!itemDict.Keys.Contains("score"))
