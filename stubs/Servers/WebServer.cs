@@ -21,7 +21,7 @@ public sealed class WebServer
 {
     const int PowerUpSlots = 16;          // login fields 6..21
     const int MaxRows = 100;              // the ids of a list go out in one 512-byte TCP packet (126 at most)
-    const long FreeChestSeconds = 4 * 60 * 60; // the client's own free chest cycle (MenuSceneScript.7.cs)
+    const long FreeChestSeconds = 4 * 60 * 60; // the client's own free chest cycle (MenuSceneScript.ChestsMapsAndShop.cs)
     const string DefaultDroneRecord = "1-0-0-0-0"; // drone 0: bought, body 0, base 0 (DroneData.InitDrones)
 
     readonly HttpListener listener = new();
