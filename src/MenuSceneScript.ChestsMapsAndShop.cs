@@ -804,12 +804,12 @@ public partial class MenuSceneScript : MonoBehaviour {
         }
         if (type != -1)
         {
-            int type1Price = (int)PlayerData.toolboxPacks[type].x;
-            if (type1Price != 0)
+            int diamondPrice = (int)PlayerData.toolboxPacks[type].x;
+            if (diamondPrice != 0)
             {
                 newDiamonds = true;
                 // The price is taken off as a negative increment, after the reward has been added.
-                PlayerData.IncrementDiamonds(-type1Price);
+                PlayerData.IncrementDiamonds(-diamondPrice);
             }
         }
         if (!suppressPopulateHeader)

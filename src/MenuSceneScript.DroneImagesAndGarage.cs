@@ -24,10 +24,10 @@ public partial class MenuSceneScript : MonoBehaviour
 			// bought drones come first, as PopulateAllGarageDronesScroller does.
 			parent = droneGarageScrollerSnap.MainScrollRect.transform.GetChild(boughtDronesIndexes.IndexOf(droneIndex));
 		}
-		Image[] s = parent.GetComponentsInChildren<Image>(true);
+		Image[] partImages = parent.GetComponentsInChildren<Image>(true);
 		// GetComponentsInChildren also returns an Image on the parent itself, so the parent must
 		// not carry one or the count and the slot order both shift.
-		if (s.Length != 4)
+		if (partImages.Length != 4)
 		{
 			Debug.Log("drone set is not made of 3 parts");
 			return;
@@ -37,26 +37,26 @@ public partial class MenuSceneScript : MonoBehaviour
 		if (d == null) { Debug.Log("currentDrone is null : " + droneIndex); return; }
 		DronePartBody body = defaultParts ? DroneData.allDroneBodies[d.defaultBodyIndex] : d.Body;
 		DronePart basee = defaultParts ? DroneData.allDroneBases[d.defaultBaseIndex] : d.Base;
-		s[0].sprite = Resources.Load<Sprite>(basee.imagePath);
-		s[1].sprite = Resources.Load<Sprite>(body.imagePath);
-		s[2].sprite = Resources.Load<Sprite>(d.Core.imagePath);
+		partImages[0].sprite = Resources.Load<Sprite>(basee.imagePath);
+		partImages[1].sprite = Resources.Load<Sprite>(body.imagePath);
+		partImages[2].sprite = Resources.Load<Sprite>(d.Core.imagePath);
 		if (body.isUsingPropellers)
 		{
 			// The propeller slot is hidden rather than left with a stale sprite when the body has
 			// no propellers.
-			s[3].gameObject.SetActive(true);
-			s[3].sprite = Resources.Load<Sprite>(body.propellerImageMenu);
+			partImages[3].gameObject.SetActive(true);
+			partImages[3].sprite = Resources.Load<Sprite>(body.propellerImageMenu);
 		}
 		else
 		{
-			s[3].gameObject.SetActive(false);
+			partImages[3].gameObject.SetActive(false);
 		}
-		s[0].transform.localPosition = basee.menuCoordinates;
-		s[1].transform.localPosition = body.menuCoordinates;
-		s[2].transform.localPosition = d.Core.menuCoordinates;
+		partImages[0].transform.localPosition = basee.menuCoordinates;
+		partImages[1].transform.localPosition = body.menuCoordinates;
+		partImages[2].transform.localPosition = d.Core.menuCoordinates;
 		if (body.isUsingPropellers)
 		{
-			s[3].transform.localPosition = body.propellerCoordinatesMenu;
+			partImages[3].transform.localPosition = body.propellerCoordinatesMenu;
 		}
 		// Zeroing both offsets stretches each part to fill its anchors; the shop leaves this off
 		// and keeps the prefab sizes.
@@ -64,7 +64,7 @@ public partial class MenuSceneScript : MonoBehaviour
 		{
 			for (int i = 0; i < 4; i++)
 			{
-				RectTransform t = s[i].rectTransform;
+				RectTransform t = partImages[i].rectTransform;
 				t.offsetMax = Vector2.zero;
 				t.offsetMin = Vector2.zero;
 			}
@@ -85,8 +85,8 @@ public partial class MenuSceneScript : MonoBehaviour
 		{
 			parent = droneGarageScrollerSnap.MainScrollRect.transform.GetChild(boughtDronesIndexes.IndexOf(droneIndex));
 		}
-		Image[] s = parent.GetComponentsInChildren<Image>(true);
-		if (s.Length != 4)
+		Image[] partImages = parent.GetComponentsInChildren<Image>(true);
+		if (partImages.Length != 4)
 		{
 			Debug.Log("drone set is not made of 3 parts");
 			return;
@@ -98,29 +98,29 @@ public partial class MenuSceneScript : MonoBehaviour
 		// indexes.
 		DronePartBody body = DroneData.allDroneBodies[bodyIndex];
 		DronePart basee = DroneData.allDroneBases[baseIndex];
-		s[0].sprite = Resources.Load<Sprite>(basee.imagePath);
-		s[1].sprite = Resources.Load<Sprite>(body.imagePath);
-		s[2].sprite = Resources.Load<Sprite>(d.Core.imagePath);
+		partImages[0].sprite = Resources.Load<Sprite>(basee.imagePath);
+		partImages[1].sprite = Resources.Load<Sprite>(body.imagePath);
+		partImages[2].sprite = Resources.Load<Sprite>(d.Core.imagePath);
 		if (body.isUsingPropellers)
 		{
-			s[3].gameObject.SetActive(true);
-			s[3].sprite = Resources.Load<Sprite>(body.propellerImageMenu);
+			partImages[3].gameObject.SetActive(true);
+			partImages[3].sprite = Resources.Load<Sprite>(body.propellerImageMenu);
 		}
 		else
 		{
-			s[3].gameObject.SetActive(false);
+			partImages[3].gameObject.SetActive(false);
 		}
-		s[0].transform.localPosition = basee.menuCoordinates;
-		s[1].transform.localPosition = body.menuCoordinates;
-		s[2].transform.localPosition = d.Core.menuCoordinates;
+		partImages[0].transform.localPosition = basee.menuCoordinates;
+		partImages[1].transform.localPosition = body.menuCoordinates;
+		partImages[2].transform.localPosition = d.Core.menuCoordinates;
 		if (body.isUsingPropellers)
 		{
-			s[3].transform.localPosition = body.propellerCoordinatesMenu;
+			partImages[3].transform.localPosition = body.propellerCoordinatesMenu;
 		}
 		for (int i = 0; i < 4; i++)
 		{
-			s[i].rectTransform.offsetMin = Vector2.zero;
-			s[i].rectTransform.offsetMax = Vector2.zero;
+			partImages[i].rectTransform.offsetMin = Vector2.zero;
+			partImages[i].rectTransform.offsetMax = Vector2.zero;
 		}
 	}
 
@@ -213,8 +213,8 @@ public partial class MenuSceneScript : MonoBehaviour
 		// The shop close button is used as the marker that the tutorial is running. While it is,
 		// the first purchase takes away drone 0 and saves that in PlayerPrefs. The marker stays set
 		// after the tutorial, so the tutorial flag is checked too.
-		var TutorialDroneRemoved = isInDroneShopTutorial && btnDroneShopClose != null;
-		if (TutorialDroneRemoved)
+		var tutorialDroneRemoved = isInDroneShopTutorial && btnDroneShopClose != null;
+		if (tutorialDroneRemoved)
 		{
 			Debug.Log("remove zero drone");
 			DroneData.allDrones[0].isBought = false;
@@ -230,7 +230,7 @@ public partial class MenuSceneScript : MonoBehaviour
 		Mixpanel.SendEvent("Buy Drone", dataTags);
 		// After the tutorial purchase, the close and back buttons are enabled again and a hand
 		// points to close; the zero drone sell check runs only outside the tutorial.
-		if (TutorialDroneRemoved)
+		if (tutorialDroneRemoved)
 		{
 			PlayerData.MenuTutorialState = 1;
 			btnDroneShopClose.interactable = true;
@@ -546,16 +546,16 @@ public partial class MenuSceneScript : MonoBehaviour
 		if (ratio != 0.6f)
 		{
 			droneGarageScrollerSnap.ScreenWidth = (int)defaultWidth;
-			float smallS = Mathf.RoundToInt(255f * canvasWidth / 800f);
-			smallBodiesScrollerSnap.ScreenWidth = smallBasesScrollerSnap.ScreenWidth = (int)smallS;
+			float smallWidth = Mathf.RoundToInt(255f * canvasWidth / 800f);
+			smallBodiesScrollerSnap.ScreenWidth = smallBasesScrollerSnap.ScreenWidth = (int)smallWidth;
 			smallBodiesScrollerSnap.minPosition = smallBasesScrollerSnap.minPosition = -smallBodiesScrollerSnap.ScreenWidth / 2f;
 			smallBodiesScrollerSnap.maxPosition = smallBasesScrollerSnap.maxPosition = smallBodiesScrollerSnap.ScreenWidth * 21 - smallBodiesScrollerSnap.ScreenWidth / 2f;
 
-			int count2 = smallBodiesScrollerSnap.MainScrollRect.transform.childCount;
-			for (int i = 0; i < count2; i++)
+			int smallPagesCount = smallBodiesScrollerSnap.MainScrollRect.transform.childCount;
+			for (int i = 0; i < smallPagesCount; i++)
 			{
-				smallBodiesScrollerSnap.MainScrollRect.transform.GetChild(i).GetComponent<LayoutElement>().preferredWidth = (int)smallS;
-				smallBasesScrollerSnap.MainScrollRect.transform.GetChild(i).GetComponent<LayoutElement>().preferredWidth = (int)smallS;
+				smallBodiesScrollerSnap.MainScrollRect.transform.GetChild(i).GetComponent<LayoutElement>().preferredWidth = (int)smallWidth;
+				smallBasesScrollerSnap.MainScrollRect.transform.GetChild(i).GetComponent<LayoutElement>().preferredWidth = (int)smallWidth;
 			}
 		}
 		
@@ -593,11 +593,11 @@ public partial class MenuSceneScript : MonoBehaviour
 		droneGarageScrollerSnap.Screens = boughtDronesIndexes.Count;
 		droneGarageScrollerSnap.SetScreen(boughtDronesIndexes.IndexOf(PlayerData.SelectedDroneIndex) + 1);
 		btnDroneGarageStatsTab.OnClickDown.Invoke();
-		int count3 = smallBodiesScrollerSnap.MainScrollRect.transform.childCount;
+		int smallPickerPagesCount = smallBodiesScrollerSnap.MainScrollRect.transform.childCount;
 		// Small picker child i shows part i + 15; child 0 is the default part slot, whose sprite
 		// is set for each drone. The garage may be closed (a sale from the shop), so inactive
 		// pages count too.
-		for (int i = 1; i < count3; i++)//not 0 for default part
+		for (int i = 1; i < smallPickerPagesCount; i++)//not 0 for default part
 		{
 			smallBodiesScrollerSnap.MainScrollRect.transform.GetChild(i).GetComponentInChildren<Image>(true).sprite = Resources.Load<Sprite>(DroneData.allDroneBodies[i + 15].smallImagePath);
 			smallBasesScrollerSnap.MainScrollRect.transform.GetChild(i).GetComponentInChildren<Image>(true).sprite = Resources.Load<Sprite>(DroneData.allDroneBases[i + 15].smallImagePath);

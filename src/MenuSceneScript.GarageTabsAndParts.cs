@@ -12,14 +12,14 @@ public partial class MenuSceneScript : MonoBehaviour
 	{
 		currentGarageTab = index;
 
-		Color __FF9e3f = new Color (1f, 0.61960787f, 0f, 1f);
-		Color __ee9c30 = new Color (0.93333334f, 0.6509804f, 0.18823529f, 1f);
+		Color activeTabColor = new Color (1f, 0.61960787f, 0f, 1f);
+		Color inactiveTabColor = new Color (0.93333334f, 0.6509804f, 0.18823529f, 1f);
 		switch (index) {
 		case 0:
-			txtStatsTab.color = __FF9e3f;
-			txtBodyTab.color = __ee9c30;
-			txtBaseTab.color = __ee9c30;
-			txtUpgradeTab.color = __ee9c30;
+			txtStatsTab.color = activeTabColor;
+			txtBodyTab.color = inactiveTabColor;
+			txtBaseTab.color = inactiveTabColor;
+			txtUpgradeTab.color = inactiveTabColor;
 
 			Drone drone = DroneData.allDrones [currentSelectedDroneIndex];
 
@@ -40,10 +40,10 @@ public partial class MenuSceneScript : MonoBehaviour
 			massCoroutine = StartCoroutine (FillImage (imgDroneGarageMassBar, drone.massBarValue, 0f, 0.35f));
 			break;
 		case 1:
-			txtStatsTab.color = __ee9c30;
-			txtBodyTab.color = __FF9e3f;
-			txtBaseTab.color = __ee9c30;
-			txtUpgradeTab.color = __ee9c30;
+			txtStatsTab.color = inactiveTabColor;
+			txtBodyTab.color = activeTabColor;
+			txtBaseTab.color = inactiveTabColor;
+			txtUpgradeTab.color = inactiveTabColor;
 
 			// The scroller's screen 0 is not one of the bodies, so list positions are shifted by
 			// one. If the installed body is missing from the list, IndexOf gives -1 and this lands
@@ -52,10 +52,10 @@ public partial class MenuSceneScript : MonoBehaviour
 			smallBodiesScrollerSnap.SetScreen (smallBodyScrollerIndex + 1);
 			break;
 		case 2:
-			txtStatsTab.color = __ee9c30;
-			txtBodyTab.color = __ee9c30;
-			txtBaseTab.color = __FF9e3f;
-			txtUpgradeTab.color = __ee9c30;
+			txtStatsTab.color = inactiveTabColor;
+			txtBodyTab.color = inactiveTabColor;
+			txtBaseTab.color = activeTabColor;
+			txtUpgradeTab.color = inactiveTabColor;
 
 			// Uses the same +1 offset as the body scroller. A base that is not in
 			// smallBasesIndexes maps to screen 0.
@@ -63,32 +63,32 @@ public partial class MenuSceneScript : MonoBehaviour
 			smallBasesScrollerSnap.SetScreen (smallBaseScrollerIndex + 1);
 			break;
 		case 3:
-			txtStatsTab.color = __ee9c30;
-			txtBodyTab.color = __ee9c30;
-			txtBaseTab.color = __ee9c30;
-			txtUpgradeTab.color = __FF9e3f;
+			txtStatsTab.color = inactiveTabColor;
+			txtBodyTab.color = inactiveTabColor;
+			txtBaseTab.color = inactiveTabColor;
+			txtUpgradeTab.color = activeTabColor;
 
-			Drone drone2 = DroneData.allDrones [currentSelectedDroneIndex];
+			Drone upgradeTabDrone = DroneData.allDrones [currentSelectedDroneIndex];
 
 			if (powerUpgradeDefaultCoroutine != null)
 				StopCoroutine (powerUpgradeDefaultCoroutine);
-			powerUpgradeDefaultCoroutine = StartCoroutine (FillImage (upgradesPowerBar, drone2.PowerBarValue, 0f, 0.35f));
+			powerUpgradeDefaultCoroutine = StartCoroutine (FillImage (upgradesPowerBar, upgradeTabDrone.PowerBarValue, 0f, 0.35f));
 			if (speedUpgradeDefaultCoroutine != null)
 				StopCoroutine (speedUpgradeDefaultCoroutine);
-			speedUpgradeDefaultCoroutine = StartCoroutine (FillImage (upgradesSpeedBar, drone2.SpeedBarValue, 0f, 0.35f));
+			speedUpgradeDefaultCoroutine = StartCoroutine (FillImage (upgradesSpeedBar, upgradeTabDrone.SpeedBarValue, 0f, 0.35f));
 
 			// The next-level bar is only animated while another upgrade level exists. At max level
 			// it keeps whatever it last showed.
-			if (drone2.powerLevel < DroneData.droneUpgradesValues.Length - 1) {
+			if (upgradeTabDrone.powerLevel < DroneData.droneUpgradesValues.Length - 1) {
 				if (powerUpgradeCoroutine != null)
 					StopCoroutine (powerUpgradeCoroutine);
-				powerUpgradeCoroutine = StartCoroutine (FillImage (upgradesPowerBarNextLevel, drone2.PowerBarValueNextLevel, 0f, 0.35f));
+				powerUpgradeCoroutine = StartCoroutine (FillImage (upgradesPowerBarNextLevel, upgradeTabDrone.PowerBarValueNextLevel, 0f, 0.35f));
 			}
 
-			if (drone2.speedLevel < DroneData.droneUpgradesValues.Length - 1) {
+			if (upgradeTabDrone.speedLevel < DroneData.droneUpgradesValues.Length - 1) {
 				if (speedUpgradeCoroutine != null)
 					StopCoroutine (speedUpgradeCoroutine);
-				speedUpgradeCoroutine = StartCoroutine (FillImage (upgradesSpeedBarNextLevel, drone2.SpeedBarValueNextLevel, 0f, 0.35f));
+				speedUpgradeCoroutine = StartCoroutine (FillImage (upgradesSpeedBarNextLevel, upgradeTabDrone.SpeedBarValueNextLevel, 0f, 0.35f));
 			}
 			break;
 		}

@@ -43,12 +43,12 @@ public partial class MenuSceneScript : MonoBehaviour
 
     private void CheckDailyRankRewardCallback(string text)
     {
-        var isValid = text.Split('_');
-        if (text == "-2" || isValid.Length != 2)
+        var parts = text.Split('_');
+        if (text == "-2" || parts.Length != 2)
             return;
 
-        var holdDailyRankPrize = int.Parse(isValid[0]);
-        remainingTime = float.Parse(isValid[1]);
+        var holdDailyRankPrize = int.Parse(parts[0]);
+        remainingTime = float.Parse(parts[1]);
 
         if (holdDailyRankPrize != 0)
         {
@@ -89,12 +89,12 @@ public partial class MenuSceneScript : MonoBehaviour
 
     private void CheckWeeklyRankRewardCallback(string text)
     {
-        var isValid = text.Split('_');
-        if (text == "-2" || isValid.Length != 2)
+        var parts = text.Split('_');
+        if (text == "-2" || parts.Length != 2)
             return;
 
-        var holdWeeklyRankPrize = int.Parse(isValid[0]);
-        weeklyRemainingTime = float.Parse(isValid[1]);
+        var holdWeeklyRankPrize = int.Parse(parts[0]);
+        weeklyRemainingTime = float.Parse(parts[1]);
 
         if (holdWeeklyRankPrize != 0)
         {

@@ -300,11 +300,11 @@ public partial class MenuSceneScript : MonoBehaviour
 		txtLeaderBoardLoading.gameObject.SetActive (false);
 		leaderBoardScrollview.SetActive (true);
 
-		FacebookIdsInfo temp = new FacebookIdsInfo ();
-		temp.gameIds = idsList.ToArray ();
+		FacebookIdsInfo idsInfo = new FacebookIdsInfo ();
+		idsInfo.gameIds = idsList.ToArray ();
 
 		// Asks the server for the online state of exactly the players just listed.
-		CommunicationScript.instance.SendMessage (NetworkCommand.FacebookOnlineCheck, temp, false);
+		CommunicationScript.instance.SendMessage (NetworkCommand.FacebookOnlineCheck, idsInfo, false);
 
 		StartCoroutine (RefreshEnhancedScroller ());
 	}
@@ -466,21 +466,21 @@ public partial class MenuSceneScript : MonoBehaviour
 			return;
 		}
 
-		Drone temp = DroneData.allDrones [droneIndex];
+		Drone drone = DroneData.allDrones [droneIndex];
 
-		txtDroneShopDroneName.text = temp.name;
-		txtDroneShopArena.text = PlayerData.MapIdToName (temp.map_id);
+		txtDroneShopDroneName.text = drone.name;
+		txtDroneShopArena.text = PlayerData.MapIdToName (drone.map_id);
 		Color txtColor = new Color (151f / 255f, 188f / 255f, 93f / 255f);
 
-		if (temp.IsNewlyUnlocked) {
+		if (drone.IsNewlyUnlocked) {
 			// The flag is cleared on first view, so the "new" sign appears only once per unlock.
-			temp.IsNewlyUnlocked = false;
+			drone.IsNewlyUnlocked = false;
 			newlyUnlockedDroneSign.SetActive (true);
 		} else {
 			newlyUnlockedDroneSign.SetActive (false);
 		}
 
-		if (temp.isBought) {
+		if (drone.isBought) {
 			//if drone is bought show select button, and hid buy button
 			btnEarlyUnlockDrone.gameObject.SetActive (false);
 			btnDroneShopBuy.gameObject.SetActive (false);
@@ -488,7 +488,7 @@ public partial class MenuSceneScript : MonoBehaviour
 
 			Text droneSelectButtonText = btnDroneShopSelect.GetComponentInChildren<Text> ();
 
-			if (temp.droneIndex == PlayerData.SelectedDroneIndex) {
+			if (drone.droneIndex == PlayerData.SelectedDroneIndex) {
 				droneSelectButtonText.text = TranslationsManager.Translate ("key_selected");
 				UI_Helper.MakeGrayScale (btnDroneShopSelect.gameObject);
 				btnDroneShopSelect.interactable = false;
@@ -517,8 +517,8 @@ public partial class MenuSceneScript : MonoBehaviour
 
 			// The purchase state has two layers. Affordability comes first, then whether the
 			// drone's arena is unlocked, and an early unlock can stand in for an unlocked arena.
-			if (PlayerData.CanBuyItemWithPrice (temp.price)) {
-				if (temp.map_id <= PlayerData.UnlockedMapId) {
+			if (PlayerData.CanBuyItemWithPrice (drone.price)) {
+				if (drone.map_id <= PlayerData.UnlockedMapId) {
 					UI_Helper.RemoveGrayscale (btnDroneShopBuy.gameObject);
 					btnDroneShopBuy.interactable = true;
 					txtDroneShopArena.color = txtColor;
@@ -526,13 +526,13 @@ public partial class MenuSceneScript : MonoBehaviour
 					btnEarlyUnlockDrone.gameObject.SetActive (false);
 				} else {
 					//playerPoints are bigger than the drone cost
-					if (temp.IsEarlyUnlocked) {
+					if (drone.IsEarlyUnlocked) {
 						UI_Helper.RemoveGrayscale (btnDroneShopBuy.gameObject);
 						btnDroneShopBuy.interactable = true;
 						//arena name
 						txtDroneShopArena.color = txtColor;
 						btnEarlyUnlockDrone.gameObject.SetActive (false);
-					} else if (temp.CanBeEarlyUnlocked) {
+					} else if (drone.CanBeEarlyUnlocked) {
 						// During the tutorial the early unlock offer is hidden and a locked drone
 						// can't be bought.
 						if (isInDroneShopTutorial) {
@@ -541,9 +541,9 @@ public partial class MenuSceneScript : MonoBehaviour
 							btnDroneShopBuy.interactable = false;
 						} else {
 							btnEarlyUnlockDrone.gameObject.SetActive (true);
-							txtEarlyUnlockPrice.text = temp.earlyUnlockPrice.diamonds.ToString ();
+							txtEarlyUnlockPrice.text = drone.earlyUnlockPrice.diamonds.ToString ();
 
-							if (PlayerData.CanBuyItemWithPrice (temp.earlyUnlockPrice)) {
+							if (PlayerData.CanBuyItemWithPrice (drone.earlyUnlockPrice)) {
 								txtEarlyUnlockPrice.color = PlayerData.GameOrangeColor;
 							} else {
 								txtEarlyUnlockPrice.color = Color.red;
@@ -560,15 +560,15 @@ public partial class MenuSceneScript : MonoBehaviour
 			} else { //player cant unlock this drone with current points, check for early unlock.
 				// The coin price turns red only when points are short. The price can also fail on
 				// other currencies.
-				if (PlayerData.Points < temp.price.points) {
+				if (PlayerData.Points < drone.price.points) {
 					txtDroneShopPriceCoins.color = Color.red;
 					StartCoroutine (StartSinglePulse (txtDroneShopPriceCoins.transform, 0.12f, 1.4f, true, 0));
 				}
-				if (temp.IsEarlyUnlocked) {
+				if (drone.IsEarlyUnlocked) {
 					btnEarlyUnlockDrone.gameObject.SetActive (false);
 					UI_Helper.RemoveGrayscale (btnDroneShopBuy.gameObject);
 					btnDroneShopBuy.interactable = true;
-				} else if (temp.CanBeEarlyUnlocked) {
+				} else if (drone.CanBeEarlyUnlocked) {
 					if (isInDroneShopTutorial) {
 						btnEarlyUnlockDrone.gameObject.SetActive (false);
 						UI_Helper.MakeGrayScale (btnDroneShopBuy.gameObject);
@@ -580,9 +580,9 @@ public partial class MenuSceneScript : MonoBehaviour
 
 
 						btnEarlyUnlockDrone.gameObject.SetActive (true);
-						txtEarlyUnlockPrice.text = temp.earlyUnlockPrice.diamonds.ToString ();
+						txtEarlyUnlockPrice.text = drone.earlyUnlockPrice.diamonds.ToString ();
 
-						if (PlayerData.CanBuyItemWithPrice (temp.earlyUnlockPrice)) {
+						if (PlayerData.CanBuyItemWithPrice (drone.earlyUnlockPrice)) {
 							txtEarlyUnlockPrice.color = PlayerData.GameOrangeColor;
 						} else {
 							txtEarlyUnlockPrice.color = Color.red;
@@ -591,7 +591,7 @@ public partial class MenuSceneScript : MonoBehaviour
 				} else {
 					btnEarlyUnlockDrone.gameObject.SetActive (false);
 
-					if (temp.map_id <= PlayerData.UnlockedMapId) {
+					if (drone.map_id <= PlayerData.UnlockedMapId) {
 						txtDroneShopArena.color = txtColor;
 						UI_Helper.RemoveGrayscale (btnDroneShopBuy.gameObject);
 						btnDroneShopBuy.interactable = true;
@@ -604,33 +604,33 @@ public partial class MenuSceneScript : MonoBehaviour
 				}
 			}
 
-			txtDroneShopPriceCoins.text = temp.price.points.ToString ();
+			txtDroneShopPriceCoins.text = drone.price.points.ToString ();
 		}
 
-		imgDroneShopHealthBar.fillAmount = temp.healthBarValue;
-		imgDroneShopPowerBar.fillAmount = temp.defaultPowerBarValue;
-		imgDroneShopSpeedBar.fillAmount = temp.defaultSpeedBarValue;
-		imgDroneShopMassBar.fillAmount = temp.massBarValue;
+		imgDroneShopHealthBar.fillAmount = drone.healthBarValue;
+		imgDroneShopPowerBar.fillAmount = drone.defaultPowerBarValue;
+		imgDroneShopSpeedBar.fillAmount = drone.defaultSpeedBarValue;
+		imgDroneShopMassBar.fillAmount = drone.massBarValue;
 
 		int totalSupportedSkillsImages = imgDroneShopSkills.Length;
-		int totalSupportedSkills = temp.supportedSkills.Length;
+		int totalSupportedSkills = drone.supportedSkills.Length;
 
 
 		for (int i = 0; i < totalSupportedSkillsImages; i++) {
 			if (i < totalSupportedSkills) {
-				byte currentSuppoertedSkill = temp.supportedSkills [i];
+				byte currentSuppoertedSkill = drone.supportedSkills [i];
 
 
 				//check if it is outside boudnaries, which would indicate skill is unassigned
-				if (temp.supportedSkills [i] < 0 || (currentSuppoertedSkill != 255 && currentSuppoertedSkill >= allPowerUpsSprites.Length)) {
-					Debug.LogFormat ("Current supported skill {0} is not found in all images.Drone index {1}", temp.supportedSkills [i], temp.droneIndex);
+				if (drone.supportedSkills [i] < 0 || (currentSuppoertedSkill != 255 && currentSuppoertedSkill >= allPowerUpsSprites.Length)) {
+					Debug.LogFormat ("Current supported skill {0} is not found in all images.Drone index {1}", drone.supportedSkills [i], drone.droneIndex);
 				} else {
 					Image currentSkillImage = imgDroneShopSkills [i];
 					currentSkillImage.gameObject.SetActive (true);
 
 					// Custom slots are shown as unassigned. Setting the value to 255 below makes
 					// the tutorial check treat them the same way.
-					if ((currentSuppoertedSkill == 255) || (temp.customPowerUpSlotIds != null && temp.customPowerUpSlotIds.Contains((byte)i))) {
+					if ((currentSuppoertedSkill == 255) || (drone.customPowerUpSlotIds != null && drone.customPowerUpSlotIds.Contains((byte)i))) {
 						//in this case, the skill is not asigned, we should load the ? icon.
 						currentSkillImage.sprite = imgPowerUpSelector.sprite;
 						currentSkillImage.color = PlayerData.GameOrangeColor;
@@ -666,22 +666,22 @@ public partial class MenuSceneScript : MonoBehaviour
 			}
 		}
 
-		txtDroneChargePerBattle.text = string.Format ("{0}      / {1}", temp.batteryChargePerBattle.ToString (), TranslationsManager.Translate ("key_battle"));
+		txtDroneChargePerBattle.text = string.Format ("{0}      / {1}", drone.batteryChargePerBattle.ToString (), TranslationsManager.Translate ("key_battle"));
 
 		//show stars depending on the drone's arena
 		for (int i = 0; i < 4; i++) {
 			// One star per arena step, so map_id 0 shows one star and map_id 3 shows all four.
-			droneShopStarsParent.GetChild (i).gameObject.SetActive (temp.map_id >= i);
+			droneShopStarsParent.GetChild (i).gameObject.SetActive (drone.map_id >= i);
 		}
 		//check for grayscale of stars
-		if (temp.map_id <= PlayerData.UnlockedMapId || temp.IsEarlyUnlocked) {
+		if (drone.map_id <= PlayerData.UnlockedMapId || drone.IsEarlyUnlocked) {
 			UI_Helper.RemoveGrayscale (droneShopStarsParent.gameObject, true);
 		} else {
 			UI_Helper.MakeGrayScale (droneShopStarsParent.gameObject, true);
 		}
 
 		//add grayscale to drones whose arena is not unlocked yet
-		if (temp.map_id <= PlayerData.UnlockedMapId || temp.IsEarlyUnlocked) {
+		if (drone.map_id <= PlayerData.UnlockedMapId || drone.IsEarlyUnlocked) {
 			// Scroller children are offset by one from drone indices, so drone 1 is child 0. Index
 			// 0 is never reached through this view.
 			UI_Helper.RemoveGrayscale (droneShopScrollerSnap.MainScrollRect.transform.GetChild(droneIndex - 1).gameObject, true);

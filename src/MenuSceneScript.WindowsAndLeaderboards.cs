@@ -603,7 +603,7 @@ public partial class MenuSceneScript : MonoBehaviour
     {
         dailyLeaderBoardController.data.Clear();
         dailyLeaderBoardScrollview.GetComponent<ScrollRect>().verticalNormalizedPosition = 1f;
-        List<uint> tempList = new List<uint>();
+        List<uint> ids = new List<uint>();
 
         int position = 0;
 
@@ -626,7 +626,7 @@ public partial class MenuSceneScript : MonoBehaviour
 
                 // Column 2 must parse as a uint; one malformed line throws and stops the whole
                 // callback, leaving the list half-filled and the loading text showing.
-                tempList.Add(uint.Parse(parsedInfo[2]));
+                ids.Add(uint.Parse(parsedInfo[2]));
                 position++;
             }
         }
@@ -645,7 +645,7 @@ public partial class MenuSceneScript : MonoBehaviour
             dailyLeaderBoardController.scroller.ReloadData();
             // The ids go out in list order, so the bool[] that comes back lines up index for index
             // with data. ManagePlayersOnlineResult relies on that order.
-            CommunicationScript.instance.SendMessage(NetworkCommand.FacebookOnlineCheck, new FacebookIdsInfo { gameIds = tempList.ToArray() }, false);
+            CommunicationScript.instance.SendMessage(NetworkCommand.FacebookOnlineCheck, new FacebookIdsInfo { gameIds = ids.ToArray() }, false);
         }
     }
 
@@ -684,7 +684,7 @@ public partial class MenuSceneScript : MonoBehaviour
     {
         leaderBoardController.data.Clear();
         leaderBoardScrollview.GetComponent<ScrollRect>().verticalNormalizedPosition = 1f;
-        List<uint> tempList = new List<uint>();
+        List<uint> ids = new List<uint>();
 
         int position = 0;
 
@@ -710,7 +710,7 @@ public partial class MenuSceneScript : MonoBehaviour
                     menuScript = this
                 });
 
-                tempList.Add(uint.Parse(parsedInfo[4]));
+                ids.Add(uint.Parse(parsedInfo[4]));
                 position++;
             }
         }
@@ -725,7 +725,7 @@ public partial class MenuSceneScript : MonoBehaviour
         // The scroller is shown and the online check is sent even when the list is empty. In that
         // case an empty id array is sent.
         leaderBoardScrollview.SetActive(true);
-        CommunicationScript.instance.SendMessage(NetworkCommand.FacebookOnlineCheck, new FacebookIdsInfo { gameIds = tempList.ToArray() }, false);
+        CommunicationScript.instance.SendMessage(NetworkCommand.FacebookOnlineCheck, new FacebookIdsInfo { gameIds = ids.ToArray() }, false);
         StartCoroutine(RefreshEnhancedScroller());
     }
 
@@ -755,7 +755,7 @@ public partial class MenuSceneScript : MonoBehaviour
     {
         weeklyLeaderBoardController.data.Clear();
         weeklyLeaderBoardScrollview.GetComponent<ScrollRect>().verticalNormalizedPosition = 1f;
-        List<uint> tempList = new List<uint>();
+        List<uint> ids = new List<uint>();
 
         int position = 0;
 
@@ -774,7 +774,7 @@ public partial class MenuSceneScript : MonoBehaviour
                     menuScript = this
                 });
 
-                tempList.Add(uint.Parse(parsedInfo[2]));
+                ids.Add(uint.Parse(parsedInfo[2]));
                 position++;
             }
         }
@@ -791,7 +791,7 @@ public partial class MenuSceneScript : MonoBehaviour
             txtWeeklyBoardLoading.gameObject.SetActive(false);
             weeklyLeaderBoardScrollview.SetActive(true);
             weeklyLeaderBoardController.scroller.ReloadData();
-            CommunicationScript.instance.SendMessage(NetworkCommand.FacebookOnlineCheck, new FacebookIdsInfo { gameIds = tempList.ToArray() }, false);
+            CommunicationScript.instance.SendMessage(NetworkCommand.FacebookOnlineCheck, new FacebookIdsInfo { gameIds = ids.ToArray() }, false);
         }
 
         // 0.47 of the best-fit size becomes the timer font. For example, a best-fit size of 60
