@@ -137,7 +137,7 @@ public partial class MenuSceneScript : MonoBehaviour
 		{
 			// Page width scales from 670 on an 800 wide canvas. For a canvas 1200 wide this gives
 			// 1005, so minPosition is -502.5 and maxPosition is 1005 * 15 - 502.5 = 14572.5.
-			droneShopScrollerSnap.ScreenWidth = (int)Mathf.RoundToInt(670f * canvasWidth / 800f);
+			droneShopScrollerSnap.ScreenWidth = Mathf.RoundToInt(670f * canvasWidth / 800f);
 			droneShopScrollerSnap.minPosition = -droneShopScrollerSnap.ScreenWidth / 2f;
 			droneShopScrollerSnap.maxPosition = droneShopScrollerSnap.ScreenWidth * (droneShopScrollerSnap.Screens) - droneShopScrollerSnap.ScreenWidth / 2f;
 		}

@@ -92,7 +92,7 @@ public partial class MenuSceneScript : MonoBehaviour
 			}
 			break;
 		}
-		PopulateSingleDroneImages (currentSelectedDroneIndex, (Transform)null, false, false);
+		PopulateSingleDroneImages (currentSelectedDroneIndex, null, false, false);
 		// Clears the customization flag whenever any garage tab is opened.
 		PlayerData.ShowCustomization = false;
 		Dictionary<string, object> data = new Dictionary<string, object> ();
@@ -272,7 +272,7 @@ public partial class MenuSceneScript : MonoBehaviour
 
 			btnSelectCustomPowerUp.onClickUp = OnConfirmCustomPowerUpClicked;
 			btnSelectCustomPowerUp.upActionParameter = powerUpId;
-			((Image)btnSelectCustomPowerUp.GetComponent <Image>()).color = PlayerData.GameBlueColor;
+			btnSelectCustomPowerUp.GetComponent <Image>().color = PlayerData.GameBlueColor;
 
 			txtSutomPowerUpInfoTitle.text = TranslationsManager.Translate ("key_none");
 
@@ -309,14 +309,14 @@ public partial class MenuSceneScript : MonoBehaviour
 				// disabled.
 				btnSelectCustomPowerUp.onClickUp = null;
 				status = "<color=#FFFFFFFF>Already in use</color>";
-				((Image)btnSelectCustomPowerUp.GetComponent <Image>()).color = Color.gray;
+				btnSelectCustomPowerUp.GetComponent <Image>().color = Color.gray;
 			}
 			else
 			{
 				btnSelectCustomPowerUp.onClickUp = OnConfirmCustomPowerUpClicked;
 				btnSelectCustomPowerUp.upActionParameter = powerUpId;
 				status = "<color=#1DDB16FF>Available</color>";
-				((Image)btnSelectCustomPowerUp.GetComponent <Image>()).color = PlayerData.GameBlueColor;
+				btnSelectCustomPowerUp.GetComponent <Image>().color = PlayerData.GameBlueColor;
 			}
 
 		} 
@@ -324,7 +324,7 @@ public partial class MenuSceneScript : MonoBehaviour
 		{
 			status = "<color=#E14747FF>Locked</color>";
 			btnSelectCustomPowerUp.onClickUp = null;
-			((Image)btnSelectCustomPowerUp.GetComponent <Image>()).color = Color.gray;
+			btnSelectCustomPowerUp.GetComponent <Image>().color = Color.gray;
 		}
 
 		txtSutomPowerUpInfoTitle.text = powerUp.name;
@@ -345,7 +345,7 @@ public partial class MenuSceneScript : MonoBehaviour
 			
 			byte item = drone.supportedSkills [i];
 			// 255 marks an empty slot and can never match a power-up.
-			if (item == (byte)255)
+			if (item == 255)
 				continue;
 		
 			if (item == (byte)powerUpType)

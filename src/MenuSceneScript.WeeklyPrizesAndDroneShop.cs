@@ -101,7 +101,7 @@ public partial class MenuSceneScript : MonoBehaviour
 			// Whether the shipping window's parent is open decides which of the two loading
 			// counters this finished download advances. Both counters are cleared only by code
 			// outside this method.
-			if (((Transform)bsSpecialWeeklyRewardWindow.transform.parent).gameObject.activeSelf) {
+			if (bsSpecialWeeklyRewardWindow.transform.parent.gameObject.activeSelf) {
 				specialWeeklyRewardWindowLoadingCounter++;
 				// Five equals the one big image plus the four small ones.
 				if (specialWeeklyRewardWindowLoadingCounter >= 5) {
@@ -157,7 +157,7 @@ public partial class MenuSceneScript : MonoBehaviour
 
 		WebCommunication.instance.Call (WebCommunication.instance.sendAdressWeeklySpecial, parameters, null, true);
 
-		((Transform)bsSpecialWeeklyRewardWindow.transform.parent).gameObject.SetActive (false);
+		bsSpecialWeeklyRewardWindow.transform.parent.gameObject.SetActive (false);
 		txtSpeciaWeeklyFinal.text = string.Format ("Details are sent! \n You will receive a confirmation email at {0}. You can always contact us at hello@studio.example or use the contact form in the settings menu.", weeklySpecialWindowInputEmail.text);
 	}
 
