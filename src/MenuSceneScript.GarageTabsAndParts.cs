@@ -648,12 +648,11 @@ public partial class MenuSceneScript : MonoBehaviour
 		PopulateDroneGarageSingleDroneInfo (boughtDronesIndexes.IndexOf (currentSelectedDroneIndex) + 1);
 		PopulateHeader ();
 
-		string eventName = "Upgrade Drone Power";
 		Dictionary<string, object> data = new Dictionary<string, object> ();
 		data.Add ("Drone Index", currentSelectedDroneIndex.ToString ());
 		data.Add ("New Level", DroneData.allDrones [currentSelectedDroneIndex].powerLevel);
 
-		Mixpanel.SendEvent (eventName, data);
+		Mixpanel.SendEvent ("Upgrade Drone Power", data);
 	}
 
 	public void OnUpgradeSpeed ()
@@ -669,12 +668,11 @@ public partial class MenuSceneScript : MonoBehaviour
 		PopulateDroneGarageSingleDroneInfo (boughtDronesIndexes.IndexOf (currentSelectedDroneIndex) + 1);
 		PopulateHeader ();
 
-		string eventName = "Upgrade Drone Speed";
 		Dictionary<string, object> data = new Dictionary<string, object> ();
 		data.Add ("Drone Index", currentSelectedDroneIndex.ToString ());
 		data.Add ("New Level", DroneData.allDrones [currentSelectedDroneIndex].speedLevel);
 
-		Mixpanel.SendEvent (eventName, data);
+		Mixpanel.SendEvent ("Upgrade Drone Speed", data);
 	}
 
 	/// <summary>
