@@ -68,9 +68,9 @@ public class AchievementUIItem : MonoBehaviour {
 		MenuSceneScript.newCoins = true;
 		MenuSceneScript.newDiamonds = true;
 		// Assumes a MenuSceneScript exists in the loaded scene.
-		MenuSceneScript menuHelper = FindObjectOfType<MenuSceneScript> ();
-		menuHelper.PopulateHeader ();
-		menuHelper.RePopulateAllDronesShopScroller ();
+		MenuSceneScript menuScript = FindObjectOfType<MenuSceneScript> ();
+		menuScript.PopulateHeader ();
+		menuScript.RePopulateAllDronesShopScroller ();
 		WebCommunication.instance.SendStats ();
 		CommunicationScript.UpdatePlayerStats ();
 	}

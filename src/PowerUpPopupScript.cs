@@ -19,9 +19,9 @@ public class PowerUpPopupScript : MonoBehaviour
     int powerUpSlotId = -1;
 
     /// <summary>
-    /// type is a boxed slot index into the selected drone's supportedSkills, not a power-up type.
+    /// slotId is a boxed slot index into the selected drone's supportedSkills, not a power-up type.
     /// </summary>
-    public void ShowPowerUp(object type)
+    public void ShowPowerUp(object slotId)
     {
         if (!(menuScript.currentSelectedDroneIndex >= 0 && menuScript.currentSelectedDroneIndex < DroneData.allDrones.Length))
         {
@@ -32,7 +32,7 @@ public class PowerUpPopupScript : MonoBehaviour
         // Shown before the slot check, so an invalid slot leaves the previous contents on screen.
         gameObject.SetActive(true);
 
-        powerUpSlotId = (int)type;
+        powerUpSlotId = (int)slotId;
 
         Drone currentDrone = DroneData.allDrones[menuScript.currentSelectedDroneIndex];
         if (!(powerUpSlotId >= 0 && powerUpSlotId < currentDrone.supportedSkills.Length))

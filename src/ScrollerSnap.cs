@@ -79,13 +79,13 @@ public class ScrollerSnap : UIBehaviour, IBeginDragHandler, IEndDragHandler {
     {
 		// A positive value means the finger moved left, which advances. A drag shorter than
 		// thresholdDragDistance snaps back to the current screen.
-		float p = startCoordinate - eventData.position.x;
+		float dragDistance = startCoordinate - eventData.position.x;
 
-		if (Mathf.Abs(p) >= thresholdDragDistance)
+		if (Mathf.Abs(dragDistance) >= thresholdDragDistance)
 		{
 			AudioManager.PlaySound(Sounds.Slide, 0.5f);
 			
-			if (p > 0)
+			if (dragDistance > 0)
 				SnapToScreen(currentScreen - 1);
 			else
 				SnapToScreen(currentScreen + 1);

@@ -106,10 +106,10 @@ public class ToolboxRewardWindow : MonoBehaviour {
 	void OnDisable(){
 		AssignSprite ();
 
-		var rwd_parent = rlnItemOne.transform.parent;
+		var rewardsParent = rlnItemOne.transform.parent;
 
-		for(int i = 0, l = rwd_parent.childCount; i < l; i++)
-			rwd_parent.GetChild (i).gameObject.SetActive (false);
+		for(int i = 0, l = rewardsParent.childCount; i < l; i++)
+			rewardsParent.GetChild (i).gameObject.SetActive (false);
 
 
 
