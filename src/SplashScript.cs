@@ -137,7 +137,7 @@ public class SplashScript : MonoBehaviour {
 			} 
 			else {
 				if (PlayerData.useMultiAccounts) {
-					chooseAccountScreen.SetActive (true);;
+					chooseAccountScreen.SetActive (true);
 				}
 				else {
 					if (PlayerData.IsRegistered) {
@@ -172,7 +172,7 @@ public class SplashScript : MonoBehaviour {
 	{
 		yield return new WaitForSeconds (1);
 		if (PlayerData.useMultiAccounts) {
-			chooseAccountScreen.SetActive (true);;
+			chooseAccountScreen.SetActive (true);
 		}
 		else {
 			if (PlayerData.IsRegistered) {
