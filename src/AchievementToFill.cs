@@ -10,6 +10,6 @@ public static class AchievementToFill
     public const int PowerUpMaster = 1;
     /// <summary>The opponent fired a rocket at the player (PlayerData.IncrementFiredOpponentRockets).</summary>
     public const int OpponentRockets = 2;
-    /// <summary>A daily leaderboard prize was won (MenuSceneScript.ShowDailyReward passes the literal 3).</summary>
+    /// <summary>A daily leaderboard prize was won (MenuSceneScript.ShowDailyReward).</summary>
     public const int DailyReward = 3;
 }

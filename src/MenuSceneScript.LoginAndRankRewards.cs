@@ -454,7 +454,7 @@ public partial class MenuSceneScript : MonoBehaviour
 
     private IEnumerator ShowDailyReward(int amount)
     {
-        PlayerData.IncrementAchievement(3, 1);
+        PlayerData.IncrementAchievement(AchievementToFill.DailyReward, 1);
 
         GetDailyRanklistPrizes();
         yield return new WaitForSeconds(1.5f);
