@@ -64,10 +64,10 @@ public class BombScript : MonoBehaviour {
                         continue;
                     damagedDrones.Add(drone);
 					// AI drones are not damaged by bombs.
-					if ((int)drone.playerType == (int)PlayerType.AI)
+					if (drone.playerType == PlayerType.AI)
 							continue;
                     drone.DealOneDamage();
-                    if ((int)drone.playerType == (int)PlayerType.Multiplayer && !drone.isAgainstAI) {
+                    if (drone.playerType == PlayerType.Multiplayer && !drone.isAgainstAI) {
                         // Coordinates of 255 are sent with a hit that has no damage location.
                         CommunicationScript.instance.SendMessage(NetworkCommand.DuelUpdate,
                             new DuelUpdate { context = DuelUpdateContext.Hit, damageCoordinate_x = 255, damageCoordinate_y = 255, healthOpponent = (byte)drone.health },

@@ -4,7 +4,7 @@ using UnityEngine;
 
 /// <summary>
 /// Hook at the end of a drone's rope: grabs crates, optionally pulls them in by magnet, and for
-/// playerType 0 follows crate positions received from outside.
+/// the online opponent's drone follows crate positions received from outside.
 /// </summary>
 public class HookScript : MonoBehaviour
 {
@@ -37,9 +37,9 @@ public class HookScript : MonoBehaviour
 
     void OnTriggerEnter2D(Collider2D coll)
 	{
-        // Hooks of playerType 0 never grab crates themselves; their crate state is set through
+        // Hooks of the online opponent never grab crates themselves; their crate state is set through
         // SetCratePosition.
-        if((int)controlScript.playerType == 0)
+        if(controlScript.playerType == PlayerType.Opponent)
         {
             return;
         }
@@ -51,7 +51,7 @@ public class HookScript : MonoBehaviour
 			return;
 		}
 
-		if (coll.CompareTag("CollectableHook") && (object)coll is CircleCollider2D)
+		if (coll.CompareTag("CollectableHook") && coll is CircleCollider2D)
 		{
 			Rigidbody2D crate = coll.transform.parent.GetComponent<Rigidbody2D>();
 
@@ -104,7 +104,7 @@ public class HookScript : MonoBehaviour
 		}
 
 		// Camouflage hides crates grabbed by the opponent side only.
-		if ((int) controlScript.playerType == 0 || controlScript.playerType == PlayerType.AI)
+		if (controlScript.playerType == PlayerType.Opponent || controlScript.playerType == PlayerType.AI)
 		{
             if (PowerUpsManager.instance.opponentIsUsingCamouflage)
             {
@@ -174,7 +174,7 @@ public class HookScript : MonoBehaviour
 
         // Seeds the follow target with the current pose so the crate does not jump toward a stale
         // target.
-        if(controlScript != null && (int)controlScript.playerType == 0)
+        if(controlScript != null && controlScript.playerType == PlayerType.Opponent)
         {
             crateTargetRotation = attachedCrateRigidBody.rotation;
             crateTargetPosition = attachedCrateRigidBody.position;
@@ -258,11 +258,11 @@ public class HookScript : MonoBehaviour
     }
 
     /// <summary>
-    /// Smoothly moves the attached crate toward the received pose, only for playerType 0.
+    /// Smoothly moves the attached crate toward the received pose, only for the online opponent.
     /// </summary>
     private void UpdateCrateTargetPosition()
     {
-        if (controlScript == null || (int)controlScript.playerType != 0 || attachedCrateRigidBody == null || attachedCrate == null)
+        if (controlScript == null || controlScript.playerType != PlayerType.Opponent || attachedCrateRigidBody == null || attachedCrate == null)
         {
             return;
         }
