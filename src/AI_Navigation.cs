@@ -327,19 +327,19 @@ public class AI_Navigation : MonoBehaviour
         if (availableBatteries.Count > 0)
         {
             collectable = availableBatteries[0];
-            Vector2 minDistance = availableBatteries[0].position;
-            float minDistanceDistance = Vector2.Distance(attachedRigidbody.position, minDistance);
+            Vector2 nearestBatteryPos = availableBatteries[0].position;
+            float shortestBatteryDistance = Vector2.Distance(attachedRigidbody.position, nearestBatteryPos);
 
             if (availableBatteries.Count > 1)
             {
                 for (int i = 1, length = availableBatteries.Count; i < length; i++)
                 {
                     float tmpDistance = Vector2.Distance(attachedRigidbody.position, availableBatteries[i].position);
-                    if (tmpDistance < minDistanceDistance)
+                    if (tmpDistance < shortestBatteryDistance)
                     {
                         collectable = availableBatteries[i];
-                        minDistance = collectable.position;
-                        minDistanceDistance = tmpDistance;
+                        nearestBatteryPos = collectable.position;
+                        shortestBatteryDistance = tmpDistance;
                     }
                 }
             }
