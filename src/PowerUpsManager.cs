@@ -133,7 +133,7 @@ public class PowerUpsManager : MonoBehaviour
             // Wider screens need less zoom-out to show the whole map. For example, 1920x1080 gives
             // 1.78, which is 1.4 or more, so the size is 11.3. A 4:3 screen gives 1.33, so the
             // size is 13.
-            if (((float)Screen.width / (float)Screen.height) >= 1.4f)
+            if (((float)Screen.width / Screen.height) >= 1.4f)
             {
                 return 11.3f;
             }
@@ -607,13 +607,13 @@ public class PowerUpsManager : MonoBehaviour
         ApplyPowerUpImages();
         // The pulse plays on the slot that ApplyPowerUpImages just assigned to imgCurrentValue, so
         // that call must come first.
-        Animator a = powerUp.imgCurrentValue.transform.parent.GetComponent<Animator>();
+        Animator anim = powerUp.imgCurrentValue.transform.parent.GetComponent<Animator>();
         if (!powerUp.imgCurrentValue.rectTransform.parent.gameObject.activeSelf)
         {
             powerUp.imgCurrentValue.rectTransform.parent.gameObject.SetActive(true);
         }
         powerUp.imgCurrentValue.transform.parent.localScale = Vector3.one;
-        a.Play("OnePulseAnimation");
+        anim.Play("OnePulseAnimation");
     }
     public void ActivateMyPowerUp(PowerUp powerUp)
     {
@@ -875,8 +875,8 @@ public class PowerUpsManager : MonoBehaviour
     /// </summary>
     public void DeactivateOpponentPowerUp(byte type)
     {
-        int i = opponentActivatedPowerUps.Count;
-        for (int index = 0; index < i; index++)
+        int count = opponentActivatedPowerUps.Count;
+        for (int index = 0; index < count; index++)
         {
             PowerUp p = opponentActivatedPowerUps[index];
             if ((byte)p.type == type)
@@ -2099,9 +2099,9 @@ public class PowerUpsManager : MonoBehaviour
         {
             if (drone.areGameRulesApplied)
             {
-                int healtchHack = drone.health + 1;
-                healtchHack = Mathf.Clamp(healtchHack, 0, drone.droneProfile.Health);
-                drone.UpdateHealth(healtchHack);
+                int repairedHealth = drone.health + 1;
+                repairedHealth = Mathf.Clamp(repairedHealth, 0, drone.droneProfile.Health);
+                drone.UpdateHealth(repairedHealth);
                 if (drone.playerType == PlayerType.Multiplayer && !myDrone.isAgainstAI)
                 {
                     CommunicationScript.instance.SendMessage(NetworkCommand.DuelUpdate, new DuelUpdate()
