@@ -129,9 +129,9 @@ public class TutorialScript : MonoBehaviour
             // crate task appears.
             if (secondStage)
             {
-                Dictionary<string, object> E18_properties = new Dictionary<string, object>();
-                E18_properties.Add("Time Since Level Start", Time.timeSinceLevelLoad);
-                Mixpanel.SendEvent("Tutorial 0 Stage 3", E18_properties);
+                Dictionary<string, object> properties = new Dictionary<string, object>();
+                properties.Add("Time Since Level Start", Time.timeSinceLevelLoad);
+                Mixpanel.SendEvent("Tutorial 0 Stage 3", properties);
                 sideArrow.SetActive(false);
                 colliders[1].enabled = false;
                 colliders[0].enabled = false;
@@ -149,9 +149,9 @@ public class TutorialScript : MonoBehaviour
                 if (!sentStageOne)
                 {
                     sentStageOne = true;
-                    Dictionary<string, object> E18_properties = new Dictionary<string, object>();
-                    E18_properties.Add("Time Since Level Start", Time.timeSinceLevelLoad);
-                    Mixpanel.SendEvent("Tutorial 0 Stage 1", E18_properties);
+                    Dictionary<string, object> properties = new Dictionary<string, object>();
+                    properties.Add("Time Since Level Start", Time.timeSinceLevelLoad);
+                    Mixpanel.SendEvent("Tutorial 0 Stage 1", properties);
                 }
                 arrowUp.SetActive(false);
                 tapAndHold.SetActive(false);
@@ -199,9 +199,9 @@ public class TutorialScript : MonoBehaviour
             // accelerometer steering is enabled.
             if (count < 0)
             {
-                Dictionary<string, object> E22_properties = new Dictionary<string, object>();
-                E22_properties.Add("Time Since Level Start", Time.timeSinceLevelLoad);
-                Mixpanel.SendEvent("Tutorial 0 Stage 2", E22_properties);
+                Dictionary<string, object> properties = new Dictionary<string, object>();
+                properties.Add("Time Since Level Start", Time.timeSinceLevelLoad);
+                Mixpanel.SendEvent("Tutorial 0 Stage 2", properties);
 
                 isCounting = false;
                 if (sprAccelerometer != null)
@@ -239,9 +239,9 @@ public class TutorialScript : MonoBehaviour
                     // first frame the crate is hooked.
                     if (zoomIcon.activeSelf)
                     {
-                        Dictionary<string, object> E27_properties = new Dictionary<string, object>();
-                        E27_properties.Add("Time Since Level Start", Time.timeSinceLevelLoad);
-                        Mixpanel.SendEvent("Tutorial 0 Stage 4", E27_properties);
+                        Dictionary<string, object> properties = new Dictionary<string, object>();
+                        properties.Add("Time Since Level Start", Time.timeSinceLevelLoad);
+                        Mixpanel.SendEvent("Tutorial 0 Stage 4", properties);
                         zoomIcon.SetActive(false);
                     }
                 }
