@@ -291,7 +291,7 @@ public class PlayerHUDScript : MonoBehaviour {
     public void HideHUD() {
         // The HUD slides out toward the side of the screen it already sits on: 1 when right of the
         // camera, -1 when left.
-        int positionX = inGameHUDParent.transform.position.x > Camera.main.transform.position.x ? 1 : -1;
+        int side = inGameHUDParent.transform.position.x > Camera.main.transform.position.x ? 1 : -1;
         float width = inGameHUDParent.rect.width;
 
         // The damp velocity is reset so a slide that is still in motion does not carry its speed
@@ -299,7 +299,7 @@ public class PlayerHUDScript : MonoBehaviour {
         refHUDIconDampSpeed = 0f;
         // One and a half widths clears the screen edge; for a width of 200 the target is 300 or
         // -300.
-        hudParentDampTarget = width * 1.5f * positionX;
+        hudParentDampTarget = width * 1.5f * side;
         areHudIconsMoving = true;
     }
 

@@ -121,15 +121,15 @@ public class UIHelpScript : MonoBehaviour {
 		
 		if(activatedHands.ContainsKey(id) == false){
 			
-			RectTransform rc = GetFreeHand();
+			RectTransform hand = GetFreeHand();
 			
-			if(rc != null){ 
+			if(hand != null){ 
 				
-				rc.gameObject.SetActive(true);
+				hand.gameObject.SetActive(true);
 				
-				rc.transform.position = coordinates;
+				hand.transform.position = coordinates;
 				
-				activatedHands.Add(id, rc.gameObject);
+				activatedHands.Add(id, hand.gameObject);
 				
 				if(time > 0){ 
 					
@@ -139,7 +139,7 @@ public class UIHelpScript : MonoBehaviour {
 				
 			}			
 			
-			return rc;
+			return hand;
 			
 		}
 		
@@ -230,10 +230,10 @@ public class UIHelpScript : MonoBehaviour {
 		}
 
 		
-		RectTransform rc = GetFreeHand ();
+		RectTransform hand = GetFreeHand ();
 
 		
-		if (rc == null){ 
+		if (hand == null){ 
 			
 			Debug.Log("hand null");
 			return null;
@@ -242,16 +242,16 @@ public class UIHelpScript : MonoBehaviour {
 
 
 		
-		powerUpHands.Add (powerUp, rc.gameObject);
+		powerUpHands.Add (powerUp, hand.gameObject);
 
 
 
 		
-		rc.gameObject.SetActive (true);
+		hand.gameObject.SetActive (true);
 		
-		rc.transform.position = powerUp.imgCurrentValue.transform.position;		
+		hand.transform.position = powerUp.imgCurrentValue.transform.position;		
 
-		return rc;
+		return hand;
 
 
 	}
@@ -266,11 +266,11 @@ public class UIHelpScript : MonoBehaviour {
 		
 		
 		
-		GameObject go = powerUpHands [powerUp];
+		GameObject hand = powerUpHands [powerUp];
 
 		// Null could happen after scene change, because powerup manager would continue firing RemoveHand() causing exceptions
-		if(go != null)
-			go.SetActive (false);	
+		if(hand != null)
+			hand.SetActive (false);	
 		
 		powerUpHands.Remove (powerUp);
 		
