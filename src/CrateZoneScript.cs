@@ -195,7 +195,7 @@ public class CrateZoneScript : MonoBehaviour
         }
 		else if (coll.name.Contains("crate_") && !coll.CompareTag("CollectableHook"))
 		{
-			byte id = ((byte)LevelManagerScript.GetItemNameId(coll.name));
+			byte id = (byte)LevelManagerScript.GetItemNameId(coll.name);
 
             if (LevelManagerScript.instance.levelCrates.ContainsKey(id))
             {
