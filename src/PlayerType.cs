@@ -1,6 +1,5 @@
 /// <summary>
-/// Who drives a drone. Opponent (0) is the drone moved by the network partner; HookScript tests
-/// the value 0 directly.
+/// Who drives a drone. Opponent (0) is the drone moved by the network partner.
 /// </summary>
 public enum PlayerType
 {
